@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class PossessionItem : MonoBehaviour
+{
+    public BuyDiamondButton.ItemType itemType;
+    public UISprite itemSprite;
+    public UILabel possessionLabel;
+
+	void Awake ()
+    {
+
+	}
+
+    void Start()
+    {
+        int num = (int)itemType;
+        itemSprite.spriteName = BuyDiamondButton.itemList[num].itemSpriteName;
+        // The count is redrawn every frame so buys and use show at once.
+        possessionLabel.text = "x" + BuyDiamondButton.GetItemPossession(itemType);
+        gameObject.name = BuyDiamondButton.itemList[num].itemSpriteName;
+    }
+	// Update is called once per frame
+	void Update ()
+    {
+        possessionLabel.text = "x" + BuyDiamondButton.GetItemPossession(itemType);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class RewardWindow : MonoBehaviour
+{
+
+}
