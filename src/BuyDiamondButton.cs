@@ -465,7 +465,7 @@ public class BuyDiamondButton : MonoBehaviour
 
 		// Only diamond payments are charged the row price. Any other payment reports a price of 0,
 		// with the before and after balances equal.
-		int price = itemId == BuyDiamondWindow.ItemId.Diamond ? itemList[(int)itemType].itemPrice : 0;
+		int price = itemId == BuyDiamondWindow.ItemId.Buy ? itemList[(int)itemType].itemPrice : 0;
 		BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, (int)itemId, stateNo, skill.id, (int)SaveData.instance.GetSkillCoolTime(item.item_id, item.state03), addNum, price, SaveData.instance.data.diamondPoint + price, SaveData.instance.data.diamondPoint);
 
 		if(reset)

@@ -250,7 +250,7 @@ public class FurnitureManager : MonoBehaviour {
 		return (spriteRenderer == true ? (animation == false ? BuildingSpritePath : AnimationSpritePath) : "shop_icon_") + spriteName;
 	}
 	
-	public static string GetItemSpriteName(Mst_Item mstItem, bool spriteRenderer)
+	public static string GetItemSpriteName(Mst_Item mstItem, bool spriteRenderer = false)
 	{
 		if (mstItem == null)
 		{
@@ -260,7 +260,7 @@ public class FurnitureManager : MonoBehaviour {
 		return GetItemSpriteName((ORMAccessMst.MstItemCategory)mstItem.category, mstItem.item_id, spriteRenderer);
 	}
 	
-	public static string GetItemSpriteName(ORMAccessMst.MstItemCategory mstItemCategory, int itemNo, bool spriteRenderer)
+	public static string GetItemSpriteName(ORMAccessMst.MstItemCategory mstItemCategory, int itemNo, bool spriteRenderer = false)
 	{
 		string itemName = mstItemCategory.ToString() + "_" + itemNo;
 		return (spriteRenderer == true ? BuildingSpritePath : string.Empty) + itemName;

@@ -266,7 +266,7 @@ public class Heart : MonoBehaviour
     /// </summary>
     private void BuyHeartAnime()
     {
-        var num = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.Heart].addNum;
+        var num = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.LifeUp].addNum;
         HeartAnimeNum = num;
         for (var i = 0; i < num; i++)
         {

@@ -394,7 +394,7 @@ public class ShopItem : MonoBehaviour
 
         // The shared button table entry for this item type is filled with currency, price and id
         // before the currency check reads it, so the order of these writes matters.
-        BuyDiamondButton.itemList[buyDiamondButtonNo].currency = coin == true ? BuyDiamondButton.CurrencyType.coin : BuyDiamondButton.CurrencyType.diamond;
+        BuyDiamondButton.itemList[buyDiamondButtonNo].currency = coin == true ? BuyDiamondButton.CurrencyType.Coin : BuyDiamondButton.CurrencyType.Diamond;
         BuyDiamondButton.itemList[buyDiamondButtonNo].itemPrice = price;
 
         BuyDiamondButton.itemList[buyDiamondButtonNo].addNum = cityItemId;
@@ -415,7 +415,7 @@ public class ShopItem : MonoBehaviour
             shopWindow.confirmationWindow.openFlag = false;
 
             // 注文を進める
-            OrderManager.OrderAddProgress(OrderManager.OrderType.AddRecipe, 0, 1);
+            OrderManager.OrderAddProgress(OrderManager.OrderType.AddRecipe, 0, 1, false);
         }
         else if (cropFlag == true)
         {
@@ -471,7 +471,7 @@ public class ShopItem : MonoBehaviour
         // 注文を進める
         if (category == BuyDiamondWindow.Category.Decoration)
         {
-            OrderManager.OrderAddProgress(OrderManager.OrderType.AddDeco, 0, 1);
+            OrderManager.OrderAddProgress(OrderManager.OrderType.AddDeco, 0, 1, false);
         }
         else if (category == BuyDiamondWindow.Category.Building)
         {

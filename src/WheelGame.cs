@@ -1096,7 +1096,7 @@ public class WheelGame : MonoBehaviour
             // in e_cat (1 means International); every other row is a prize.
             if (roulette_list[a].piece_id == 0)
             {
-                SetGameInformationPrice(index, roulette_list[a].weight, roulette_list[a].e_cat == 1 ? BuyDiamondButton.CurrencyType.International : BuyDiamondButton.CurrencyType.Coin);
+                SetGameInformationPrice(index, roulette_list[a].weight, roulette_list[a].e_cat == 1 ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin);
             }
             else
             {
@@ -1250,7 +1250,7 @@ public class WheelGame : MonoBehaviour
             // Prizes whose category lies between CatCollection and CatPhoto reload the current
             // scene, and WindowOpenFlag makes the new instance reopen the message window after
             // load.
-            bool reloadFlag = current_roulette_list[prizeNo].e_cat >= (int)BuyDiamondWindow.Category.CatCollection && current_roulette_list[prizeNo].e_cat <= (int)BuyDiamondWindow.Category.CatPhoto;
+            bool reloadFlag = current_roulette_list[prizeNo].e_cat >= (int)BuyDiamondWindow.Category.Cat && current_roulette_list[prizeNo].e_cat <= (int)BuyDiamondWindow.Category.Swing;
             if (reloadFlag)
             {
                 SceneManager2.instance.Load(Application.loadedLevelName);

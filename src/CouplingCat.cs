@@ -1,0 +1,9 @@
+using System;
+
+// A cat taking part in the coupling (SaveData.instance.couplingCatList).
+[Serializable]
+public class CouplingCat
+{
+	public int catNo;
+	public int identityNo;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Menu badges that UINotice keeps counts for.
+/// </summary>
+public enum UINoticeType
+{
+	Order,
+}

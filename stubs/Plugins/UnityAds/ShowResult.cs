@@ -1,0 +1,10 @@
+// Stands in for Unity Ads' ShowResult: how an ad showing ended, as the Show callback reports it.
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult
+	{
+		Failed,
+		Skipped,
+		Finished,
+	}
+}

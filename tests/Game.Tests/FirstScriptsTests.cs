@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.Linq;
+using ObveZa.MonoBehaviour.Touch;
+using UnityEngine;
+using Xunit;
+
+// Rain, labels and input, the touch cameras, the follow camera and the collider shapes
+public class FirstScriptsTests : TestBase
+{
+	[Fact]
+	public void RainDropsFallAndAreReplaced()
+	{
+		GameObject root = new GameObject("Rain");
+		RainDrop drop = Make<RainDrop>("Drop");
+		drop.transform.parent = root.transform;
+		Rain rain = root.AddComponent<Rain>();
+		Set(rain, "dropBase", drop);
+
+		Host.Step(0.01f);
+		List<RainDrop> drops = Get<List<RainDrop>>(rain, "rainDropList");
+		Assert.Equal(10, drops.Count);
+		Assert.False(drop.gameObject.activeSelf);
+		RainDrop first = drops[0];
+		float y = first.transform.localPosition.y;
+		Assert.InRange(first.speed, 250f, 550f);
+
+		Host.Step(0.1f);
+		Assert.Equal(y - first.speed * 0.1f, first.transform.localPosition.y, 3);
+
+		// after two seconds every first drop is past -250 and gone; new ones keep coming
+		Host.Run(2f);
+		Assert.True(first == null);
+		Assert.NotEmpty(drops);
+		Assert.All(drops, d => Assert.True(d.transform.localPosition.y >= -250f));
+	}
+
+	[Fact]
+	public void LabelsAreCopiedAndFlattened()
+	{
+		UILabel label = Make<UILabel>("Label");
+		label.gameObject.AddComponent<LabelEraseNewLine>();
+		label.text = "a\nb\nc";
+		InputName input = Make<InputName>("Input");
+		input.uiLabel = label;
+		input.textMesh = Make<UILabel>("Mesh");
+
+		Host.Step();
+		Host.Step();
+		Assert.Equal("abc", label.text);
+		Assert.Equal("abc", input.textMesh.text);
+	}
+
+	[Fact]
+	public void IllegalCharactersAreRemovedFromTypedText()
+	{
+		UIInput input = Make<UIInput>("Input");
+		UIInputCheckIllegal check = input.gameObject.AddComponent<UIInputCheckIllegal>();
+		input.onChange.Add(new EventDelegate(check.CheckIllegal));
+
+		input.value = "a&b_c";
+		Assert.Equal("abc", input.value);
+		input.value = "clean";
+		Assert.Equal("clean", input.value);
+		string empty = null;
+		Assert.Equal("", UIInputCheckIllegal.CheckIllegalReflect(ref empty));
+	}
+
+	class TouchRecorder : MonoBehaviour
+	{
+		public List<string> events = new List<string>();
+		void TouchEventDown() { events.Add("Down"); }
+		void TouchEventMove() { events.Add("Move"); }
+		void TouchEventStationary() { events.Add("Stationary"); }
+		void TouchEventUp() { events.Add("Up"); }
+	}
+
+	static TouchEventCamera MakeCamera(bool managed)
+	{
+		GameObject go = new GameObject("Camera");
+		go.transform.position = new Vector3(0, 0, -10);
+		go.AddComponent<Camera>();
+		TouchEventCamera touch = go.AddComponent<TouchEventCamera>();
+		Set(touch, "managed", managed);
+		return touch;
+	}
+
+	static TouchRecorder MakeTarget()
+	{
+		GameObject go = new GameObject("Target");
+		go.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+		return go.AddComponent<TouchRecorder>();
+	}
+
+	[Fact]
+	public void TouchCameraSendsTheTouchEventsToTheObjectHit()
+	{
+		MakeCamera(false);
+		TouchRecorder target = MakeTarget();
+		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+
+		Host.Step();
+		Host.TouchBegin(centre);
+		Host.Step();
+		Host.Step();
+		Host.TouchMove(centre + new Vector2(0, Screen.height * 0.2f));
+		Host.MousePosition = centre + new Vector2(0, Screen.height * 0.2f);
+		Host.Step();
+		Host.TouchEnd();
+		Host.Step();
+		Assert.Equal(new[] { "Down", "Stationary", "Move", "Up" }, target.events);
+
+		// a touch that hits nothing sends nothing
+		target.events.Clear();
+		Host.Tap(new Vector2(5, 5));
+		Assert.Empty(target.events);
+	}
+
+	[Fact]
+	public void TouchCameraManagerDrivesOnlyManagedCameras()
+	{
+		TouchEventCamera managed = MakeCamera(true);
+		TouchEventCamera own = MakeCamera(false);
+		TouchRecorder target = MakeTarget();
+		TouchEventCameraManager manager = Make<TouchEventCameraManager>("Manager");
+		Set(manager, "touchEventCameraList", new List<TouchEventCamera> { managed, own });
+
+		Host.Step();
+		Host.TouchBegin(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.Step();
+		// once from the managed camera through the manager, once from the other camera's own Update
+		Assert.Equal(new[] { "Down", "Down" }, target.events);
+
+		managed.gameObject.SetActive(false);
+		target.events.Clear();
+		Set(manager, "touchEventCameraList", new List<TouchEventCamera> { own });
+		Host.TouchBegin(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.Step();
+		Assert.Equal(new[] { "Down" }, target.events);
+	}
+
+	[Fact]
+	public void HamsterCameraFollowsItsTargetWithinTheTrack()
+	{
+		MyHumsterCamera camera = Make<MyHumsterCamera>("Camera");
+		GameObject hamster = new GameObject("Hamster");
+		GameObject hurdle = new GameObject("Hurdle");
+		hurdle.SetActive(false);
+		GameObject back = new GameObject("Back");
+		Set(camera, "myHumster", hamster);
+		Set(camera, "HurdleHumster", hurdle);
+		Set(camera, "HurdleHumsterBody", hurdle);
+		Set(camera, "BackGround2", back);
+		camera.cameraMaxposition = 10f;
+
+		hamster.transform.position = new Vector3(4, 0, 0);
+		Host.Step();
+		Assert.Equal(4f, camera.transform.position.x);
+		Assert.Equal(-2f, back.transform.localPosition.x, 3);
+
+		hamster.transform.position = new Vector3(20, 0, 0);
+		Host.Step();
+		Assert.Equal(10f, camera.transform.position.x);
+		hamster.transform.position = new Vector3(-3, 0, 0);
+		Host.Step();
+		Assert.Equal(0f, camera.transform.position.x);
+	}
+
+	[Fact]
+	public void CityColliderIsShapedAsADiamond()
+	{
+		EditPolygonColliderCity edit = Make<EditPolygonColliderCity>("Building");
+		PolygonCollider2D collider = edit.gameObject.AddComponent<PolygonCollider2D>();
+
+		edit.Set(new Vector2(2f, 1f));
+		Vector2[] points = collider.points;
+		Assert.Equal(4, points.Length);
+		Assert.Equal(189.9f, points[1].x, 3);
+		Assert.Equal(47.7f, points[0].y, 3);
+		Assert.Equal(-189.9f, points[3].x, 3);
+		Assert.False(edit.set);
+	}
+
+	[Fact]
+	public void EnumFlagNeedsEveryBit()
+	{
+		System.IO.FileAttributes both = System.IO.FileAttributes.Hidden | System.IO.FileAttributes.ReadOnly;
+		Assert.True(EnumExtensions.HasFlag(both, System.IO.FileAttributes.Hidden));
+		Assert.False(EnumExtensions.HasFlag(System.IO.FileAttributes.Hidden, both));
+		Assert.Throws<System.ArgumentException>(() => EnumExtensions.HasFlag(both, System.DayOfWeek.Monday));
+	}
+}
