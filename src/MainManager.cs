@@ -68,6 +68,8 @@ public class MainManager : MonoBehaviour
 	public CatAtlasList catAtlasList;
 	public AdmobVideoMediationManager admobVideoMediationManager;
 	public MessageWindow tapJoyMessageWindow;
+	// keeps the device id in the local database
+	public ORMAccessDeviceId oRMAccessDeviceId;
 
 	// the ad places: the no-life window always offers its ad
 	public AdList adList = new AdList
@@ -105,6 +107,16 @@ public class MainManager : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+
+		// the values every server request sends: the device id is made once and kept
+		Global.mono = this;
+		Global.country = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
+		Global.deviceId = oRMAccessDeviceId.GetDeviceId();
+		if (string.IsNullOrEmpty(Global.deviceId))
+		{
+			Global.deviceId = Guid.NewGuid().ToString("N");
+			oRMAccessDeviceId.InsertDeviceId(Global.deviceId);
+		}
 	}
 
 	void Update()

@@ -24,17 +24,11 @@ namespace UnityEngine
 			}
 		}
 
-		sealed class PendingDestroy
-		{
-			internal Object target;
-			internal float time;
-		}
-
 		// every scene GameObject (children included), in creation order
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-		static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
+		static readonly List<Object> destroys = new List<Object>();
 		internal static bool inStep;
 
 		internal static void Register(GameObject go)
@@ -132,11 +126,6 @@ namespace UnityEngine
 			if (c is ParticleSystem)
 			{
 				((ParticleSystem)c).ActiveChanged(c.gameObject.activeInHierarchy);
-				return;
-			}
-			if (c is AudioSource)
-			{
-				((AudioSource)c).ActiveChanged(c.gameObject.activeInHierarchy);
 				return;
 			}
 			MonoBehaviour b = c as MonoBehaviour;
@@ -296,33 +285,24 @@ namespace UnityEngine
 
 		// ---- destroy ----
 
-		internal static void QueueDestroy(Object obj, float t)
+		internal static void QueueDestroy(Object obj)
 		{
-			if (obj.destroyQueued)
-			{
-				return;
-			}
-			if (t <= 0f)
+			if (!obj.destroyQueued)
 			{
 				obj.destroyQueued = true;
+				destroys.Add(obj);
 			}
-			PendingDestroy d = new PendingDestroy();
-			d.target = obj;
-			d.time = Time.time + t;
-			destroys.Add(d);
 		}
 
 		internal static void RunDestroys()
 		{
-			foreach (PendingDestroy d in destroys.ToArray())
+			while (destroys.Count > 0)
 			{
-				if (d.time <= Time.time || d.target.destroyQueued)
+				Object o = destroys[0];
+				destroys.RemoveAt(0);
+				if (!o.isDestroyed)
 				{
-					destroys.Remove(d);
-					if (!d.target.isDestroyed)
-					{
-						DestroyNow(d.target);
-					}
+					DestroyNow(o);
 				}
 			}
 		}
@@ -577,44 +557,19 @@ namespace UnityEngine
 			{
 				c.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
 			}
-			else if (y is IEnumerator)
-			{
-				// nested routine: run it and wait for its end
-				c.waitFor = Start(c.owner, (IEnumerator)y);
-			}
 		}
 
-		static bool Ready(Coroutine c, bool endOfFrame)
+		// WaitForSeconds: scaled time; anything else (null): the next frame
+		static bool Ready(Coroutine c)
 		{
-			object y = c.waitFor;
-			if (y is WaitForEndOfFrame)
-			{
-				return endOfFrame;
-			}
-			if (endOfFrame)
-			{
-				return false;
-			}
-			if (y is WaitForSeconds)
+			if (c.waitFor is WaitForSeconds)
 			{
 				return Time.time >= c.waitUntil;
-			}
-			if (y is Coroutine)
-			{
-				return ((Coroutine)y).done;
-			}
-			if (y is WWW)
-			{
-				return ((WWW)y).isDone;
-			}
-			if (y is AsyncOperation)
-			{
-				return ((AsyncOperation)y).isDone;
 			}
 			return Time.frameCount > c.waitFrame;
 		}
 
-		internal static void Run(bool endOfFrame)
+		internal static void Run()
 		{
 			foreach (Coroutine c in all.ToArray())
 			{
@@ -622,7 +577,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (Ready(c, endOfFrame))
+				if (Ready(c))
 				{
 					Advance(c);
 				}

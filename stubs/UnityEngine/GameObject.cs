@@ -15,20 +15,8 @@ namespace UnityEngine
 		string mTag = "Untagged";
 		int mLayer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
 		}
 
 		internal GameObject(string name, bool asset)
@@ -73,11 +61,6 @@ namespace UnityEngine
 			set { mLayer = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return mTag == tag;
-		}
-
 		public void SetActive(bool value)
 		{
 			if (mActiveSelf == value)
@@ -118,13 +101,10 @@ namespace UnityEngine
 		{
 			foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				RequireComponent r = (RequireComponent)a;
-				foreach (Type t in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+				Type t = ((RequireComponent)a).requiredType;
+				if ((object)GetComponent(t) == null)
 				{
-					if (t != null && (object)GetComponent(t) == null)
-					{
-						AddComponent(t);
-					}
+					AddComponent(t);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -147,18 +127,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 			{
 				if (!c.isDestroyed && type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (!c.isDestroyed && c.GetType().Name == type)
 				{
 					return c;
 				}
@@ -192,33 +160,14 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// active objects only
 		public T GetComponentInChildren<T>()
 		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in Engine.ComponentsInChildren(this, type, includeInactive))
+			foreach (Component c in Engine.ComponentsInChildren(this, typeof(T), false))
 			{
-				return c;
+				return (T)(object)c;
 			}
-			return null;
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -231,18 +180,10 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return Engine.ComponentsInChildren(this, type, includeInactive).ToArray();
-		}
-
+		// active objects only (any in a prefab)
 		public T GetComponentInParent<T>()
 		{
-			return (T)(object)GetComponentInParent(typeof(T));
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
+			Type type = typeof(T);
 			for (Transform t = mTransform; (object)t != null; t = t.parentInternal)
 			{
 				if (!t.gameObject.activeInHierarchy && !isAsset)
@@ -252,23 +193,10 @@ namespace UnityEngine
 				Component c = t.gameObject.GetComponent(type);
 				if ((object)c != null)
 				{
-					return c;
+					return (T)(object)c;
 				}
 			}
-			return null;
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = mTransform; (object)t != null; t = t.parentInternal)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					list.AddRange(t.gameObject.GetComponents<T>());
-				}
-			}
-			return list.ToArray();
+			return default(T);
 		}
 
 		public void SendMessage(string methodName)
@@ -306,26 +234,6 @@ namespace UnityEngine
 			Messages.Broadcast(this, methodName, parameter, true, options);
 		}
 
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			Messages.Broadcast(this, methodName, null, false, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = mTransform; (object)t != null; t = t.parentInternal)
-			{
-				received |= Messages.Send(t.gameObject, methodName, value, true, SendMessageOptions.DontRequireReceiver);
-			}
-			Messages.CheckReceiver(received, methodName, this, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		// active objects only; "a/b/c" walks a path from an object named "a"
 		public static GameObject Find(string name)
 		{
@@ -355,35 +263,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject g in Engine.objects)
-			{
-				if (g.activeInHierarchy && g.mTag == tag)
-				{
-					return g;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject g in Engine.objects)
-			{
-				if (g.activeInHierarchy && g.mTag == tag)
-				{
-					list.Add(g);
-				}
-			}
-			return list.ToArray();
-		}
 	}
 
 	public enum SendMessageOptions

@@ -14,17 +14,14 @@ namespace UnityEngine
 		// exceptions the engine caught (and Unity would have logged) while running scripts
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		// addresses passed to Application.OpenURL
-		public static readonly List<string> OpenedUrls = new List<string>();
-
 		internal static void ReportError(Exception e)
 		{
 			Errors.Add(e);
-			Debug.LogException(e);
+			Debug.Write("Exception: ", e);
 		}
 
-		// one frame: destroys asked for between frames, Start, physics messages, Update, Invoke, coroutines, LateUpdate,
-		// end-of-frame coroutines, destroys, scene loads
+		// one frame: destroys asked for between frames, Start, 2D contact messages, Update, Invoke, coroutines, LateUpdate,
+		// destroys, scene loads
 		public static void Step(float deltaTime)
 		{
 			Engine.inStep = true;
@@ -36,9 +33,8 @@ namespace UnityEngine
 				Physics2D.Simulate();
 				Engine.RunUpdates("Update");
 				Engine.RunInvokes();
-				Coroutines.Run(false);
+				Coroutines.Run();
 				Engine.RunUpdates("LateUpdate");
-				Coroutines.Run(true);
 				Engine.RunDestroys();
 				Application.RunPendingLoads();
 			}
@@ -99,14 +95,13 @@ namespace UnityEngine
 			Engine.Clear();
 			Scenes.Clear();
 			Errors.Clear();
-			OpenedUrls.Clear();
 			Time.Clear();
 			Input.Clear();
 			Screen.Clear();
 			Application.Clear();
 			PlayerPrefs.Reload();
 			Resources.Clear();
-			Caching.Clear();
+			Caching.CleanCache();
 			Physics2D.Clear();
 		}
 
@@ -117,29 +112,14 @@ namespace UnityEngine
 			Input.SetTouch(fingerId, position, TouchPhase.Began);
 		}
 
-		public static void TouchBegin(Vector2 position)
-		{
-			TouchBegin(0, position);
-		}
-
 		public static void TouchMove(int fingerId, Vector2 position)
 		{
 			Input.SetTouch(fingerId, position, TouchPhase.Moved);
 		}
 
-		public static void TouchMove(Vector2 position)
-		{
-			TouchMove(0, position);
-		}
-
 		public static void TouchEnd(int fingerId)
 		{
 			Input.SetTouch(fingerId, null, TouchPhase.Ended);
-		}
-
-		public static void TouchEnd()
-		{
-			TouchEnd(0);
 		}
 
 		public static void TouchCancel(int fingerId)
@@ -162,57 +142,19 @@ namespace UnityEngine
 			Step();
 		}
 
-		// ---- mouse and keys: "Down"/"Up" last for the next Step ----
+		// ---- device ----
 
+		// where Input.mousePosition points (touches move it too, as on a phone)
 		public static Vector3 MousePosition
 		{
 			get { return Input.mousePosition; }
 			set { Input.mousePositionValue = value; }
 		}
 
-		public static void MouseDown(int button)
-		{
-			Input.SetMouse(button, true);
-		}
-
-		public static void MouseUp(int button)
-		{
-			Input.SetMouse(button, false);
-		}
-
-		public static void KeyDown(KeyCode key)
-		{
-			Input.SetKey(key, true);
-		}
-
-		public static void KeyUp(KeyCode key)
-		{
-			Input.SetKey(key, false);
-		}
-
-		// ---- device settings ----
-
 		public static void SetScreen(int width, int height)
 		{
 			Screen.mWidth = width;
 			Screen.mHeight = height;
-		}
-
-		public static RuntimePlatform Platform
-		{
-			get { return Application.platform; }
-			set { Application.mPlatform = value; }
-		}
-
-		public static SystemLanguage Language
-		{
-			get { return Application.systemLanguage; }
-			set { Application.mLanguage = value; }
-		}
-
-		public static bool QuitRequested
-		{
-			get { return Application.quitRequested; }
 		}
 	}
 }

@@ -17,23 +17,8 @@ namespace UnityEngine
 			fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = "application/x-www-form-urlencoded";
-				return h;
-			}
-		}
-
 		// application/x-www-form-urlencoded
-		public byte[] data
+		internal byte[] data
 		{
 			get
 			{
@@ -51,79 +36,54 @@ namespace UnityEngine
 		}
 	}
 
-	// the request runs in the background; isDone turns true when the whole answer is in
+	// the request runs in the background; isDone turns true when the whole answer (or the failure) is in
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 
 		readonly object gate = new object();
-		readonly string mUrl;
+		readonly string url;
+		readonly string cacheKey;
+		readonly int cacheVersion;
 		bool mDone;
 		byte[] mBytes = new byte[0];
 		string mError;
-		Dictionary<string, string> mHeaders = new Dictionary<string, string>();
 		AssetBundle mBundle;
-		string cacheKey;
-		int cacheVersion;
 
-		public WWW(string url) : this(url, null, null)
+		// a POST of the form's fields
+		public WWW(string url, WWWForm form) : this(url, form.data, null, 0)
 		{
 		}
 
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
+		WWW(string url, byte[] postData, string cacheKey, int cacheVersion)
 		{
+			this.url = url;
+			this.cacheKey = cacheKey;
+			this.cacheVersion = cacheVersion;
+			Task.Run(() => Fetch(postData));
 		}
 
-		public WWW(string url, byte[] postData) : this(url, postData, null)
+		// a GET; once done without error the url counts as cached at that version
+		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
+			return new WWW(url, null, url, version);
 		}
 
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-		{
-			mUrl = url;
-			Task.Run(() => Fetch(postData, headers));
-		}
-
-		async Task Fetch(byte[] postData, Dictionary<string, string> headers)
+		async Task Fetch(byte[] postData)
 		{
 			byte[] body = new byte[0];
 			string error = null;
-			Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
 			try
 			{
-				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, mUrl);
+				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
 				if (postData != null)
 				{
 					req.Content = new ByteArrayContent(postData);
 					req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 				}
-				if (headers != null)
-				{
-					foreach (KeyValuePair<string, string> h in headers)
-					{
-						if (req.Content != null && h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
-						{
-							req.Content.Headers.Remove("Content-Type");
-							req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-						}
-						else
-						{
-							req.Headers.TryAddWithoutValidation(h.Key, h.Value);
-						}
-					}
-				}
 				using (HttpResponseMessage res = await client.SendAsync(req).ConfigureAwait(false))
 				{
 					body = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					responseHeaders["STATUS"] = "HTTP/1.1 " + (int)res.StatusCode + " " + res.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in res.Headers)
-					{
-						responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					}
-					foreach (KeyValuePair<string, IEnumerable<string>> h in res.Content.Headers)
-					{
-						responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					}
 					if (!res.IsSuccessStatusCode)
 					{
 						error = (int)res.StatusCode + " " + res.ReasonPhrase;
@@ -134,23 +94,20 @@ namespace UnityEngine
 			{
 				error = e is TaskCanceledException ? "Request timeout" : (e.InnerException ?? e).Message;
 			}
+			if (error == null && cacheKey != null)
+			{
+				lock (Caching.cached)
+				{
+					Caching.cached[cacheKey] = cacheVersion;
+				}
+			}
 			lock (gate)
 			{
 				mBytes = body;
 				mError = error;
-				mHeaders = responseHeaders;
-				if (error == null && cacheKey != null)
-				{
-					lock (Caching.cached)
-					{
-						Caching.cached[cacheKey] = cacheVersion;
-					}
-				}
 				mDone = true;
 			}
 		}
-
-		public string url { get { return mUrl; } }
 
 		public bool isDone
 		{
@@ -167,23 +124,18 @@ namespace UnityEngine
 			get { lock (gate) { return mError; } }
 		}
 
-		public byte[] bytes
-		{
-			get { lock (gate) { return mBytes; } }
-		}
-
 		public string text
 		{
 			get
 			{
-				string s = Encoding.UTF8.GetString(bytes);
+				byte[] b;
+				lock (gate)
+				{
+					b = mBytes;
+				}
+				string s = Encoding.UTF8.GetString(b);
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
-		}
-
-		public Dictionary<string, string> responseHeaders
-		{
-			get { lock (gate) { return mHeaders; } }
 		}
 
 		public AssetBundle assetBundle
@@ -199,43 +151,20 @@ namespace UnityEngine
 					if ((object)mBundle == null)
 					{
 						mBundle = new AssetBundle();
-						mBundle.name = mUrl.Substring(mUrl.LastIndexOf('/') + 1);
+						mBundle.name = url.Substring(url.LastIndexOf('/') + 1);
 					}
 					return mBundle;
 				}
 			}
 		}
 
-		public static WWW LoadFromCacheOrDownload(string url, int version)
-		{
-			WWW w = new WWW(url, null, null, url, version);
-			return w;
-		}
-
-		WWW(string url, byte[] postData, Dictionary<string, string> headers, string cacheKey, int version)
-		{
-			mUrl = url;
-			this.cacheKey = cacheKey;
-			cacheVersion = version;
-			Task.Run(() => Fetch(postData, headers));
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return WebUtility.UrlEncode(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return WebUtility.UrlDecode(s);
-		}
-
+		// the answer is already read in full: nothing to release
 		public void Dispose()
 		{
 		}
 	}
 
-	// a downloaded bundle: the stand-in cannot read Unity's format, so its assets are blank placeholders by name
+	// a downloaded bundle: the stand-in cannot read Unity's format, so it lists no assets and gives blank placeholders by name
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -257,11 +186,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return (T)LoadAsset(name, typeof(T));
-		}
-
 		public string[] GetAllAssetNames()
 		{
 			return new string[0];
@@ -274,13 +198,17 @@ namespace UnityEngine
 			{
 				foreach (Object o in loaded.Values)
 				{
-					o.isDestroyed = true;
+					if ((object)o != null)
+					{
+						o.isDestroyed = true;
+					}
 				}
 			}
 			loaded.Clear();
 		}
 	}
 
+	// which urls LoadFromCacheOrDownload fetched, at which version (in memory)
 	public static class Caching
 	{
 		internal static readonly Dictionary<string, int> cached = new Dictionary<string, int>();
@@ -301,11 +229,6 @@ namespace UnityEngine
 				cached.Clear();
 			}
 			return true;
-		}
-
-		internal static void Clear()
-		{
-			CleanCache();
 		}
 	}
 }

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		bool m_Enabled = true;
-		[field: SerializeField]
-		public bool isTrigger { get; set; }
 
 		public bool enabled
 		{
@@ -18,9 +16,9 @@ namespace UnityEngine
 		}
 
 		// world axis-aligned box around the collider
-		public virtual Bounds bounds
+		internal virtual Bounds WorldBounds()
 		{
-			get { return WorldBox(transform, Vector3.zero, Vector3.zero); }
+			return WorldBox(transform, Vector3.zero, Vector3.zero);
 		}
 
 		internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
@@ -34,110 +32,61 @@ namespace UnityEngine
 			}
 			return b;
 		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit();
-			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > maxDistance)
-			{
-				return false;
-			}
-			hitInfo.collider = this;
-			hitInfo.distance = d;
-			hitInfo.point = ray.GetPoint(d);
-			return true;
-		}
 	}
 
 	public class BoxCollider : Collider
 	{
 		[field: SerializeField]
-		public Vector3 center { get; set; }
-		[field: SerializeField]
 		public Vector3 size { get; set; } = Vector3.one;
 
-		public override Bounds bounds
+		internal override Bounds WorldBounds()
 		{
-			get { return WorldBox(transform, center, size); }
+			return WorldBox(transform, Vector3.zero, size);
 		}
 	}
 
 	public class SphereCollider : Collider
 	{
 		[field: SerializeField]
-		public Vector3 center { get; set; }
-		[field: SerializeField]
 		public float radius { get; set; } = 0.5f;
 
-		public override Bounds bounds
+		internal override Bounds WorldBounds()
 		{
-			get
-			{
-				Vector3 s = transform.lossyScale;
-				float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-				return new Bounds(transform.TransformPoint(center), new Vector3(r * 2f, r * 2f, r * 2f));
-			}
+			Vector3 s = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			return new Bounds(transform.position, new Vector3(r * 2f, r * 2f, r * 2f));
 		}
 	}
 
 	public struct RaycastHit
 	{
-		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
-		public Transform transform { get { return (object)collider == null ? null : collider.transform; } }
+		public Collider collider { get; internal set; }
+		internal float distance;
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-
+		// nearest enabled collider of an active object, not on layer 2 ("Ignore Raycast"), whose world box the ray crosses
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-		}
-
-		// nearest enabled collider of an active object whose world box the ray crosses
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			bool any = false;
 			foreach (Object o in Engine.FindAll(typeof(Collider), false))
 			{
 				Collider c = (Collider)o;
-				RaycastHit h;
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !c.Raycast(ray, out h, maxDistance))
+				float d;
+				if (!c.enabled || c.gameObject.layer == 2 || !c.WorldBounds().IntersectRay(ray, out d))
 				{
 					continue;
 				}
-				if (!any || h.distance < hitInfo.distance)
+				if (!any || d < hitInfo.distance)
 				{
-					hitInfo = h;
+					hitInfo.collider = c;
+					hitInfo.distance = d;
 					any = true;
 				}
 			}
 			return any;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Object o in Engine.FindAll(typeof(Collider), false))
-			{
-				Collider c = (Collider)o;
-				RaycastHit h;
-				if (c.enabled && (DefaultRaycastLayers & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, float.PositiveInfinity))
-				{
-					hits.Add(h);
-				}
-			}
-			return hits.ToArray();
 		}
 	}
 
@@ -151,195 +100,78 @@ namespace UnityEngine
 		FreezeAll = 7
 	}
 
-	public enum RigidbodyType2D
-	{
-		Dynamic = 0,
-		Kinematic = 1,
-		Static = 2
-	}
-
 	// no simulation of motion: the body only decides which contacts send messages
 	public class Rigidbody2D : Component
 	{
 		[field: SerializeField]
-		public RigidbodyType2D bodyType { get; set; }
+		public bool isKinematic { get; set; }
 		[field: SerializeField]
 		public RigidbodyConstraints2D constraints { get; set; }
-		[field: SerializeField]
-		public float gravityScale { get; set; } = 1f;
-		[field: SerializeField]
-		public bool simulated { get; set; } = true;
-		public Vector2 velocity { get; set; }
-
-		public bool isKinematic
-		{
-			get { return bodyType == RigidbodyType2D.Kinematic; }
-			set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		}
 	}
 
 	public class Collider2D : Behaviour
 	{
 		[field: SerializeField]
 		public bool isTrigger { get; set; }
-		[field: SerializeField]
-		public Vector2 offset { get; set; }
 
-		public Rigidbody2D attachedRigidbody
+		internal Rigidbody2D attachedRigidbody
 		{
 			get { return GetComponentInParent<Rigidbody2D>(); }
 		}
 
-		// world box of the collider's own shape (x and y)
+		// world box of the collider's shape (x and y count)
 		internal virtual Bounds WorldBounds()
 		{
-			return Collider.WorldBox(transform, offset, Vector3.zero);
-		}
-
-		public Bounds bounds
-		{
-			get { return WorldBounds(); }
-		}
-
-		public bool OverlapPoint(Vector2 point)
-		{
-			Bounds b = WorldBounds();
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+			return Collider.WorldBox(transform, Vector3.zero, Vector3.zero);
 		}
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		[field: SerializeField]
-		public Vector2 size { get; set; } = Vector2.one;
+		public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
 		internal override Bounds WorldBounds()
 		{
-			return Collider.WorldBox(transform, offset, size);
-		}
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		[field: SerializeField]
-		public float radius { get; set; } = 0.5f;
-
-		internal override Bounds WorldBounds()
-		{
-			return Collider.WorldBox(transform, offset, new Vector3(radius * 2f, radius * 2f, 0f));
+			return Collider.WorldBox(transform, Vector3.zero, size);
 		}
 	}
 
 	public class PolygonCollider2D : Collider2D
 	{
 		[SerializeField]
-		List<Vector2[]> paths = new List<Vector2[]> { new Vector2[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
+		Vector2[] mPoints = new Vector2[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
 
 		public Vector2[] points
 		{
-			get { return (Vector2[])paths[0].Clone(); }
-			set { paths[0] = (Vector2[])value.Clone(); }
-		}
-
-		public int pathCount
-		{
-			get { return paths.Count; }
-			set
-			{
-				while (paths.Count < value)
-				{
-					paths.Add(new Vector2[0]);
-				}
-				if (paths.Count > value)
-				{
-					paths.RemoveRange(value, paths.Count - value);
-				}
-			}
-		}
-
-		public Vector2[] GetPath(int index)
-		{
-			return (Vector2[])paths[index].Clone();
-		}
-
-		public void SetPath(int index, Vector2[] points)
-		{
-			paths[index] = (Vector2[])points.Clone();
+			get { return (Vector2[])mPoints.Clone(); }
+			set { mPoints = (Vector2[])value.Clone(); }
 		}
 
 		internal override Bounds WorldBounds()
 		{
-			bool first = true;
-			Bounds b = new Bounds();
-			foreach (Vector2[] path in paths)
+			if (mPoints.Length == 0)
 			{
-				foreach (Vector2 p in path)
-				{
-					Vector3 w = transform.TransformPoint(new Vector3(p.x + offset.x, p.y + offset.y, 0f));
-					if (first)
-					{
-						b = new Bounds(w, Vector3.zero);
-						first = false;
-					}
-					else
-					{
-						b.Encapsulate(w);
-					}
-				}
+				return new Bounds(transform.position, Vector3.zero);
 			}
-			return first ? new Bounds(transform.position, Vector3.zero) : b;
+			Bounds b = new Bounds(transform.TransformPoint(mPoints[0]), Vector3.zero);
+			foreach (Vector2 p in mPoints)
+			{
+				b.Encapsulate(transform.TransformPoint(p));
+			}
+			return b;
 		}
-	}
-
-	public struct ContactPoint2D
-	{
-		public Vector2 point { get; set; }
-		public Collider2D collider { get; set; }
-		public Collider2D otherCollider { get; set; }
 	}
 
 	public class Collision2D
 	{
+		// the other collider
 		internal Collider2D mCollider;
-		internal Collider2D mOtherCollider;
 
-		// the other one
-		public Collider2D collider { get { return mCollider; } }
-		// this one
-		public Collider2D otherCollider { get { return mOtherCollider; } }
 		public Rigidbody2D rigidbody { get { return mCollider.attachedRigidbody; } }
-		public Rigidbody2D otherRigidbody { get { return mOtherCollider.attachedRigidbody; } }
-		public GameObject gameObject { get { return mCollider.gameObject; } }
-		public Transform transform { get { return mCollider.transform; } }
-		public Vector2 relativeVelocity { get { return Vector2.zero; } }
-
-		public ContactPoint2D[] contacts
-		{
-			get
-			{
-				ContactPoint2D c = new ContactPoint2D();
-				c.point = mCollider.bounds.center;
-				c.collider = mCollider;
-				c.otherCollider = mOtherCollider;
-				return new ContactPoint2D[] { c };
-			}
-		}
 	}
 
-	public struct RaycastHit2D
-	{
-		public Collider2D collider { get; set; }
-		public Vector2 point { get; set; }
-		public float distance { get; set; }
-		public Transform transform { get { return (object)collider == null ? null : collider.transform; } }
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return (object)hit.collider != null;
-		}
-	}
-
-	public static class Physics2D
+	internal static class Physics2D
 	{
 		sealed class Contact
 		{
@@ -355,76 +187,13 @@ namespace UnityEngine
 			contacts.Clear();
 		}
 
-		static List<Collider2D> Live()
-		{
-			List<Collider2D> list = new List<Collider2D>();
-			foreach (Object o in Engine.FindAll(typeof(Collider2D), false))
-			{
-				Collider2D c = (Collider2D)o;
-				Rigidbody2D rb = c.attachedRigidbody;
-				if (c.enabled && ((object)rb == null || rb.simulated))
-				{
-					list.Add(c);
-				}
-			}
-			return list;
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point)
-		{
-			foreach (Collider2D c in Live())
-			{
-				if (c.OverlapPoint(point))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public static Collider2D[] OverlapPointAll(Vector2 point)
-		{
-			return Live().FindAll(c => c.OverlapPoint(point)).ToArray();
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{
-			return Raycast(origin, direction, float.PositiveInfinity);
-		}
-
-		// nearest collider whose world box the ray (in x and y) crosses
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{
-			RaycastHit2D best = new RaycastHit2D();
-			Ray ray = new Ray(new Vector3(origin.x, origin.y, 0f), new Vector3(direction.x, direction.y, 0f));
-			foreach (Collider2D c in Live())
-			{
-				Bounds b = c.bounds;
-				b.extents = new Vector3(b.extents.x, b.extents.y, 1f);
-				b.center = new Vector3(b.center.x, b.center.y, 0f);
-				float d;
-				if (b.IntersectRay(ray, out d) && d <= distance && ((object)best.collider == null || d < best.distance))
-				{
-					best.collider = c;
-					best.distance = d;
-					best.point = ray.GetPoint(d);
-				}
-			}
-			return best;
-		}
-
 		static bool Overlaps(Collider2D a, Collider2D b)
 		{
-			Bounds x = a.bounds, y = b.bounds;
+			Bounds x = a.WorldBounds(), y = b.WorldBounds();
 			return x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y;
 		}
 
-		static bool IsDynamic(Rigidbody2D rb)
-		{
-			return (object)rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
-		}
-
-		// Unity's rules: a trigger pair needs a body on one side, a collision pair a dynamic body on one side
+		// Unity's rules: a trigger pair needs a body on one side, a collision pair a dynamic (not kinematic) body on one side
 		static bool Reports(Collider2D a, Collider2D b, out bool trigger)
 		{
 			Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
@@ -437,13 +206,20 @@ namespace UnityEngine
 			{
 				return (object)ra != null || (object)rb != null;
 			}
-			return IsDynamic(ra) || IsDynamic(rb);
+			return ((object)ra != null && !ra.isKinematic) || ((object)rb != null && !rb.isKinematic);
 		}
 
 		// once per Host.Step: Enter/Stay/Exit messages for the pairs whose world boxes overlap
 		internal static void Simulate()
 		{
-			List<Collider2D> live = Live();
+			List<Collider2D> live = new List<Collider2D>();
+			foreach (Object o in Engine.FindAll(typeof(Collider2D), false))
+			{
+				if (((Collider2D)o).enabled)
+				{
+					live.Add((Collider2D)o);
+				}
+			}
 			List<Contact> now = new List<Contact>();
 			for (int i = 0; i < live.Count; i++)
 			{
@@ -465,8 +241,8 @@ namespace UnityEngine
 			contacts.AddRange(now);
 			foreach (Contact c in now)
 			{
-				Contact old = before.Find(o => o.a == (object)c.a && o.b == (object)c.b && o.trigger == c.trigger);
-				Notify(c, old == null ? "Enter" : "Stay");
+				bool existed = before.Exists(o => o.a == (object)c.a && o.b == (object)c.b && o.trigger == c.trigger);
+				Notify(c, existed ? "Stay" : "Enter");
 			}
 			foreach (Contact old in before)
 			{
@@ -488,10 +264,8 @@ namespace UnityEngine
 			{
 				Collision2D ab = new Collision2D();
 				ab.mCollider = c.b;
-				ab.mOtherCollider = c.a;
 				Collision2D ba = new Collision2D();
 				ba.mCollider = c.a;
-				ba.mOtherCollider = c.b;
 				Deliver(c.a, "OnCollision" + when + "2D", ab);
 				Deliver(c.b, "OnCollision" + when + "2D", ba);
 			}

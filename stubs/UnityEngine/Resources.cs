@@ -11,15 +11,6 @@ namespace UnityEngine
 	{
 		byte[] mBytes = new byte[0];
 
-		public TextAsset()
-		{
-		}
-
-		public TextAsset(string text)
-		{
-			mBytes = Encoding.UTF8.GetBytes(text);
-		}
-
 		internal TextAsset(byte[] bytes)
 		{
 			mBytes = bytes;
@@ -42,6 +33,7 @@ namespace UnityEngine
 		}
 	}
 
+	// files under the output folder's Resources/ (src/Resources is copied there)
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -51,15 +43,10 @@ namespace UnityEngine
 			cache.Clear();
 		}
 
-		static string Root
-		{
-			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
-		}
-
 		// the file for a path given without extension, or null
 		static string FindFile(string path)
 		{
-			string full = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar));
+			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar));
 			string dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir))
 			{
@@ -69,7 +56,7 @@ namespace UnityEngine
 			foreach (string f in Directory.GetFiles(dir))
 			{
 				string n = Path.GetFileName(f);
-				if (n == file || (Path.GetFileNameWithoutExtension(n) == file && !n.EndsWith(".meta")))
+				if (n == file || Path.GetFileNameWithoutExtension(n) == file)
 				{
 					return f;
 				}
@@ -87,7 +74,8 @@ namespace UnityEngine
 			return (T)Load(path, typeof(T));
 		}
 
-		// a text file becomes a TextAsset; art the game has no data for is a blank placeholder of the asked type named after the path
+		// a file becomes a TextAsset (any extension: .txt, .sql, .json ...); art the game has no data for is a blank
+		// placeholder of the asked type named after the path (a prefab when no type is asked); a missing text is null
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string key = systemTypeInstance.FullName + ":" + path;
@@ -124,16 +112,9 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name, true);
-				Component c = go.AttachNew(type);
+				Component c = new GameObject(name, true).AttachNew(type);
 				Serialization.FillDefaults(c);
 				return c;
-			}
-			if (typeof(ScriptableObject).IsAssignableFrom(type))
-			{
-				Object so = ScriptableObject.CreateInstance(type);
-				so.name = name;
-				return so;
 			}
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
@@ -158,24 +139,20 @@ namespace UnityEngine
 			}
 			return (Object[])a;
 		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object
-		{
-			return (T[])FindObjectsOfTypeAll(typeof(T));
-		}
 	}
 
-	// kept in a file under Application.persistentDataPath, written on every change
+	// kept in the file PlayerPrefs.txt under Application.persistentDataPath, written on every change and by Save;
+	// Host.Reset reads it again
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values;
+		static Dictionary<string, int> values;
 
 		static string FilePath
 		{
 			get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); }
 		}
 
-		static Dictionary<string, object> Values
+		static Dictionary<string, int> Values
 		{
 			get
 			{
@@ -187,9 +164,10 @@ namespace UnityEngine
 			}
 		}
 
+		// lines of "key<TAB>value", the key in base64
 		internal static void Reload()
 		{
-			values = new Dictionary<string, object>();
+			values = new Dictionary<string, int>();
 			string file = FilePath;
 			if (!File.Exists(file))
 			{
@@ -198,109 +176,33 @@ namespace UnityEngine
 			foreach (string line in File.ReadAllLines(file))
 			{
 				string[] parts = line.Split('\t');
-				if (parts.Length != 3)
+				if (parts.Length == 2)
 				{
-					continue;
-				}
-				string key = Unescape(parts[1]);
-				switch (parts[0])
-				{
-					case "i":
-						values[key] = int.Parse(parts[2], CultureInfo.InvariantCulture);
-						break;
-					case "f":
-						values[key] = float.Parse(parts[2], CultureInfo.InvariantCulture);
-						break;
-					default:
-						values[key] = Unescape(parts[2]);
-						break;
+					values[Encoding.UTF8.GetString(Convert.FromBase64String(parts[0]))] = int.Parse(parts[1], CultureInfo.InvariantCulture);
 				}
 			}
-		}
-
-		static string Escape(string s)
-		{
-			return Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
-		}
-
-		static string Unescape(string s)
-		{
-			return Encoding.UTF8.GetString(Convert.FromBase64String(s));
 		}
 
 		public static void Save()
 		{
 			StringBuilder sb = new StringBuilder();
-			foreach (KeyValuePair<string, object> pair in Values)
+			foreach (KeyValuePair<string, int> pair in Values)
 			{
-				if (pair.Value is int)
-				{
-					sb.Append("i\t").Append(Escape(pair.Key)).Append('\t').Append(((int)pair.Value).ToString(CultureInfo.InvariantCulture));
-				}
-				else if (pair.Value is float)
-				{
-					sb.Append("f\t").Append(Escape(pair.Key)).Append('\t').Append(((float)pair.Value).ToString("R", CultureInfo.InvariantCulture));
-				}
-				else
-				{
-					sb.Append("s\t").Append(Escape(pair.Key)).Append('\t').Append(Escape((string)pair.Value));
-				}
-				sb.Append('\n');
+				sb.Append(Convert.ToBase64String(Encoding.UTF8.GetBytes(pair.Key))).Append('\t').Append(pair.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 			}
 			File.WriteAllText(FilePath, sb.ToString());
 		}
 
-		static void Set(string key, object value)
+		public static void SetInt(string key, int value)
 		{
 			Values[key] = value;
 			Save();
 		}
 
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
-
 		public static int GetInt(string key, int defaultValue)
 		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static string GetString(string key) { return GetString(key, ""); }
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-			{
-				Save();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
+			int v;
+			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 	}
 }

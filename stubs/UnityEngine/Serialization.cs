@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
+// the flags [NonSerialized] and [Serializable] set are what Unity reads
+#pragma warning disable SYSLIB0050
+
 namespace UnityEngine
 {
 	internal static class Serialization
@@ -15,7 +18,7 @@ namespace UnityEngine
 		internal static List<FieldInfo> SerializedFields(Type type)
 		{
 			List<FieldInfo> list = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object) && t != typeof(ScriptableObject); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -186,7 +189,8 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+		// copies the object's hierarchy with its components' serialized fields; references into the hierarchy point at the copies
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (!Object.IsAlive(original))
 			{
@@ -261,10 +265,6 @@ namespace UnityEngine
 			{
 				rt.mLocalPosition = position.Value;
 				rt.mLocalRotation = rotation.Value;
-			}
-			if ((object)parent != null)
-			{
-				rt.SetParent(parent, worldPositionStays);
 			}
 			foreach (GameObject s in sources)
 			{

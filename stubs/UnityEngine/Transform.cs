@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Vector3 mLocalPosition = Vector3.zero;
@@ -46,24 +40,18 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return (object)parentInternal == null ? mLocalScale : Vector3.Scale(parentInternal.lossyScale, mLocalScale); }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		internal Vector3 forward { get { return rotation * Vector3.forward; } }
 
+		// local point to world: own scale, rotation and position, then the parent's
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = mLocalPosition + mLocalRotation * Vector3.Scale(mLocalScale, p);
 			return (object)parentInternal == null ? local : parentInternal.TransformPoint(local);
-		}
-
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -76,44 +64,6 @@ namespace UnityEngine
 		static float Div(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			Rotate(eulerAngles, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self)
-			{
-				mLocalRotation = mLocalRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
 		}
 
 		public Transform parent
@@ -167,7 +117,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root
+		internal Transform root
 		{
 			get
 			{
@@ -185,52 +135,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public int GetSiblingIndex()
-		{
-			return (object)parentInternal == null ? 0 : parentInternal.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)parentInternal == null)
-			{
-				return;
-			}
-			List<Transform> list = parentInternal.children;
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; (object)t != null; t = t.parentInternal)
-			{
-				if ((object)t == (object)p)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-			{
-				c.SetParent(null, true);
-			}
 		}
 
 		// direct children, "a/b" walks down; inactive children included
@@ -255,11 +159,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public Transform FindChild(string n)
-		{
-			return Find(n);
 		}
 
 		public IEnumerator GetEnumerator()

@@ -10,28 +10,22 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerExitHandler : IEventSystemHandler
+	public interface IPointerExitHandler
 	{
 		void OnPointerExit(PointerEventData eventData);
 	}
 
-	public interface IPointerClickHandler : IEventSystemHandler
+	public interface IPointerClickHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
 	}
 
 	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
-		public int pointerId { get; set; }
 	}
 }

@@ -99,13 +99,14 @@ public class FirstScriptsTests : TestBase
 		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
 
 		Host.Step();
-		Host.TouchBegin(centre);
+		Host.TouchBegin(0, centre);
 		Host.Step();
 		Host.Step();
-		Host.TouchMove(centre + new Vector2(0, Screen.height * 0.2f));
-		Host.MousePosition = centre + new Vector2(0, Screen.height * 0.2f);
+		Vector2 moved = new Vector2(centre.x, centre.y + Screen.height * 0.1f);
+		Host.TouchMove(0, moved);
+		Host.MousePosition = moved;
 		Host.Step();
-		Host.TouchEnd();
+		Host.TouchEnd(0);
 		Host.Step();
 		Assert.Equal(new[] { "Down", "Stationary", "Move", "Up" }, target.events);
 
@@ -125,7 +126,7 @@ public class FirstScriptsTests : TestBase
 		Set(manager, "touchEventCameraList", new List<TouchEventCamera> { managed, own });
 
 		Host.Step();
-		Host.TouchBegin(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.TouchBegin(0, new Vector2(Screen.width / 2, Screen.height / 2));
 		Host.Step();
 		// once from the managed camera through the manager, once from the other camera's own Update
 		Assert.Equal(new[] { "Down", "Down" }, target.events);
@@ -133,7 +134,7 @@ public class FirstScriptsTests : TestBase
 		managed.gameObject.SetActive(false);
 		target.events.Clear();
 		Set(manager, "touchEventCameraList", new List<TouchEventCamera> { own });
-		Host.TouchBegin(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.TouchBegin(0, new Vector2(Screen.width / 2, Screen.height / 2));
 		Host.Step();
 		Assert.Equal(new[] { "Down" }, target.events);
 	}
