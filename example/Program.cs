@@ -1,23 +1,32 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
-// The host's part: creates the game's first objects as the engine would load them and runs the frame loop.
+// Starts the server stand-in and the game as the engine would, loads the town and prints what the screen shows.
 public static class Program
 {
 	public static int Main()
 	{
-		GameObject root = new GameObject("Rain");
-		RainDrop drop = new GameObject("Drop").AddComponent<RainDrop>();
-		drop.transform.parent = root.transform;
-		Rain rain = root.AddComponent<Rain>();
-		typeof(Rain).GetField("dropBase", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(rain, drop);
-		UILabel label = new GameObject("Label").AddComponent<UILabel>();
-		label.gameObject.AddComponent<LabelEraseNewLine>();
-		label.text = "Welcome\nto\ntown";
-
+		Boot.StartServer();
+		Boot.StartGame();
 		Host.Run(1f);
-		Console.WriteLine("label: " + label.text);
-		Console.WriteLine("rain drops falling: " + UnityEngine.Object.FindObjectsOfType<RainDrop>().Length);
-		return 0;
+
+		SceneManager2.instance.Load("Cage");
+		Host.Run(3f);
+
+		Heart heart = UnityEngine.Object.FindObjectOfType<Heart>();
+		int hearts = heart.transform.Cast<Transform>().Count(t => t.name.StartsWith("heart_") && !t.name.StartsWith("heart_frame") && t.gameObject.activeSelf);
+		Console.WriteLine("device id: " + Global.deviceId);
+		Console.WriteLine("scene: " + Application.loadedLevelName);
+		Console.WriteLine("lives shown: " + hearts);
+		Console.WriteLine("coins: " + SaveData.instance.data.coinNum + ", diamonds: " + SaveData.instance.data.diamondPoint);
+		foreach (Exception e in Host.Errors)
+		{
+			Console.WriteLine("error: " + e.Message);
+		}
+
+		SaveData.instance.Save();
+		Boot.server.Stop();
+		return Host.Errors.Count == 0 ? 0 : 1;
 	}
 }

@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+
+// The start: device id, save and database, scene loading with its fades
+public class StartTests : TestBase
+{
+	[Fact]
+	public void DeviceIdIsMadeOnceAndKept()
+	{
+		StartGame();
+		string id = Global.deviceId;
+		Assert.False(string.IsNullOrEmpty(id));
+		Assert.Same(MainManager.instance, Global.mono);
+		Assert.False(string.IsNullOrEmpty(Global.country));
+
+		Restart();
+		Assert.Equal(id, Global.deviceId);
+	}
+
+	[Fact]
+	public void SavedValuesAreThereAfterANewStart()
+	{
+		StartGame();
+		SaveData.instance.data.coinNum = 1234;
+		SaveData.instance.Save();
+
+		Restart();
+		Assert.Equal(1234, SaveData.instance.data.coinNum);
+	}
+
+	[Fact]
+	public void SceneLoadFadesOutChangesSceneAndFadesIn()
+	{
+		StartGame();
+		Host.Run(1f);
+		SceneManager2 fader = SceneManager2.instance;
+		Assert.Equal(0f, fader.fadeSprite.alpha);
+
+		fader.Load("Cage");
+		fader.Load("Other");
+		Host.Run(0.25f);
+		Assert.True(fader.loading.activeSelf);
+		Assert.InRange(fader.fadeSprite.alpha, 0.3f, 0.7f);
+		Assert.NotEqual("Cage", Application.loadedLevelName);
+
+		Host.Run(0.4f);
+		Assert.Equal("Cage", Application.loadedLevelName);
+		Assert.Same(Object.FindObjectOfType<SceneManager>(), Global.scene);
+		Host.Run(1f);
+		Assert.Equal(0f, fader.fadeSprite.alpha);
+		Assert.False(fader.loading.activeSelf);
+		Assert.Equal("Cage", Application.loadedLevelName);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void LoadManagerFadesReportToTheScene()
+	{
+		StartGame();
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		LoadManager load = Object.FindObjectOfType<LoadManager>();
+		load.StartFadeIn();
+		Host.Run(0.7f);
+		Assert.True(Global.scene.fadeInFinished);
+		Assert.False(load.background.enabled);
+
+		Global.scene.nextSceneName = "Cage";
+		load.StartFadeOut();
+		Host.Run(0.7f);
+		Assert.NotSame(load, Object.FindObjectOfType<LoadManager>());
+	}
+}
