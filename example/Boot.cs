@@ -65,6 +65,7 @@ public static class Boot
 		heart.heartFree = Child(heart.gameObject, "HeartFree").AddComponent<UISprite>();
 		heart.animeFilter = Child(heart.gameObject, "AnimeFilter");
 		heart.animeFilter.SetActive(false);
+		CityScene.Build(root);
 		root.SetActive(true);
 	}
 

@@ -19,6 +19,7 @@ public static class Program
 		Console.WriteLine("device id: " + Global.deviceId);
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		Console.WriteLine("lives shown: " + hearts);
+		Console.WriteLine("buildings placed: " + UnityEngine.Object.FindObjectsOfType<FurnitureManager>().Count(f => f.useItem != null));
 		Console.WriteLine("coins: " + SaveData.instance.data.coinNum + ", diamonds: " + SaveData.instance.data.diamondPoint);
 		foreach (Exception e in Host.Errors)
 		{

@@ -1,16 +1,15 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Reports purchases to AppsFlyer.
+/// AppsFlyer wrapper: reports a purchase with its price in yen.
 /// </summary>
 public static class AppsFlyerCustom
 {
 	public static void Purchase(int yen)
 	{
-		AppsFlyer.trackRichEvent("af_purchase", new Dictionary<string, string>
-		{
-			{ "af_revenue", yen.ToString() },
-			{ "af_currency", "JPY" },
-		});
+		Dictionary<string, string> eventValues = new Dictionary<string, string>();
+		eventValues.Add("af_revenue", yen.ToString());
+		eventValues.Add("af_currency", "JPY");
+		AppsFlyer.trackRichEvent("af_purchase", eventValues);
 	}
 }

@@ -31,6 +31,8 @@ public class BoxItem : MonoBehaviour
 	//配置できた (ボックスから出た)
 	public void SetSuccess()
 	{
+		// the placed row is in use again: its building runs its timers from the row
+		createFurniture.currentFurniture.SetUseItem(true);
 		CreateFurniture.AddFurnitureNum(buildingCategory, 1);
 		gameObject.SetActive(false);
 	}

@@ -55,7 +55,7 @@ public class LoadingAssetBundle : MonoBehaviour
 	private const string NumSpriteName							= "num_2_";
 
 	//フォント
-	const string FontURL = "http://203.0.113.10/ForestCity/AssetBundles/Android/assets_notosanscjkjp-black-otf";
+	static string FontURL { get { return ObveZa.MonoBehaviour.WWW.Json.URL.AssetBundleBase + "ForestCity/AssetBundles/Android/assets_notosanscjkjp-black-otf"; } }
 	const int FontVersion = 1;
 
 	void Start()

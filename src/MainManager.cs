@@ -270,6 +270,13 @@ public class MainManager : MonoBehaviour
 	{
 		saving = false;
 		DisplayFillter = false;
+		// the server's account ids for this device (the invite id the change screen shows)
+		UserStatus userStatus = jo.GetJson<UserStatus>();
+		if (userStatus != null && !string.IsNullOrEmpty(userStatus.resisteredId))
+		{
+			SaveData.instance.data.user_id = userStatus.user_id;
+			SaveData.instance.data.resisteredId = userStatus.resisteredId;
+		}
 	}
 
 	public void SaveUserStatusFailure(JsonOperation jo)
@@ -323,6 +330,8 @@ public class MainManager : MonoBehaviour
 	{
 		public string save_data;
 		public string user_name;
+		public string user_id;
+		public string resisteredId;
 	}
 
 	#endregion

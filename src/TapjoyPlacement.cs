@@ -1,12 +1,13 @@
 /// <summary>
-/// Opens Tapjoy's offer wall.
+/// Tapjoy wrapper: shows the offer wall placement.
 /// </summary>
 public static class TapjoyPlacement
 {
-	public const string OfferWall = "OfferWall";
+	//オファーウォールの配置名
+	private const string OfferWallPlacement = "OfferWall";
 
 	public static void ShowWall()
 	{
-		TJPlacement.CreatePlacement(OfferWall).ShowContent();
+		TJPlacement.CreatePlacement(OfferWallPlacement).ShowContent();
 	}
 }

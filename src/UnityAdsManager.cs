@@ -2,15 +2,18 @@ using System;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// Shows a Unity Ads video and hands its result to the caller.
+/// Unity Ads wrapper: shows a rewarded video and hands its outcome to the caller.
 /// </summary>
 public static class UnityAdsManager
 {
-	// seconds an ad may take to come up
-	public static float TimeLimit = 10f;
+	//動画の配置ID
+	private const string PlacementId = "rewardedVideo";
+
+	//動画を待つ時間 (秒)
+	public static float TimeLimit = 5f;
 
 	public static void Show(Action<ShowResult> callback)
 	{
-		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = callback });
+		Advertisement.Show(PlacementId, new ShowOptions { resultCallback = callback });
 	}
 }

@@ -26,7 +26,8 @@ public class UserData
 
 	// lives and stage items
 	public int chancePoint = 5;
-	public int playLockStage = 0;
+	// stages open to play: 35 at the start (the first unlock adds 25 from 35, later ones 15)
+	public int playLockStage = 35;
 	public int continuePoint = 0;
 	public int eventContinueTicket = 0;
 	public int hammerPoint = 0;

@@ -46,6 +46,9 @@ namespace UnityEngine
 		readonly string cacheKey;
 		readonly int cacheVersion;
 		bool mDone;
+		// the frame in which the answer was first seen: like Unity, a frame sees it from the next one on, so that
+		// isDone and progress agree within a frame
+		int doneFrame = -1;
 		byte[] mBytes = new byte[0];
 		string mError;
 		AssetBundle mBundle;
@@ -63,10 +66,22 @@ namespace UnityEngine
 			Task.Run(() => Fetch(postData));
 		}
 
-		// a GET; once done without error the url counts as cached at that version
+		// a GET; once done without error the url counts as cached at that version, and is then read from the
+		// cache without a download
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
+			if (Caching.IsVersionCached(url, version))
+			{
+				return new WWW(url);
+			}
 			return new WWW(url, null, url, version);
+		}
+
+		// done at once from the cache
+		WWW(string url)
+		{
+			this.url = url;
+			mDone = true;
 		}
 
 		async Task Fetch(byte[] postData)
@@ -111,7 +126,17 @@ namespace UnityEngine
 
 		public bool isDone
 		{
-			get { lock (gate) { return mDone; } }
+			get
+			{
+				lock (gate)
+				{
+					if (mDone && doneFrame < 0)
+					{
+						doneFrame = Time.frameCount;
+					}
+					return mDone && doneFrame < Time.frameCount;
+				}
+			}
 		}
 
 		public float progress
@@ -164,7 +189,7 @@ namespace UnityEngine
 		}
 	}
 
-	// a downloaded bundle: the stand-in cannot read Unity's format, so it lists no assets and gives blank placeholders by name
+	// a downloaded bundle: the stand-in cannot read Unity's format, so it lists one asset named after the bundle and gives blank placeholders by name
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -186,9 +211,10 @@ namespace UnityEngine
 			return o;
 		}
 
+		// one asset, named after the bundle
 		public string[] GetAllAssetNames()
 		{
-			return new string[0];
+			return new string[] { name };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -70,4 +70,35 @@ public class StartTests : TestBase
 		Host.Run(0.7f);
 		Assert.NotSame(load, Object.FindObjectOfType<LoadManager>());
 	}
+
+	[Fact]
+	public void PlaySoundPlaysItsSoundOnceThroughTheMainManager()
+	{
+		StartGame();
+		GameObject go = new GameObject("Sound");
+		go.SetActive(false);
+		PlaySound sound = go.AddComponent<PlaySound>();
+		Set(sound, "soundName", "LoginBonus");
+		Set(sound, "play", true);
+		go.SetActive(true);
+		Host.Run(0.5f);
+		Assert.Single(MainManager.instance.soundLogList, MainManager.SoundType.LoginBonus);
+		Assert.False(Get<bool>(sound, "play"));
+	}
+
+	[Fact]
+	public void ModeSelectOpensItsWindowAfterItsDelay()
+	{
+		GameObject root = new GameObject("ModeSelect");
+		root.SetActive(false);
+		ModeSelectManager mode = root.AddComponent<ModeSelectManager>();
+		mode.window = Boot.Child(root, "Window").AddComponent<MessageWindow>();
+		root.SetActive(true);
+		Host.Run(0.1f);
+		Assert.False(mode.window.gameObject.activeSelf);
+
+		Host.Run(0.2f);
+		Assert.True(mode.window.openFlag);
+		Assert.True(mode.window.gameObject.activeSelf);
+	}
 }

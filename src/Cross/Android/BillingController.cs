@@ -23,6 +23,12 @@ namespace Cross.Android
 			this.userId = userId;
 		}
 
+		// a tap on the buy button (NGUI sends OnClick)
+		void OnClick()
+		{
+			OnClickExecute();
+		}
+
 		protected virtual void OnClickExecute()
 		{
 			GoogleIABManager.purchaseSucceededEvent += PurchaseSucceeded;

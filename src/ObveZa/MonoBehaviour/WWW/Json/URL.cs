@@ -58,5 +58,8 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		public static string Register { get { return Address("Register"); } }
 		public static string SaveUserStatus { get { return Address("SaveUserStatus"); } }
 		public static string LoadUserStatus { get { return Address("LoadUserStatus"); } }
+
+		// アセットバンドル (the bundles are served from the same server)
+		public static string AssetBundleBase { get { return Address(""); } }
 	}
 }

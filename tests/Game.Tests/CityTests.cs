@@ -1,0 +1,577 @@
+using System.Collections.Generic;
+using System.Linq;
+using ORMAccess;
+using UnityEngine;
+using Xunit;
+
+// The town: the furniture shop, placing, moving, flipping and boxing buildings, the camera (issue 7);
+// construction, production, harvest, the diamond speed-up, decorations and the extension (issue 8)
+public class CityTests : TestBase
+{
+	// the shop writes price, currency and id into the shared button rows; a new start of the app has them fresh
+	readonly List<(BuyDiamondButton.CurrencyType, int, int)> buttonRows = BuyDiamondButton.itemList.Select(i => (i.currency, i.itemPrice, i.addNum)).ToList();
+
+	public CityTests()
+	{
+		TouchMove.OtherCatch = false;
+		StationaryMove.NowStationaryMove = null;
+	}
+
+	public override void Dispose()
+	{
+		for (int i = 0; i < buttonRows.Count; i++)
+		{
+			(BuyDiamondButton.itemList[i].currency, BuyDiamondButton.itemList[i].itemPrice, BuyDiamondButton.itemList[i].addNum) = buttonRows[i];
+		}
+		base.Dispose();
+	}
+
+	static void LoadTown()
+	{
+		Boot.StartServer();
+		Boot.StartGame();
+		Host.Step();
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+	}
+
+	static FurnitureManager Placed(CategoryType type, int itemNo, int identityNo = 0)
+	{
+		return Object.FindObjectsOfType<FurnitureManager>().FirstOrDefault(f => f.useItem != null && f.itemType == type && f.itemNo == itemNo && f.identityNo == identityNo);
+	}
+
+	static Tbl_User_Item Row(CategoryType type, int itemNo, int identityNo = 0)
+	{
+		return SaveData.instance.oRMAccess.GetDataItemOne(type, itemNo, identityNo);
+	}
+
+	static Vector2 ScreenOf(Vector3 localPos)
+	{
+		return CityScene.camera.WorldToScreenPoint(CityScene.furnitureParent.transform.TransformPoint(localPos));
+	}
+
+	static MessageWindow Window(GameObject parent, string name)
+	{
+		MessageWindow window = Boot.Child(parent, name).AddComponent<MessageWindow>();
+		window.label = Boot.Child(window.gameObject, "Label").AddComponent<UILabel>();
+		window.gameObject.SetActive(false);
+		return window;
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Boot.Child(parent, name).AddComponent<T>();
+	}
+
+	// the furniture shop as the town's window manager holds it: its window, the entry template with its
+	// buy button, the tabs, the confirmation and limit windows and the limit labels
+	static ShopWindow MakeShop(params BuyDiamondWindow.Category[] tabs)
+	{
+		GameObject go = Boot.Child(CityScene.ui, "ShopWindow");
+		go.SetActive(false);
+		ShopWindow shop = go.AddComponent<ShopWindow>();
+		shop.messageWindow = Window(go, "Message");
+		shop.confirmationWindow = Window(go, "Confirmation");
+		shop.limitWindow = Window(go, "Limit");
+		shop.draggablePanel = Child<UIPanel>(go, "Panel");
+		foreach (string label in new[] { "buildingLimitLabel", "cropLimitLabel", "treeLimitLabel" })
+		{
+			Set(shop, label, Child<UILabel>(go, label));
+		}
+		BuyDiamondWindow buy = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
+		buy.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
+		buy.checkWindow.messageWindow = Window(go, "CheckMessage");
+
+		ShopItem item = Child<ShopItem>(shop.draggablePanel.gameObject, "ShopItem");
+		item.shopWindow = shop;
+		item.cageManager = CityScene.cageManager;
+		item.buyDiamondButton = Child<BuyDiamondButton>(item.gameObject, "Buy");
+		item.buyDiamondButton.buyDiamondWindow = buy;
+		item.buyDiamondButton.immediateFlag = true;
+		foreach (string sprite in new[] { "recipeItemSprite", "payIcon", "createItemSprite" })
+		{
+			Set(item, sprite, Child<UISprite>(item.gameObject, sprite));
+		}
+		foreach (string label in new[] { "recipeMoneyLabel", "recipeNameLabel", "createNumLabel" })
+		{
+			Set(item, label, Child<UILabel>(item.gameObject, label));
+		}
+		Set(item, "createFurniture", CityScene.createFurniture);
+		shop.shopItemBase = item;
+
+		foreach (BuyDiamondWindow.Category category in tabs)
+		{
+			TabItem tab = Child<TabItem>(go, "Tab" + category);
+			tab.shopWindow = shop;
+			tab.category = category;
+			tab.buildingFlag = true;
+			tab.tabSprite = Child<UISprite>(tab.gameObject, "Sprite");
+			tab.newSprite = Child<UISprite>(tab.gameObject, "New");
+			shop.tabItemList.Add(tab);
+		}
+		shop.baseCategory = tabs[0];
+		shop.buildingFlag = true;
+		CityScene.cageWindowManager.shopWindow = shop;
+		go.SetActive(true);
+		Host.Step();
+		return shop;
+	}
+
+	static List<ShopItem> Entries(ShopWindow shop)
+	{
+		return shop.shopItemList.Where(i => i.gameObject.activeSelf).ToList();
+	}
+
+	// taps an entry and the confirmation's OK: the bought building is held at the screen centre
+	static FurnitureManager Buy(ShopWindow shop, int entry)
+	{
+		Entries(shop)[entry].OpenConfirmationWindow();
+		shop.SetPriceAndBuy();
+		Host.Step();
+		return CityScene.createFurniture.currentFurniture;
+	}
+
+	// a finger on the held building drags it to a town position and lifts
+	static void Drag(FurnitureManager furniture, Vector3 to)
+	{
+		Host.TouchBegin(0, ScreenOf(furniture.transform.localPosition));
+		Host.Step();
+		Host.TouchMove(0, ScreenOf(to));
+		Host.Step();
+		Host.TouchEnd(0);
+		Host.Step();
+	}
+
+	// holds a placed building until it can be moved
+	static void Hold(FurnitureManager furniture)
+	{
+		Host.TouchBegin(0, ScreenOf(furniture.transform.localPosition));
+		Host.Run(1f);
+		Host.TouchEnd(0);
+		Host.Step();
+	}
+
+	[Fact]
+	public void ATabListsItsMasterRowsWithOwnedAndLockedState()
+	{
+		LoadTown();
+		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Tree, BuyDiamondWindow.Category.Building);
+		// no tree owned: the first entry is open, the ones after it locked
+		List<ShopItem> entries = Entries(shop);
+		Assert.Equal(new[] { "50", "80", "120" }, entries.Select(e => Get<UILabel>(e, "recipeMoneyLabel").text));
+		Assert.Equal(new[] { false, true, true }, entries.Select(e => e.lockFlag));
+		Assert.DoesNotContain(entries, e => e.haveFlag);
+
+		// the building tab: the bakery (the row's item) is owned and in use
+		shop.tabItemList[1].OnClick();
+		entries = Entries(shop);
+		Assert.Equal(new[] { "100", "500", "1200" }, entries.Select(e => Get<UILabel>(e, "recipeMoneyLabel").text));
+		Assert.True(entries[0].haveFlag && entries[0].useFlag && !entries[0].lockFlag);
+		Assert.EndsWith("_on", shop.tabItemList[1].tabSprite.spriteName);
+		Assert.DoesNotContain("_on", shop.tabItemList[0].tabSprite.spriteName);
+		Assert.Equal("1/3", Get<UILabel>(shop, "buildingLimitLabel").text);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ABoughtBuildingIsPaidWhenPlacedAndComesBackThereOnANewStart()
+	{
+		LoadTown();
+		SaveData.instance.data.coinNum = 600;
+		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Building);
+		FurnitureManager cafe = Buy(shop, 1);
+		Assert.Equal(2, cafe.itemNo);
+		Assert.True(cafe.stationaryMove.catchFlag);
+
+		Drag(cafe, new Vector3(650f, -150f, 0f));
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		Assert.Equal(100, SaveData.instance.data.coinNum);
+		Tbl_User_Item row = Row(CategoryType.Building, 2);
+		Assert.Equal((int)UseFlagType.Cage, row.use_flag);
+		Assert.Equal(new[] { 630, -106 }, new[] { row.state01, row.state02 });
+		Assert.Equal(2, CreateFurniture.BuildingNum);
+		Assert.Empty(Host.Errors);
+
+		SaveData.instance.Save();
+		Restart();
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		Assert.Equal(new Vector3(630f, -106f), (Vector3)(Vector2)Placed(CategoryType.Building, 2).transform.localPosition);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AnOverlappingPositionTintsTheTileAndCannotBePlaced()
+	{
+		LoadTown();
+		FurnitureManager bakery = Placed(CategoryType.Building, 1);
+		Hold(bakery);
+		Assert.True(bakery.stationaryMove.catchFlag);
+
+		// onto the restaurant
+		Drag(bakery, new Vector3(-200f, 110f, 0f));
+		Assert.Equal(new Color(1f, 0f, 0f, 0.5f), bakery.stationaryMove.tile.color);
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		Assert.True(bakery.stationaryMove.catchFlag);
+		Assert.Equal(318, Row(CategoryType.Building, 1).state02);
+
+		// cancelled: back where it stood
+		CityScene.selectBuilding.BuildingMoveCancel();
+		Host.Step();
+		Assert.False(bakery.stationaryMove.catchFlag);
+		Assert.Equal(new Vector2(0f, 318f), (Vector2)bakery.transform.localPosition);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void FlipAndPutInTheBoxChangeTheBuildingsRow()
+	{
+		LoadTown();
+		FurnitureManager bakery = Placed(CategoryType.Building, 1);
+		Hold(bakery);
+		CityScene.selectBuilding.BuildingReverse();
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		Assert.Equal(1, Row(CategoryType.Building, 1).state08);
+		Assert.True(bakery.animationParent.transform.localScale.x < 0f);
+
+		Hold(bakery);
+		CityScene.selectBuilding.BuildingBox();
+		Host.Step();
+		Assert.Equal((int)UseFlagType.Get, Row(CategoryType.Building, 1).use_flag);
+		Assert.Null(Placed(CategoryType.Building, 1));
+		Assert.Equal(0, CreateFurniture.BuildingNum);
+
+		// taken out of the box and placed again: in use, producing
+		BoxItem boxItem = Child<BoxItem>(CityScene.ui, "BoxItem");
+		boxItem.createFurniture = CityScene.createFurniture;
+		boxItem.itemNo = 1;
+		boxItem.OnClick();
+		Host.Step();
+		bakery = CityScene.createFurniture.currentFurniture;
+		Drag(bakery, new Vector3(650f, -150f, 0f));
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		Assert.Equal(new[] { (int)UseFlagType.Cage1, 630, -106 }, new[] { Row(CategoryType.Building, 1).use_flag, Row(CategoryType.Building, 1).state01, Row(CategoryType.Building, 1).state02 });
+		Assert.Equal(1, CreateFurniture.BuildingNum);
+		Assert.True(bakery.buildingItem.restTime > 0f);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheLevelLimitStopsOneMoreBuilding()
+	{
+		StartGame();
+		SaveData.instance.data.coinNum = 5000;
+		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Building, 1, 630, -106, 1, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
+		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Building, 1, -630, -106, 2, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Building);
+		Assert.Equal("3/3", Get<UILabel>(shop, "buildingLimitLabel").text);
+
+		FurnitureManager last = CityScene.createFurniture.currentFurniture;
+		Entries(shop)[1].OpenConfirmationWindow();
+		Assert.True(shop.limitWindow.openFlag);
+		Assert.False(shop.confirmationWindow.openFlag);
+		Entries(shop)[1].SetPriceAndBuy(true);
+		Host.Step();
+		Assert.Same(last, CityScene.createFurniture.currentFurniture);
+		Assert.Equal(5000, SaveData.instance.data.coinNum);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ADragPansTheCameraWithinTheBackgroundAndAPinchZoomsWithinItsBounds()
+	{
+		LoadTown();
+		Transform camera = CityScene.camera.transform;
+		Host.TouchBegin(0, new Vector2(360f, 1100f));
+		Host.Step();
+		Host.TouchMove(0, new Vector2(460f, 1100f));
+		Host.Step();
+		Assert.Equal(-300f, camera.localPosition.x, 2);
+		Host.TouchMove(0, new Vector2(1460f, 1100f));
+		Host.Step();
+		// half of the background's width beyond the screen's at size 3: (4096 - 480 * 3) / 2
+		Assert.Equal(-1328f, camera.localPosition.x, 2);
+		Host.TouchEnd(0);
+		Host.Step();
+
+		// fingers closing zoom out, up to the town's largest size; spreading zooms in down to its least
+		Host.TouchBegin(0, new Vector2(200f, 1100f));
+		Host.TouchBegin(1, new Vector2(520f, 1100f));
+		Host.Run(0.1f);
+		Host.TouchMove(1, new Vector2(420f, 1100f));
+		Host.Step();
+		Assert.Equal(3.25f, CityScene.camera.orthographicSize, 3);
+		Host.TouchMove(1, new Vector2(1400f, 1100f));
+		Host.Step();
+		Assert.Equal(1.15f, CityScene.camera.orthographicSize, 3);
+		Host.TouchEnd(0);
+		Host.TouchEnd(1);
+		Host.Run(2f);
+		Assert.Equal(1.5f, CityScene.camera.orthographicSize, 3);
+		Assert.Empty(Host.Errors);
+	}
+
+	// a row as the shop's purchase writes it, with its timer, before the town is loaded
+	static void AddBuilding(CategoryType type, int itemNo, int identityNo, int x, int y, int restTime, UseFlagType useFlag)
+	{
+		SaveData.instance.oRMAccess.InsertDataItem(type, itemNo, x, y, identityNo, 0, 1, restTime, restTime, 0, 0, 0, useFlag);
+		SaveData.instance.AddBuildingItem(type, itemNo, identityNo, restTime, restTime, 0);
+	}
+
+	static void TapOn(FurnitureManager furniture)
+	{
+		Host.Tap(ScreenOf(furniture.transform.localPosition));
+	}
+
+	[Fact]
+	public void ANewBuildingShowsItsConstructionAndATapAfterItsTimeCompletesIt()
+	{
+		StartGame();
+		AddBuilding(CategoryType.Building, 2, 0, 630, -106, 120, UseFlagType.Cage);
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		FurnitureManager cafe = Placed(CategoryType.Building, 2);
+		Assert.True(Get<GameObject>(cafe, "constructionObject").activeSelf);
+
+		// before its time a tap only shows the meter
+		TapOn(cafe);
+		Assert.Equal((int)UseFlagType.Cage, Row(CategoryType.Building, 2).use_flag);
+		Assert.True(cafe.meterObject.activeSelf);
+		Assert.StartsWith("00:01:5", Get<UILabel>(cafe, "timeLabel").text);
+
+		Host.Run(120f);
+		Assert.False(Get<GameObject>(cafe, "constructionObject").activeSelf);
+		Assert.True(cafe.flagSpriteRenderer.gameObject.activeSelf);
+		TapOn(cafe);
+		Assert.Equal((int)UseFlagType.Cage1, Row(CategoryType.Building, 2).use_flag);
+		// production starts on the master's create time
+		Assert.Equal(300, Row(CategoryType.Building, 2).state06);
+		Assert.Equal(0, SaveData.instance.data.coinNum);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AProducingBuildingsTimerRunsDownAndATapThenCollectsItsCoinsAndRestartsIt()
+	{
+		LoadTown();
+		FurnitureManager bakery = Placed(CategoryType.Building, 1);
+		TapOn(bakery);
+		Assert.Equal(0, SaveData.instance.data.coinNum);
+
+		Host.Run(60f);
+		Assert.Equal(0f, bakery.buildingItem.restTime);
+		TapOn(bakery);
+		Assert.Equal(50, SaveData.instance.data.coinNum);
+		Assert.Equal(60f, bakery.buildingItem.restTime);
+		Assert.Equal(60, Row(CategoryType.Building, 1).state06);
+		// the header counts the coins in as they fly there
+		Assert.Equal("0", CityScene.cityHeader.coinLabel.text);
+		Host.Run(2f);
+		Assert.Equal("50", CityScene.cityHeader.coinLabel.text);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ATreesHarvestGoesToTheTownStock()
+	{
+		StartGame();
+		AddBuilding(CategoryType.Tree, 1, 0, 630, -106, 0, UseFlagType.Cage1);
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		FurnitureManager tree = Placed(CategoryType.Tree, 1);
+		TapOn(tree);
+		// three apples, and the next ones in five minutes
+		Assert.Equal(3, SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.fruit, 1));
+		Assert.Equal(300f, tree.buildingItem.restTime);
+		Assert.Empty(Host.Errors);
+	}
+
+	static ShorterWorkingWindow MakeShorterWorkingWindow()
+	{
+		GameObject go = Boot.Child(CityScene.ui, "ShorterWorkingWindow");
+		ShorterWorkingWindow window = go.AddComponent<ShorterWorkingWindow>();
+		Set(window, "messageWindow", Window(go, "Message"));
+		Set(window, "confirmsionWindow", Window(go, "Confirmation"));
+		BuyDiamondWindow buy = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
+		buy.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
+		buy.checkWindow.messageWindow = Window(go, "CheckMessage");
+		Set(window, "buyDiamondWindow", buy);
+		Set(window, "payNum", Child<UILabel>(go, "PayNum"));
+		CityScene.cageWindowManager.shorterWorkingWindow = window;
+		return window;
+	}
+
+	[Fact]
+	public void TheSpeedUpTakesADiamondAStartedTenMinutesAndFinishesTheTimer()
+	{
+		StartGame();
+		AddBuilding(CategoryType.Building, 3, 0, 630, -106, 1000, UseFlagType.Cage);
+		AddBuilding(CategoryType.Building, 3, 1, -630, -106, 1000, UseFlagType.Cage);
+		SaveData.instance.data.diamondPoint = 3;
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		ShorterWorkingWindow window = MakeShorterWorkingWindow();
+		FurnitureManager shop = Placed(CategoryType.Building, 3);
+		shop.Shortening();
+		Host.Step();
+		Assert.Equal("2", Get<UILabel>(window, "payNum").text);
+		window.ClickOk();
+		Assert.Equal(1, SaveData.instance.data.diamondPoint);
+		Assert.Equal(0f, shop.buildingItem.restTime);
+		Assert.True(Host.RunUntil(() => Boot.server.Calls.Any(c => c.Key == "InsertUserItems" && c.Value["item_category"] == "88" && c.Value["coin_type"] == "0" && c.Value["coin_after"] == "1")));
+
+		// too few diamonds: nothing is taken and the diamond check opens
+		FurnitureManager other = Placed(CategoryType.Building, 3, 1);
+		other.Shortening();
+		Host.Step();
+		window.ClickOk();
+		Assert.Equal(1, SaveData.instance.data.diamondPoint);
+		Assert.True(other.buildingItem.restTime > 900f);
+		Assert.True(Get<BuyDiamondWindow>(window, "buyDiamondWindow").checkWindow.messageWindow.openFlag);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ARestaurantsDishAndACropGoThroughTheirStages()
+	{
+		LoadTown();
+		FurnitureManager restaurant = Placed(CategoryType.Restaurant, 1);
+		FurnitureManager field = Placed(CategoryType.Crop, 1);
+		// a salad cooking, tomatoes growing
+		restaurant.buildingItem.createNo = 9;
+		restaurant.buildingItem.maxTime = restaurant.buildingItem.restTime = 120f;
+		field.buildingItem.createNo = 3;
+		field.buildingItem.maxTime = field.buildingItem.restTime = 300f;
+		Host.Step();
+		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
+		Assert.Equal("crop_3_1", field.spriteRenderer.sprite.name);
+
+		Host.Run(150f);
+		Assert.Equal("food_1", restaurant.foodSpriteRenderer.sprite.name);
+		Assert.True(restaurant.foodSpriteRenderer.gameObject.activeSelf);
+		Assert.Equal("crop_3_2", field.spriteRenderer.sprite.name);
+		TapOn(restaurant);
+		Assert.Equal(1, SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.food, 1));
+		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
+
+		Host.Run(150f);
+		Assert.Equal("crop_3_3", field.spriteRenderer.sprite.name);
+		Assert.Equal("flag_vegetables_3", field.flagSpriteRenderer.sprite.name);
+		Assert.Empty(Host.Errors);
+	}
+
+	static ExtensionManager MakeExtension()
+	{
+		GameObject go = Boot.Child(CityScene.city, "Extension");
+		go.SetActive(false);
+		ExtensionManager extension = go.AddComponent<ExtensionManager>();
+		foreach (string renderer in new[] { "grid", "ground" })
+		{
+			Set(extension, renderer, Child<SpriteRenderer>(go, renderer));
+		}
+		foreach (string child in new[] { "extensionL", "extensionR", "collider2DSEParent", "collider2DSWParent", "animalCollider2DSEParent", "animalCollider2DSWParent" })
+		{
+			Set(extension, child, Boot.Child(go, child));
+		}
+		BuyDiamondButton button = Child<BuyDiamondButton>(go, "Buy");
+		button.itemType = BuyDiamondButton.ItemType.Extension;
+		button.immediateFlag = true;
+		button.buyDiamondWindow = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
+		button.buyDiamondWindow.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
+		button.buyDiamondWindow.checkWindow.messageWindow = Window(go, "CheckMessage");
+		Set(extension, "buyDiamondButton", button);
+		Set(extension, "extensionWindow", Window(go, "ExtensionWindow"));
+		Set(extension, "notEnoughLevelWindow", Window(go, "NotEnoughLevel"));
+		Set(extension, "notEnoughLevelWindowText", Child<UILabel>(go, "NotEnoughLevelText"));
+		for (int i = 0; i < 3; i++)
+		{
+			Animator anime = Child<Animator>(go, "Anime" + i);
+			Set(anime.gameObject.AddComponent<ExtensionAnime>(), "extensionManager", extension);
+			anime.gameObject.SetActive(false);
+			Get<List<Animator>>(extension, "extensionAnimeList").Add(anime);
+		}
+		go.SetActive(true);
+		Host.Step();
+		return extension;
+	}
+
+	[Fact]
+	public void TheExtensionTakesItsCoinsAtItsLevelAndIsRefusedBelowIt()
+	{
+		LoadTown();
+		SaveData.instance.data.coinNum = 60000;
+		ExtensionManager extension = MakeExtension();
+		BuyDiamondButton buy = Get<BuyDiamondButton>(extension, "buyDiamondButton");
+
+		// level 1 may not extend: the window names the level needed
+		extension.OpenExtensionWindow();
+		Assert.True(Get<MessageWindow>(extension, "notEnoughLevelWindow").openFlag);
+		Assert.Contains("2", Get<UILabel>(extension, "notEnoughLevelWindowText").text);
+		Assert.False(Get<MessageWindow>(extension, "extensionWindow").openFlag);
+
+		SaveData.instance.data.level = 2;
+		extension.OpenExtensionWindow();
+		Assert.True(Get<MessageWindow>(extension, "extensionWindow").openFlag);
+		buy.OpenBuyWindow();
+		Host.Step();
+		Assert.Equal(55000, SaveData.instance.data.coinNum);
+		Assert.Equal(1, SaveData.instance.data.extension);
+		Assert.True(Get<List<Animator>>(extension, "extensionAnimeList")[0].gameObject.activeSelf);
+		Get<List<Animator>>(extension, "extensionAnimeList")[0].GetComponent<ExtensionAnime>().SmokeEnd();
+		Assert.Equal("ground_2", Get<SpriteRenderer>(extension, "ground").sprite.name);
+
+		// the next one needs level 4
+		extension.OpenExtensionWindow();
+		Assert.Contains("4", Get<UILabel>(extension, "notEnoughLevelWindowText").text);
+		Assert.Equal(55000, SaveData.instance.data.coinNum);
+		Assert.Empty(Host.Errors);
+	}
+
+	static DecorationManager MakeDecorations()
+	{
+		FurnitureManager template = CityScene.MakeFurnitureBase(CityScene.city, "decorationSlot", CategoryType.Decoration, ORMAccessMst.BuildingCategory.decoration);
+		template.gameObject.SetActive(false);
+		DecorationManager decorations = Child<DecorationManager>(CityScene.city, "DecorationManager");
+		decorations.decorationBase = template;
+		CityScene.cageManager.decorationManager = decorations;
+		Host.Step();
+		return decorations;
+	}
+
+	[Fact]
+	public void DecorationsInUseAreShownAtHomeAndTheVisitedTownsAtTheirPlaces()
+	{
+		StartGame();
+		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Decoration, 2, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
+		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Decoration, 3, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Get);
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		List<FurnitureManager> slots = MakeDecorations().decorationList;
+		Assert.Equal(32, slots.Count);
+		Assert.Equal(new[] { 2 }, slots.Where(d => d.gameObject.activeSelf).Select(d => d.itemNo));
+		Assert.NotNull(slots[2].useItem);
+
+		try
+		{
+			VisitManager.VisitMode = true;
+			VisitManager.userOuchiInfo = new VisitManager.UserOuchiInfo();
+			VisitManager.userOuchiInfo.decoration = new[] { new VisitManager.Decoration { id = 5, x = 100f, y = -50f } };
+			slots = MakeDecorations().decorationList;
+			Assert.Equal(5, slots.Single().itemNo);
+			Assert.True(slots[0].gameObject.activeSelf);
+			Assert.Equal(new Vector2(100f, -50f), (Vector2)slots[0].transform.localPosition);
+		}
+		finally
+		{
+			VisitManager.VisitMode = false;
+			VisitManager.userOuchiInfo = null;
+		}
+		Assert.Empty(Host.Errors);
+	}
+}

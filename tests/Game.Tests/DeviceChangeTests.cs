@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Moving the game to a new device: device A uploads its save and gets a change code, device B (a fresh data
+// folder against the same server) redeems it and receives A's save
+public class DeviceChangeTests : TestBase
+{
+	// the town with the device change screen in it, as the scene would hold it
+	static DeviceChangeCode OpenScreen()
+	{
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		GameObject root = new GameObject("DeviceChange");
+		root.SetActive(false);
+		DeviceChangeCode screen = root.AddComponent<DeviceChangeCode>();
+		screen.uiInputChangeCode = Boot.Child(root, "ChangeCodeInput").AddComponent<UIInput>();
+		screen.uiInputInvitationCode = Boot.Child(root, "InvitationInput").AddComponent<UIInput>();
+		screen.changeWindow = Window(root, "ChangeWindow");
+		screen.codeWindow = Window(root, "CodeWindow");
+		screen.errorWindow = Window(root, "ErrorWindow");
+		screen.changeCodeLabel = Label(root, "ChangeCode");
+		screen.invitationCodeLabel = Label(root, "InvitationCode");
+		screen.expirationDateLabel = Label(root, "ExpirationDate");
+		screen.errorLabel = Label(root, "Error");
+		screen.changeDesLabelList.Add(Label(root, "ChangeDes"));
+		screen.invitaionDesLabelList.Add(Label(root, "InvitationDes"));
+		screen.exampleChangeLabel = Label(root, "ExampleChange");
+		screen.exampleInvitationLabel = Label(root, "ExampleInvitation");
+		screen.expirationDateDesLabel = Label(root, "ExpirationDateDes");
+		root.SetActive(true);
+		return screen;
+	}
+
+	static JALNEDOR.ui.MessageWindow Window(GameObject parent, string name)
+	{
+		GameObject go = Boot.Child(parent, name);
+		go.SetActive(false);
+		return go.AddComponent<JALNEDOR.ui.MessageWindow>();
+	}
+
+	static UILabel Label(GameObject parent, string name)
+	{
+		return Boot.Child(parent, name).AddComponent<UILabel>();
+	}
+
+	static int CallCount(string endpoint)
+	{
+		return Boot.server.Calls.Count(c => c.Key == endpoint);
+	}
+
+	// device A: its save goes up and the code, invite id and expiry are shown; returns { invite id, code }
+	string[] DeviceAGetsCode(int coins, int diamonds)
+	{
+		StartGame();
+		SaveData.instance.data.coinNum = coins;
+		SaveData.instance.data.diamondPoint = diamonds;
+		DeviceChangeCode screen = OpenScreen();
+		int asked = CallCount("DeviceLoadChangeCode");
+
+		screen.DeviceLoadChangeCode();
+		screen.DeviceLoadChangeCode();
+		Assert.True(Host.RunUntil(() => screen.codeWindow.gameObject.activeSelf));
+		Assert.Equal(asked + 1, CallCount("DeviceLoadChangeCode"));
+		GameServer.Device account = Boot.server.Devices[Global.deviceId];
+		Assert.Equal(account.changeCode, screen.changeCodeLabel.text);
+		Assert.Equal(account.resisteredId, screen.invitationCodeLabel.text);
+		Assert.False(string.IsNullOrEmpty(screen.expirationDateLabel.text));
+		Assert.Contains("\"coinNum\":" + coins, account.saveData);
+		return new[] { screen.invitationCodeLabel.text, screen.changeCodeLabel.text };
+	}
+
+	// device B: a new install (own data folder) against the same server
+	void SwitchToDeviceB()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir + "-B");
+		Restart();
+	}
+
+	[Fact]
+	public void NewDeviceReceivesTheOldDevicesSave()
+	{
+		string[] a = DeviceAGetsCode(7777, 55);
+		string idA = Global.deviceId;
+
+		SwitchToDeviceB();
+		string idB = Global.deviceId;
+		Assert.NotEqual(idA, idB);
+		Assert.Equal(0, SaveData.instance.data.coinNum);
+		DeviceChangeCode screen = OpenScreen();
+		screen.uiInputInvitationCode.value = a[0];
+		screen.uiInputChangeCode.value = a[1];
+		screen.DeviceExecuteDeviceChange();
+		Assert.True(Host.RunUntil(() => SaveData.instance.data.coinNum == 7777));
+		Assert.Equal(55, SaveData.instance.data.diamondPoint);
+		Assert.Equal(a[0], Boot.server.Devices[idB].resisteredId);
+		Assert.False(Boot.server.Devices.ContainsKey(idA));
+
+		// the town starts again with the moved save, which is kept on the new device
+		Host.Run(2f);
+		Assert.Equal("Cage", Application.loadedLevelName);
+		Restart();
+		Assert.Equal(idB, Global.deviceId);
+		Assert.Equal(7777, SaveData.instance.data.coinNum);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void WrongOrExpiredCodeShowsItsErrorAndEmptyFieldSendsNothing()
+	{
+		string[] a = DeviceAGetsCode(500, 3);
+		SwitchToDeviceB();
+		DeviceChangeCode screen = OpenScreen();
+		int sent = CallCount("DeviceExecuteDeviceChange");
+
+		// an empty field: nothing goes out
+		screen.uiInputInvitationCode.value = a[0];
+		screen.DeviceExecuteDeviceChange();
+		Host.Run(0.5f);
+		Assert.Equal(sent, CallCount("DeviceExecuteDeviceChange"));
+
+		// a wrong code: error code 2
+		screen.uiInputChangeCode.value = a[1] + "9";
+		screen.DeviceExecuteDeviceChange();
+		Assert.True(Host.RunUntil(() => screen.errorWindow.gameObject.activeSelf));
+		Assert.Equal(LocalizationCustom.Get("458"), screen.errorLabel.text);
+
+		// the right code after its expiry: the other message
+		screen.errorWindow.Close();
+		Host.Run(0.5f);
+		Assert.False(screen.errorWindow.gameObject.activeSelf);
+		Func<DateTime> clock = Boot.server.Clock;
+		Boot.server.Clock = () => DateTime.Now.AddDays(8);
+		try
+		{
+			screen.uiInputChangeCode.value = a[1];
+			screen.DeviceExecuteDeviceChange();
+			Assert.True(Host.RunUntil(() => screen.errorWindow.gameObject.activeSelf));
+		}
+		finally
+		{
+			Boot.server.Clock = clock;
+		}
+		Assert.Equal(LocalizationCustom.Get("459"), screen.errorLabel.text);
+		Assert.Equal(sent + 2, CallCount("DeviceExecuteDeviceChange"));
+		Assert.Equal(0, SaveData.instance.data.coinNum);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void DeviceIdIsKeptInTheDatabaseAndCanBeChanged()
+	{
+		StartGame();
+		string id = Global.deviceId;
+		Assert.Equal(id, MainManager.instance.oRMAccessDeviceId.GetDeviceId());
+
+		MainManager.instance.oRMAccessDeviceId.UpdateDeviceId("moved-id");
+		Restart();
+		Assert.Equal("moved-id", Global.deviceId);
+	}
+}
