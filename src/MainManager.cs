@@ -276,6 +276,7 @@ public class MainManager : MonoBehaviour
 		{
 			SaveData.instance.data.user_id = userStatus.user_id;
 			SaveData.instance.data.resisteredId = userStatus.resisteredId;
+			SaveData.instance.Save();
 		}
 	}
 

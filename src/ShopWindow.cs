@@ -456,6 +456,7 @@ public class ShopWindow : MonoBehaviour
     private Vector2 tabPanelClipOffsetDefault;
     private Vector3 tabPanelPosDefault;
 
+    [SerializeField]
     private BuyDiamondWindow.Category tabOpenCategory;
 
     [SerializeField]

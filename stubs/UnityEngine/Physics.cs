@@ -100,7 +100,7 @@ namespace UnityEngine
 		FreezeAll = 7
 	}
 
-	// no simulation of motion: the body only decides which contacts send messages
+	// no simulation of motion: the body decides which contacts send messages, and a dynamic one is pushed out of what it hits
 	public class Rigidbody2D : Component
 	{
 		[field: SerializeField]
@@ -241,6 +241,10 @@ namespace UnityEngine
 			contacts.AddRange(now);
 			foreach (Contact c in now)
 			{
+				if (!c.trigger)
+				{
+					PushOut(c.a, c.b);
+				}
 				bool existed = before.Exists(o => o.a == (object)c.a && o.b == (object)c.b && o.trigger == c.trigger);
 				Notify(c, existed ? "Stay" : "Enter");
 			}
@@ -251,6 +255,39 @@ namespace UnityEngine
 					Notify(old, "Exit");
 				}
 			}
+		}
+
+		// a dynamic body free to move is pushed out of a collider that cannot move, the shorter way along x or y, as the solver would
+		static void PushOut(Collider2D a, Collider2D b)
+		{
+			if (!Movable(a.attachedRigidbody))
+			{
+				Collider2D t = a;
+				a = b;
+				b = t;
+			}
+			Rigidbody2D body = a.attachedRigidbody;
+			if (!Movable(body) || Movable(b.attachedRigidbody))
+			{
+				return;
+			}
+			Bounds x = a.WorldBounds(), y = b.WorldBounds();
+			float right = y.max.x - x.min.x, left = x.max.x - y.min.x, up = y.max.y - x.min.y, down = x.max.y - y.min.y;
+			bool alongX = (body.constraints & RigidbodyConstraints2D.FreezePositionX) == 0;
+			bool alongY = (body.constraints & RigidbodyConstraints2D.FreezePositionY) == 0;
+			if (alongX && (!alongY || Math.Min(right, left) < Math.Min(up, down)))
+			{
+				body.transform.position += new Vector3(right < left ? right : -left, 0f, 0f);
+			}
+			else if (alongY)
+			{
+				body.transform.position += new Vector3(0f, up < down ? up : -down, 0f);
+			}
+		}
+
+		static bool Movable(Rigidbody2D body)
+		{
+			return (object)body != null && !body.isKinematic && (body.constraints & RigidbodyConstraints2D.FreezePosition) != RigidbodyConstraints2D.FreezePosition;
 		}
 
 		static void Notify(Contact c, string when)

@@ -574,4 +574,118 @@ public class CityTests : TestBase
 		}
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void TheFeelingCheckWindowOpensTheShopOnItsTab()
+	{
+		LoadTown();
+		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Tree, BuyDiamondWindow.Category.Building);
+		Set(shop, "tabOpenCategory", BuyDiamondWindow.Category.Building);
+		FeelingCheckWindow feeling = Child<FeelingCheckWindow>(CityScene.ui, "FeelingCheckWindow");
+		Set(feeling, "messageWindow", Window(feeling.gameObject, "Message"));
+		feeling.furnitureShopWindow = shop;
+		Global.country = "US";
+		feeling.OpenWindow();
+		Host.Step();
+		Assert.Equal("Check how your cats feel", Get<MessageWindow>(feeling, "messageWindow").text);
+
+		feeling.SetTabOpen();
+		Assert.True(shop.messageWindow.openFlag);
+		Assert.Equal(new[] { "100", "500", "1200" }, Entries(shop).Select(e => Get<UILabel>(e, "recipeMoneyLabel").text));
+		Assert.EndsWith("_on", shop.tabItemList[1].tabSprite.spriteName);
+		Assert.Empty(Host.Errors);
+	}
+
+	// a town cat as the scene holds it: its sprite, the body that buildings push (CollisionCheck2DAnimal) and on
+	// the body the trigger that finds food (CollisionCheck2DFood)
+	static CatManager MakeCat(Vector3 pos)
+	{
+		GameObject go = Boot.Child(CityScene.furnitureParent, "Cat");
+		go.SetActive(false);
+		CatManager cat = go.AddComponent<CatManager>();
+		cat.catSprite = Child<SpriteRenderer>(go, "Sprite");
+		GameObject body = Boot.Child(go, "Collision");
+		body.tag = "Animal";
+		body.AddComponent<Rigidbody2D>();
+		body.AddComponent<BoxCollider2D>().size = new Vector2(40f, 40f);
+		Set(body.AddComponent<CollisionCheck2DAnimal>(), "catManager", cat);
+		BoxCollider2D reach = Child<BoxCollider2D>(body, "Food");
+		reach.isTrigger = true;
+		reach.size = new Vector2(200f, 200f);
+		Set(reach.gameObject.AddComponent<CollisionCheck2DFood>(), "catManager", cat);
+		go.transform.localScale = Vector3.one;
+		go.transform.localPosition = pos;
+		CityScene.cageManager.catList.Add(cat);
+		go.SetActive(true);
+		return cat;
+	}
+
+	[Fact]
+	public void TwoTapsOnTheGroundWithinHalfASecondSendTheCatsThere()
+	{
+		LoadTown();
+		CatManager cat = MakeCat(new Vector3(600f, -500f, 0f));
+		Vector2 ground = ScreenOf(new Vector3(-600f, -500f, 0f));
+		Host.Tap(ground);
+		Host.Run(0.6f);
+		Host.Tap(ground);
+		Assert.Equal(CatManager.MotionType.None, cat.motionType);
+		Host.Tap(ground);
+		Assert.Equal(CatManager.MotionType.Walk, cat.motionType);
+		Assert.True(cat.GetReverce());
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ABuildingPushesACatOutOfItsFootprint()
+	{
+		LoadTown();
+		FurnitureManager shop = Placed(CategoryType.Shop, 1);
+		CatManager cat = MakeCat(shop.transform.localPosition + new Vector3(150f, 30f, 0f));
+		Host.Run(0.1f);
+		// out the shorter way: right, to the edge of the shop's two-tile footprint (half width 189.9)
+		Assert.Equal(shop.transform.localPosition.x + 189.9f + 20f, cat.transform.localPosition.x, 1);
+		Assert.Equal(shop.transform.localPosition.y + 30f, cat.transform.localPosition.y, 1);
+		Assert.Equal(Vector3.zero, cat.transform.Find("Collision").localPosition);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ACatEatsTheFoodItsTriggerTouches()
+	{
+		StartGame();
+		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Food, 1, 600, -500, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
+		SceneManager2.instance.Load("Cage");
+		Host.Run(2f);
+		FurnitureManager food = Placed(CategoryType.Food, 1);
+		// clear of the food's one-tile footprint (half width 94.9), within the cat's reach
+		MakeCat(food.transform.localPosition + new Vector3(180f, 0f, 0f));
+		Host.Step();
+		Assert.Equal((int)UseFlagType.Sell, Row(CategoryType.Food, 1).use_flag);
+		Host.Step();
+		Assert.True(food == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ASwingShowsTheRoofOfItsItemAndKnowsWhenACatRidesIt()
+	{
+		LoadTown();
+		GameObject go = Boot.Child(CityScene.furnitureParent, "Swing");
+		go.SetActive(false);
+		SwingManager swing = go.AddComponent<SwingManager>();
+		swing.itemNo = 3;
+		swing.roof = Child<UISprite>(go, "Roof");
+		swing.stationaryMove = go.AddComponent<StationaryMove>();
+		swing.stationaryMove.cageManager = CityScene.cageManager;
+		go.SetActive(true);
+		Host.Step();
+		Assert.Equal("swing_3_2", swing.roof.spriteName);
+		Assert.Equal(0f, Get<float>(swing, "sePlayTime"));
+
+		MakeCat(Vector3.zero).transform.parent = go.transform;
+		Host.Step();
+		Assert.True(Get<float>(swing, "sePlayTime") > 0f);
+		Assert.Empty(Host.Errors);
+	}
 }

@@ -189,4 +189,161 @@ public class FirstScriptsTests : TestBase
 		Assert.False(EnumExtensions.HasFlag(System.IO.FileAttributes.Hidden, both));
 		Assert.Throws<System.ArgumentException>(() => EnumExtensions.HasFlag(both, System.DayOfWeek.Monday));
 	}
+
+	static ParticleSystem MakeParticle(string name, Transform parent, float lifetime, float duration)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.parent = parent;
+		ParticleSystem p = go.AddComponent<ParticleSystem>();
+		p.loop = false;
+		p.playOnAwake = false;
+		p.startLifetime = lifetime;
+		p.duration = duration;
+		return p;
+	}
+
+	[Fact]
+	public void TouchParticleBurstsAtTheTouchAndTrailsWhileHeld()
+	{
+		GameObject root = new GameObject("TouchEffect");
+		Object.DontDestroyOnLoad(root);
+		TouchParticle effect = root.AddComponent<TouchParticle>();
+		GameObject cam = new GameObject("Camera");
+		cam.transform.parent = root.transform;
+		cam.transform.position = new Vector3(0, 0, -10);
+		effect.touchCamera = cam.AddComponent<Camera>();
+		effect.activeFalse = new GameObject("ActiveFalse");
+		effect.activeFalse.transform.parent = root.transform;
+		effect.move = new GameObject("Move");
+		effect.move.transform.parent = effect.activeFalse.transform;
+		effect.sprite = effect.move.AddComponent<UISprite>();
+		effect.sprite.alpha = 0f;
+		effect.tweenScale = effect.move.AddComponent<TweenScale>();
+		effect.tweenScale.enabled = false;
+		effect.tweenScale.onFinished.Add(new EventDelegate(effect.EndTween));
+		effect.particle = MakeParticle("Tap", root.transform, 1f, 1f);
+		effect.particle.gameObject.SetActive(true);
+		effect.particleBase = MakeParticle("Trail", root.transform, 2f, 0.5f);
+		Vector2 point = new Vector2(432, 768);
+
+		// outside the stage select scene a touch shows nothing
+		Host.TouchBegin(0, point);
+		Host.Step();
+		Assert.Equal(0f, effect.sprite.alpha);
+		List<ParticleSystem> pool = Get<List<ParticleSystem>>(effect, "particleList");
+		Assert.Equal(20, pool.Count);
+		Assert.Equal("Particle_19", pool[19].name);
+
+		Application.LoadLevel("StageSelect000");
+		Host.TouchEnd(0);
+		Host.Step();
+		Host.Step();
+		Assert.False(effect.activeFalse.activeSelf);
+		Host.TouchBegin(0, point);
+		Host.Step();
+		Assert.True(effect.activeFalse.activeSelf);
+		Assert.Equal(0.75f, effect.sprite.alpha);
+		Assert.True(effect.particle.isPlaying);
+		Assert.Equal(0.5625f, effect.move.transform.position.x, 2);
+		Assert.Equal(1f, effect.move.transform.position.y, 3);
+
+		// the trail starts once the tap burst is half through its life
+		Host.Run(0.3f);
+		Assert.DoesNotContain(pool, p => p.isPlaying);
+		Host.Run(0.7f);
+		Assert.Equal(0f, effect.sprite.alpha);
+		Assert.True(pool[0].isPlaying);
+		Assert.Equal(0.5625f, pool[0].transform.position.x, 2);
+		Assert.Contains(pool, p => !p.isPlaying);
+
+		// after the finger lifts the effect stays up until every burst has died out
+		Host.TouchEnd(0);
+		Host.Step();
+		Host.Step();
+		Assert.True(effect.activeFalse.activeSelf);
+		Host.Run(3f);
+		Assert.False(effect.activeFalse.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ViewportFitsTheAnchorsSeenByTheMainCamera()
+	{
+		GameObject main = new GameObject("Main");
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0, 0, -10);
+		Camera source = main.AddComponent<Camera>();
+		GameObject go = new GameObject("Viewport");
+		Camera cam = go.AddComponent<Camera>();
+		UIViewportCustom viewport = go.AddComponent<UIViewportCustom>();
+		viewport.topLeft = new GameObject("TopLeft").transform;
+		viewport.topLeft.position = new Vector3(-1.125f, 2f, 0);
+		viewport.bottomRight = new GameObject("BottomRight").transform;
+		viewport.bottomRight.position = new Vector3(1.125f, -1f, 0);
+		viewport.fullSize = 5f;
+
+		Host.Step();
+		Assert.Equal(0.3f, cam.rect.x, 3);
+		Assert.Equal(0.4f, cam.rect.y, 3);
+		Assert.Equal(0.4f, cam.rect.width, 3);
+		Assert.Equal(0.3f, cam.rect.height, 3);
+		Assert.Equal(1.5f, cam.orthographicSize, 3);
+
+		// a portrait-shaped source viewport measures against the whole screen height
+		source.rect = new Rect(0f, 0f, 0.25f, 0.5f);
+		Host.Step();
+		Assert.Equal(0.75f, cam.orthographicSize, 3);
+		Assert.Equal(0.025f, cam.rect.x, 3);
+	}
+
+	[Fact]
+	public void BackgroundShowsOnlyWhileTheCameraFillsTheHeightFromTheTitleOn()
+	{
+		GameObject root = new GameObject("Background");
+		Object.DontDestroyOnLoad(root);
+		iOSBackground background = root.AddComponent<iOSBackground>();
+		GameObject cam = new GameObject("Camera");
+		cam.transform.parent = root.transform;
+		Camera camera = cam.AddComponent<Camera>();
+		camera.rect = new Rect(0f, 0.1f, 1f, 0.8f);
+		GameObject shown = new GameObject("Shown");
+		shown.transform.parent = root.transform;
+		Set(background, "activeCheckCamera", camera);
+		Set(background, "activeCheckObject", shown);
+
+		Host.Step();
+		Assert.True(shown.activeSelf);
+		Application.LoadLevel("Title");
+		Host.Step();
+		Assert.False(shown.activeSelf);
+		Application.LoadLevel("Town");
+		camera.rect = new Rect(0f, 0f, 1f, 1f);
+		Host.Step();
+		Assert.True(shown.activeSelf);
+	}
+
+	[Fact]
+	public void InterchangeButtonPlaysThePanelForwardsAndBack()
+	{
+		Animator animator = Make<Animator>("Panel");
+		GameObject button = new GameObject("Button");
+		button.AddComponent<InterchangeButton>();
+		Set(button.GetComponent<InterchangeButton>(), "animator", animator);
+
+		button.SendMessage("OpenInterchange");
+		Assert.Equal(1f, animator.GetFloat("MovementSpeed"));
+		Host.Run(0.5f);
+		// closing half way reverses from where it is
+		button.SendMessage("OpenInterchange");
+		Assert.Equal(-1f, animator.GetFloat("MovementSpeed"));
+		Assert.Equal(0.5f, animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 2);
+
+		button.SendMessage("OpenInterchange");
+		Host.Run(1f);
+		// closing from the end restarts the state at its end
+		button.SendMessage("OpenInterchange");
+		Assert.Equal(-1f, animator.GetFloat("MovementSpeed"));
+		Assert.Equal(1f, animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
+	}
 }

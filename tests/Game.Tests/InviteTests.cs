@@ -230,4 +230,22 @@ public class InviteTests : TestBase
 		Assert.Empty(TwitterApp.posts);
 		Assert.Equal(0, Sent("Tweet", "deviceId") + Sent("LineSendMessage", "deviceId"));
 	}
+
+	[Fact]
+	public void TheSocialLoginButtonsLabelFollowsTheLanguage()
+	{
+		GameObject go = new GameObject("SocialLogin");
+		go.SetActive(false);
+		SocialLoginButton button = go.AddComponent<SocialLoginButton>();
+		button.facebookActive = Boot.Child(go, "Active");
+		button.facebookLabel = Label(go, "Label");
+		go.SetActive(true);
+		Global.country = "US";
+		Host.Step();
+		Assert.Equal("Log in with Facebook", button.facebookLabel.text);
+		Global.country = "JP";
+		Host.Step();
+		Assert.Equal("Facebookでログイン", button.facebookLabel.text);
+		Assert.Empty(Host.Errors);
+	}
 }
