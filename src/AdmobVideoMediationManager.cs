@@ -2,14 +2,11 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Rewarded video through the ad mediation. There is no ad network here: a shown video ends at
-/// once, rewarded when rewardResult is true (a test may set it).
+/// Rewarded video through AdMob's mediation: the reward action runs when a video was watched to
+/// the end.
 /// </summary>
 public class AdmobVideoMediationManager : MonoBehaviour
 {
-	// the outcome of the next video
-	public bool rewardResult = true;
-
 	// called when a video was watched to the end
 	private Action rewardAction;
 
@@ -20,9 +17,12 @@ public class AdmobVideoMediationManager : MonoBehaviour
 
 	public void Show()
 	{
-		if (rewardResult && rewardAction != null)
+		AdMobRewardedVideo.Show(watched =>
 		{
-			rewardAction();
-		}
+			if (watched && rewardAction != null)
+			{
+				rewardAction();
+			}
+		});
 	}
 }

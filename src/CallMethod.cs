@@ -7,11 +7,6 @@ using System;
 [Serializable]
 public class CallMethod : Cross.CallMethod
 {
-	// for the serializer
-	public CallMethod()
-	{
-	}
-
 	public CallMethod(GameObject target, string methodName, string param) : base(target, methodName, param)
 	{
 	}

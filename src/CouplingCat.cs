@@ -5,5 +5,4 @@ using System;
 public class CouplingCat
 {
 	public int catNo;
-	public int identityNo;
 }

@@ -14,26 +14,22 @@ public class DiamondShop : MonoBehaviour
 	{
 		public string productId;
 		public int valueJP;
-		public string valueEN;
 		public int num;
 		public string descriptionJP;
 		public string descriptionEN;
 		public string itemSpriteName;
 		public int index;
-		public string saleText;
 		public bool saleFlag;
 
 		public DiamondInfo(string productId, int valueJP, string valueEN, int num, string descriptionJP, string descriptionEN, string itemSpriteName, int index, string saleText, bool saleFlag)
 		{
 			this.productId = productId;
 			this.valueJP = valueJP;
-			this.valueEN = valueEN;
 			this.num = num;
 			this.descriptionJP = descriptionJP;
 			this.descriptionEN = descriptionEN;
 			this.itemSpriteName = itemSpriteName;
 			this.index = index;
-			this.saleText = saleText;
 			this.saleFlag = saleFlag;
 		}
 	}
@@ -82,12 +78,7 @@ public class DiamondShop : MonoBehaviour
 	// the places that show the offer wall (index of TapjoyAndCARewardList)
 	public enum TapjoyPlace
 	{
-		NoLife,
-		Stage,
-		Training,
-		City,
-		DiamondShop,
-		CoinShop,
+		CoinShop = 5,
 	}
 
 	#region settings

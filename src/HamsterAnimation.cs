@@ -12,12 +12,9 @@ public class HamsterAnimation : MonoBehaviour
 	//スロットごとのアイテム数
 	public int itemNumMax;
 
-	private int[] dressItemNo = new int[(int)DressUp.Type.Max];
-
 	//スロットに表示するアイテムを変える (0で外す)
 	public void ChangeDressItemNo(DressUp.Type type, int itemNo)
 	{
-		dressItemNo[(int)type] = itemNo;
 		if ((int)type >= dressSpriteList.Count || dressSpriteList[(int)type] == null)
 		{
 			return;

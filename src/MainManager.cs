@@ -330,7 +330,6 @@ public class MainManager : MonoBehaviour
 	public class UserStatus
 	{
 		public string save_data;
-		public string user_name;
 		public string user_id;
 		public string resisteredId;
 	}

@@ -1,7 +1,6 @@
 // Master building row (mst_building).
 public class Mst_Building
 {
-	public int id { get; set; }
 	// ORMAccessMst.BuildingCategory
 	public int category { get; set; }
 	public int item_id { get; set; }

@@ -1,7 +1,6 @@
 // Master row of what a stage unlocks (mst_stage_item).
 public class Mst_StageItem
 {
-	public int id { get; set; }
 	public int stage { get; set; }
 	// 1 = a recipe
 	public int recipe { get; set; }

@@ -10,13 +10,9 @@ public class ResourcesBytesLoader : MonoBehaviour
 	public UIPanel uiPanel;
 	// 画像を表示するレンダラー
 	public SpriteRenderer spriteRenderer;
-	// 読み込んだパス
-	public string resourcesPath;
 
 	public void Set(string resourcesPath)
 	{
-		this.resourcesPath = resourcesPath;
-
 		// パネルの中に描画する
 		if (uiPanel != null)
 		{

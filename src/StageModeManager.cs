@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Puzzle stage mode: starts the chosen stage (its number, time limit and the item blocks picked
-/// in the ready window) and holds its goals for the mission window.
+/// Puzzle stage mode: starts the chosen stage (its number and the item blocks picked in the ready
+/// window) and holds its goals and time limit for the mission window.
 /// </summary>
 public class StageModeManager : MonoBehaviour
 {
@@ -12,8 +12,6 @@ public class StageModeManager : MonoBehaviour
 	{
 		//制限時間 (0なら制限なし)
 		public float maxTime;
-		//残り時間
-		public float time;
 	}
 
 	public BlockManager blockManager;
@@ -33,13 +31,11 @@ public class StageModeManager : MonoBehaviour
 	public bool play = false;
 
 	/// <summary>
-	/// Starts the stage chosen in the ready window: its number, a full time gauge, and the item
-	/// blocks picked there.
+	/// Starts the stage chosen in the ready window: its number and the item blocks picked there.
 	/// </summary>
 	public void Create()
 	{
 		stageNo = WorldManager.GetStageNumber();
-		timeGauge.time = timeGauge.maxTime;
 		if (blockManager != null)
 		{
 			blockManager.stageBlocks = new List<BlockManager.Type>(BlockManager.startCreateBlocks);

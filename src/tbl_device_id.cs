@@ -1,6 +1,5 @@
 // Row of the local device id table (tbl_device_id).
 public class tbl_device_id
 {
-	public int id { get; set; }
 	public string device_id { get; set; }
 }

@@ -14,11 +14,6 @@ namespace Cross
 		// passed to the method when not empty
 		public string param;
 
-		// for the serializer
-		public CallMethod()
-		{
-		}
-
 		public CallMethod(GameObject target, string methodName)
 		{
 			this.target = target;

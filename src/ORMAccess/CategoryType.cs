@@ -13,11 +13,7 @@ namespace ORMAccess
 		Food = 7,
 		Shop = 8,
 		Order = 9,
-		Hurdle = 10,
 		Decoration = 11,
-		Wheel = 12,
-		Slide = 13,
-		Swing = 14,
 		Sale = 15,
 		// not assigned yet
 		Max = 16,

@@ -12,18 +12,11 @@ namespace GameServer
 		public string resisteredId;
 		public DateTime insertTime;
 
-		// last request's app_ver / country_code (UtilFlags)
-		public string appVer = "";
-		public string countryCode = "";
-
 		// login bonus: the day the last bonus was given
 		public DateTime? lastBonusDay;
-		public int bonusCount;
-		public int continueBonusCount;
 
 		// post office
 		public int iconId = 1;
-		public Dictionary<string, string> stock = new Dictionary<string, string>();
 		public List<PostItem> deliveries = new List<PostItem>();
 		public List<PostItem> letters = new List<PostItem>();
 
@@ -44,7 +37,6 @@ namespace GameServer
 		// the device's save (SaveUserStatus) and its change code
 		public string saveData;
 		public string userName = "";
-		public DateTime? saveTime;
 		public string changeCode;
 		public DateTime changeCodeExpiration;
 	}

@@ -23,21 +23,13 @@ namespace GameServer
 
 		// the server's clock (login bonus days, sale times, change code expiry)
 		public Func<DateTime> Clock = () => DateTime.Now;
-		// how long an issued change code stays good
-		public TimeSpan ChangeCodeLifetime = TimeSpan.FromDays(7);
 		// what a filled post office request pays the helper (in the thank-you letter)
 		public int RequestRewardCoin = 100;
 		public int RequestRewardDiamond = 0;
-		// UtilFlags' roulette_haba_type (1 = equal percentages shown)
-		public int RouletteHabaType = 1;
-		// the server's own lists (Sales: made at the first LoadMstSale unless a test sets it)
+		// the sale list (made at the first LoadMstSale unless a test sets it)
 		public List<Sale> Sales;
-		public List<InviteReward> InviteRewards;
-		public List<WheelGameRow> WheelGames;
-		// asset-bundle files served at any address holding "/AssetBundles/" (path after it -> bytes),
-		// then from this folder when set
+		// asset-bundle files served at any address holding "/AssetBundles/" (path after it -> bytes)
 		public Dictionary<string, byte[]> AssetFiles = new Dictionary<string, byte[]>();
-		public string AssetDirectory;
 
 		// ---- state, read-only for tests ----
 
@@ -48,7 +40,14 @@ namespace GameServer
 		public IReadOnlyList<KeyValuePair<string, Dictionary<string, string>>> Calls { get { lock (sync) { return calls.ToList(); } } }
 
 		public string Url { get; private set; }
-		public int Port { get; private set; }
+
+		// how long an issued change code stays good
+		static readonly TimeSpan ChangeCodeLifetime = TimeSpan.FromDays(7);
+		// UtilFlags' roulette_haba_type (1 = equal percentages shown)
+		const int RouletteHabaType = 1;
+		// the server's own lists
+		readonly List<InviteReward> InviteRewards;
+		readonly List<WheelGameRow> WheelGames;
 
 		readonly object sync = new object();
 		readonly Dictionary<string, Device> devices = new Dictionary<string, Device>();
@@ -82,7 +81,6 @@ namespace GameServer
 				{ "SetIconId", SetIconId },
 				{ "Tweet", Tweet },
 				{ "LineSendMessage", LineSendMessage },
-				{ "Register", Register },
 				{ "SaveUserStatus", SaveUserStatus },
 				{ "LoadUserStatus", LoadUserStatus },
 				{ "DeviceLoadChangeCode", DeviceLoadChangeCode },
@@ -173,7 +171,6 @@ namespace GameServer
 					continue;
 				}
 				listener = l;
-				Port = p;
 				Url = "http://127.0.0.1:" + p + "/";
 				break;
 			}
@@ -258,21 +255,9 @@ namespace GameServer
 			lock (sync)
 			{
 				byte[] bytes;
-				if (AssetFiles.TryGetValue(name, out bytes))
-				{
-					return bytes;
-				}
+				AssetFiles.TryGetValue(name, out bytes);
+				return bytes;
 			}
-			if (!string.IsNullOrEmpty(AssetDirectory))
-			{
-				string root = Path.GetFullPath(AssetDirectory);
-				string file = Path.GetFullPath(Path.Combine(root, name));
-				if (file.StartsWith(root, StringComparison.Ordinal) && File.Exists(file))
-				{
-					return File.ReadAllBytes(file);
-				}
-			}
-			return null;
 		}
 
 		// ---- request fields: query string, then url-encoded or multipart body ----
@@ -440,8 +425,6 @@ namespace GameServer
 		object UtilFlags(Dictionary<string, string> f)
 		{
 			Device device = Dev(Get(f, "device_id"));
-			device.appVer = Get(f, "app_ver");
-			device.countryCode = Get(f, "country_code");
 			DateTime today = Now().Date;
 			int bonus = 0;
 			int renzoku = 0;
@@ -449,8 +432,6 @@ namespace GameServer
 			{
 				bonus = 1;
 				renzoku = device.lastBonusDay == today.AddDays(-1) ? 1 : 0;
-				device.continueBonusCount = renzoku == 1 ? device.continueBonusCount + 1 : 1;
-				device.bonusCount++;
 				device.lastBonusDay = today;
 			}
 			return new Dictionary<string, object>
@@ -531,19 +512,19 @@ namespace GameServer
 		object InsertUserItems(Dictionary<string, string> f)
 		{
 			Dev(Get(f, "device_id")).userItems.Add(Record(f));
-			return new Dictionary<string, object> { { "result", 1 } };
+			return new Dictionary<string, object>();
 		}
 
 		object InsertUserAction(Dictionary<string, string> f)
 		{
 			Dev(Get(f, "device_id")).userActions.Add(Record(f));
-			return new Dictionary<string, object> { { "result", 1 } };
+			return new Dictionary<string, object>();
 		}
 
 		object InsertUserAction2(Dictionary<string, string> f)
 		{
 			Dev(Get(f, "device_id")).userActions2.Add(Record(f));
-			return new Dictionary<string, object> { { "result", 1 } };
+			return new Dictionary<string, object>();
 		}
 
 		// post office: the device asks for an item in a slot (a new ask replaces its open ask there)
@@ -560,7 +541,7 @@ namespace GameServer
 			item.coin = RequestRewardCoin;
 			item.diamond = RequestRewardDiamond;
 			requests.Add(item);
-			return CheckList(new PostItem[0], new PostItem[0], 1);
+			return new Dictionary<string, object>();
 		}
 
 		// the open requests of other devices that this device can fill (its stock strings
@@ -571,8 +552,7 @@ namespace GameServer
 			HashSet<int> owned = new HashSet<int>();
 			foreach (string key in new[] { "fruit", "vegetables", "food" })
 			{
-				device.stock[key] = Get(f, key);
-				foreach (string entry in device.stock[key].Split(','))
+				foreach (string entry in Get(f, key).Split(','))
 				{
 					string[] pair = entry.Split('_');
 					int mstId;
@@ -645,7 +625,7 @@ namespace GameServer
 		{
 			Device device = Dev(Get(f, "deviceId"));
 			device.iconId = GetInt(f, "iconId");
-			return CheckList(new PostItem[0], new PostItem[0], 1);
+			return new Dictionary<string, object>();
 		}
 
 		// counts the device's posts per type
@@ -670,32 +650,16 @@ namespace GameServer
 			return new Dictionary<string, object> { { "count", count } };
 		}
 
-		// the device's account: user id and invite id
-		object Register(Dictionary<string, string> f)
-		{
-			Device device = Dev(Get(f, "device_id"));
-			return new Dictionary<string, object>
-			{
-				{ "user_id", device.userId },
-				{ "resisteredId", device.resisteredId },
-				{ "insertTime", device.insertTime },
-				{ "eof", true },
-			};
-		}
-
 		// stores the device's save (save_data) and the player's name (user_name)
 		object SaveUserStatus(Dictionary<string, string> f)
 		{
 			Device device = Dev(Get(f, "device_id"));
 			device.saveData = Get(f, "save_data");
 			device.userName = Get(f, "user_name");
-			device.saveTime = Now();
 			return new Dictionary<string, object>
 			{
-				{ "isComplete", true },
 				{ "user_id", device.userId },
 				{ "resisteredId", device.resisteredId },
-				{ "eof", true },
 			};
 		}
 
@@ -706,10 +670,8 @@ namespace GameServer
 			return new Dictionary<string, object>
 			{
 				{ "save_data", device.saveData ?? "" },
-				{ "user_name", device.userName ?? "" },
 				{ "user_id", device.userId },
 				{ "resisteredId", device.resisteredId },
-				{ "eof", true },
 			};
 		}
 
@@ -786,12 +748,7 @@ namespace GameServer
 		{
 			Device device = Dev(Get(f, "device_id"));
 			device.purchases.Add(Record(f));
-			return new Dictionary<string, object>
-			{
-				{ "isComplete", true },
-				{ "purchaseNum", device.purchases.Count },
-				{ "eof", true },
-			};
+			return new Dictionary<string, object>();
 		}
 	}
 }

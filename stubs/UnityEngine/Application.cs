@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal string sceneName;
 
 		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0.9f; } }
 
 		// false holds a scene load at 90% until set true again
 		public bool allowSceneActivation { get; set; } = true;
@@ -129,20 +128,11 @@ namespace UnityEngine
 		}
 	}
 
-	// a portrait phone screen (the game lays out for 480x800 portrait); Host.SetScreen changes it
+	// a portrait phone screen (the game lays out for 480x800 portrait)
 	public static class Screen
 	{
-		internal static int mWidth = 720;
-		internal static int mHeight = 1280;
-
-		public static int width { get { return mWidth; } }
-		public static int height { get { return mHeight; } }
-
-		internal static void Clear()
-		{
-			mWidth = 720;
-			mHeight = 1280;
-		}
+		public static int width { get { return 720; } }
+		public static int height { get { return 1280; } }
 	}
 
 	// quiet unless the environment variable GAME_LOG is set (then to standard error)

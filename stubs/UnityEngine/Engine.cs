@@ -8,26 +8,9 @@ namespace UnityEngine
 {
 	internal static class Engine
 	{
-		internal sealed class PendingInvoke
-		{
-			internal MonoBehaviour owner;
-			internal string methodName;
-			internal float time;
-			internal float repeatRate;
-
-			internal PendingInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
-			{
-				this.owner = owner;
-				this.methodName = methodName;
-				this.time = time;
-				this.repeatRate = repeatRate;
-			}
-		}
-
 		// every scene GameObject (children included), in creation order
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static readonly List<Object> destroys = new List<Object>();
 		internal static bool inStep;
 
@@ -40,7 +23,6 @@ namespace UnityEngine
 		{
 			objects.Clear();
 			behaviours.Clear();
-			invokes.Clear();
 			destroys.Clear();
 			Coroutines.all.Clear();
 			inStep = false;
@@ -250,39 +232,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void RunInvokes()
-		{
-			foreach (PendingInvoke p in invokes.ToArray())
-			{
-				if (p.time > Time.time || !invokes.Contains(p))
-				{
-					continue;
-				}
-				if (p.owner.isDestroyed)
-				{
-					invokes.Remove(p);
-					continue;
-				}
-				if (p.repeatRate >= 0f)
-				{
-					p.time += p.repeatRate > 0f ? p.repeatRate : Time.deltaTime;
-				}
-				else
-				{
-					invokes.Remove(p);
-				}
-				MethodInfo m = FindLifecycle(p.owner.GetType(), p.methodName);
-				if (m != null)
-				{
-					Invoke(p.owner, m, new object[0]);
-				}
-				else
-				{
-					Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.methodName + " couldn't be called.");
-				}
-			}
-		}
-
 		// ---- destroy ----
 
 		internal static void QueueDestroy(Object obj)
@@ -395,7 +344,6 @@ namespace UnityEngine
 			if ((object)b != null)
 			{
 				behaviours.Remove(b);
-				invokes.RemoveAll(i => i.owner == (object)b);
 				Coroutines.Stop(b, co => true);
 			}
 		}
@@ -473,19 +421,6 @@ namespace UnityEngine
 			}
 			CheckReceiver(received, name, go, options);
 			return received;
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject g in Engine.Subtree(go))
-			{
-				if (g.activeInHierarchy)
-				{
-					received |= Send(g, name, value, hasValue, SendMessageOptions.DontRequireReceiver);
-				}
-			}
-			CheckReceiver(received, name, go, options);
 		}
 
 		internal static void CheckReceiver(bool received, string name, GameObject go, SendMessageOptions options)

@@ -161,15 +161,6 @@ namespace UnityEngine
 		}
 
 		// active objects only
-		public T GetComponentInChildren<T>()
-		{
-			foreach (Component c in Engine.ComponentsInChildren(this, typeof(T), false))
-			{
-				return (T)(object)c;
-			}
-			return default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -217,21 +208,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			Messages.Send(this, methodName, null, false, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			Messages.Broadcast(this, methodName, parameter, true, options);
 		}
 
 		// active objects only; "a/b/c" walks a path from an object named "a"

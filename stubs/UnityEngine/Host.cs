@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public const float FrameTime = 1f / 30f;
+		const float FrameTime = 1f / 30f;
 
 		// scene builders by name, run by Application.LoadLevel / LoadLevelAsync
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
@@ -32,7 +32,6 @@ namespace UnityEngine
 				Engine.RunStarts();
 				Physics2D.Simulate();
 				Engine.RunUpdates("Update");
-				Engine.RunInvokes();
 				Coroutines.Run();
 				Engine.RunUpdates("LateUpdate");
 				Engine.RunDestroys();
@@ -97,7 +96,6 @@ namespace UnityEngine
 			Errors.Clear();
 			Time.Clear();
 			Input.Clear();
-			Screen.Clear();
 			Application.Clear();
 			PlayerPrefs.Reload();
 			Resources.Clear();
@@ -105,7 +103,7 @@ namespace UnityEngine
 			Physics2D.Clear();
 		}
 
-		// ---- touches: a change is seen by the next Step; Began/Moved become Stationary, Ended/Canceled go away after it ----
+		// ---- touches: a change is seen by the next Step; Began/Moved become Stationary, Ended goes away after it ----
 
 		public static void TouchBegin(int fingerId, Vector2 position)
 		{
@@ -122,17 +120,6 @@ namespace UnityEngine
 			Input.SetTouch(fingerId, null, TouchPhase.Ended);
 		}
 
-		public static void TouchCancel(int fingerId)
-		{
-			Input.SetTouch(fingerId, null, TouchPhase.Canceled);
-		}
-
-		// replaces all touches as they are for the next Step
-		public static void SetTouches(params Touch[] touches)
-		{
-			Input.SetTouches(touches);
-		}
-
 		// finger down, one Step, finger up, one Step
 		public static void Tap(Vector2 position)
 		{
@@ -147,14 +134,7 @@ namespace UnityEngine
 		// where Input.mousePosition points (touches move it too, as on a phone)
 		public static Vector3 MousePosition
 		{
-			get { return Input.mousePosition; }
 			set { Input.mousePositionValue = value; }
-		}
-
-		public static void SetScreen(int width, int height)
-		{
-			Screen.mWidth = width;
-			Screen.mHeight = height;
 		}
 	}
 }

@@ -51,23 +51,13 @@ namespace UnityEngine
 			mousePositionValue = touch.position;
 		}
 
-		internal static void SetTouches(Touch[] touches)
-		{
-			current.Clear();
-			current.AddRange(touches);
-			if (touches.Length > 0)
-			{
-				mousePositionValue = touches[0].position;
-			}
-		}
-
-		// after a frame: Began/Moved hold still, Ended/Canceled go away
+		// after a frame: Began/Moved hold still, Ended goes away
 		internal static void EndFrame()
 		{
 			for (int i = current.Count - 1; i >= 0; i--)
 			{
 				Touch t = current[i];
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+				if (t.phase == TouchPhase.Ended)
 				{
 					current.RemoveAt(i);
 					continue;

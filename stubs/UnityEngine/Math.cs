@@ -271,7 +271,6 @@ namespace UnityEngine
 			mExtents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return mCenter; } }
 		public Vector3 min { get { return mCenter - mExtents; } }
 		public Vector3 max { get { return mCenter + mExtents; } }
 
@@ -335,11 +334,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return mOrigin; } }
 		public Vector3 direction { get { return mDirection; } }
-
-		internal Vector3 GetPoint(float distance)
-		{
-			return mOrigin + mDirection * distance;
-		}
 	}
 
 	public static class Mathf
@@ -360,13 +354,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		// a fixed sequence from here on (for tests)
-		public static void InitState(int seed)
-		{
-			rng = new System.Random(seed);
-		}
+		static readonly System.Random rng = new System.Random();
 
 		// min and max inclusive
 		public static float Range(float min, float max)

@@ -87,17 +87,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Instantiate(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, position, rotation);
+			return Cloner.Instantiate(original);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, null, null);
+			return (T)Cloner.Instantiate(original);
 		}
 
 		// takes effect at the end of the current Host.Step (between steps: at the start of the next)
@@ -108,15 +103,6 @@ namespace UnityEngine
 				return;
 			}
 			Engine.QueueDestroy(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsAlive(obj))
-			{
-				return;
-			}
-			Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

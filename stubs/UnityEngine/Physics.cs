@@ -96,7 +96,6 @@ namespace UnityEngine
 		FreezePositionX = 1,
 		FreezePositionY = 2,
 		FreezePosition = 3,
-		FreezeRotation = 4,
 		FreezeAll = 7
 	}
 

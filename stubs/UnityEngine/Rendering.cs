@@ -88,11 +88,6 @@ namespace UnityEngine
 			startedAt = Time.time;
 		}
 
-		public void Stop()
-		{
-			playing = false;
-		}
-
 		// removes the live particles (the stand-in keeps none)
 		public void Clear()
 		{

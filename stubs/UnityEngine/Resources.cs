@@ -16,8 +16,6 @@ namespace UnityEngine
 			mBytes = bytes;
 		}
 
-		public byte[] bytes { get { return mBytes; } }
-
 		public string text
 		{
 			get

@@ -190,7 +190,7 @@ namespace UnityEngine
 	internal static class Cloner
 	{
 		// copies the object's hierarchy with its components' serialized fields; references into the hierarchy point at the copies
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if (!Object.IsAlive(original))
 			{
@@ -260,12 +260,6 @@ namespace UnityEngine
 			}
 			GameObject root = (GameObject)map[go];
 			root.name = go.name + "(Clone)";
-			Transform rt = root.transform;
-			if (position.HasValue)
-			{
-				rt.mLocalPosition = position.Value;
-				rt.mLocalRotation = rotation.Value;
-			}
 			foreach (GameObject s in sources)
 			{
 				Engine.RefreshObject((GameObject)map[s]);

@@ -130,13 +130,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		// direct children, "a/b" walks down; inactive children included
 		public Transform Find(string n)
 		{

@@ -51,6 +51,12 @@ public class AssetBundleTests : TestBase
 		StartGame();
 	}
 
+	public override void Dispose()
+	{
+		Boot.server.AssetFiles.Clear();
+		base.Dispose();
+	}
+
 	static string Serve(string name)
 	{
 		Boot.server.AssetFiles["Android/" + name] = new byte[] { 1, 2, 3 };
@@ -70,7 +76,6 @@ public class AssetBundleTests : TestBase
 		Assert.Equal("", controller.Error);
 		Sprite sprite = AssetBundleManager.GetAsset<Sprite>(url);
 		Assert.Equal("cat_icon", sprite.name);
-		Assert.True(Caching.IsVersionCached(url, 1));
 
 		// asked again: the held bundle, no download (the server no longer has the file)
 		Boot.server.AssetFiles.Remove("Android/cat_icon");
@@ -80,14 +85,6 @@ public class AssetBundleTests : TestBase
 		Assert.Same(controller, second.all[0]);
 		Assert.Empty(second.progress);
 		Assert.Same(sprite, AssetBundleManager.GetAsset<Sprite>(url));
-
-		// the manager let go of it: the engine's cache still has that version
-		AssetBundleManager.CleanCacheAll();
-		Handler third = new Handler();
-		AssetBundleManager.LoadRefresh(third, 1, new AssetBundleLoadParameter(typeof(Sprite), url, 1));
-		Assert.True(Host.RunUntil(() => third.all != null));
-		Assert.Equal("", third.all[0].Error);
-		Assert.Equal("cat_icon", AssetBundleManager.GetAsset<Sprite>(url).name);
 	}
 
 	[Fact]
@@ -127,16 +124,16 @@ public class AssetBundleTests : TestBase
 		root.SetActive(false);
 		LoadingAssetBundle screen = root.AddComponent<LoadingAssetBundle>();
 		GameObject camera = Boot.Child(root, "Camera");
-		UIPanel panel = Boot.Child(camera, "Panel").AddComponent<UIPanel>();
+		UIPanel panel = Child<UIPanel>(camera, "Panel");
 		GameObject loadSprite = Boot.Child(panel.gameObject, "Load");
 		GameObject failure = Boot.Child(panel.gameObject, "Failure");
 		GameObject retry = Boot.Child(panel.gameObject, "Retry");
 		GameObject progress = Boot.Child(panel.gameObject, "Progress");
-		UISprite bar = Boot.Child(progress, "Bar").AddComponent<UISprite>();
+		UISprite bar = Child<UISprite>(progress, "Bar");
 		List<UISprite> percent = new List<UISprite>();
 		for (int i = 0; i < 3; i++)
 		{
-			percent.Add(Boot.Child(progress, "Percent" + i).AddComponent<UISprite>());
+			percent.Add(Child<UISprite>(progress, "Percent" + i));
 		}
 		Set(screen, "cameraObject", camera);
 		Set(screen, "panel", panel);

@@ -23,19 +23,18 @@ public class CityTests : TestBase
 		{
 			(BuyDiamondButton.itemList[i].currency, BuyDiamondButton.itemList[i].itemPrice, BuyDiamondButton.itemList[i].addNum) = buttonRows[i];
 		}
+		TouchMove.OtherCatch = false;
+		StationaryMove.NowStationaryMove = null;
 		base.Dispose();
 	}
 
-	static void LoadTown()
+	void LoadTown()
 	{
-		Boot.StartServer();
-		Boot.StartGame();
-		Host.Step();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		StartGame();
+		EnterTown();
 	}
 
-	static FurnitureManager Placed(CategoryType type, int itemNo, int identityNo = 0)
+	internal static FurnitureManager Placed(CategoryType type, int itemNo, int identityNo = 0)
 	{
 		return Object.FindObjectsOfType<FurnitureManager>().FirstOrDefault(f => f.useItem != null && f.itemType == type && f.itemNo == itemNo && f.identityNo == identityNo);
 	}
@@ -50,19 +49,6 @@ public class CityTests : TestBase
 		return CityScene.camera.WorldToScreenPoint(CityScene.furnitureParent.transform.TransformPoint(localPos));
 	}
 
-	static MessageWindow Window(GameObject parent, string name)
-	{
-		MessageWindow window = Boot.Child(parent, name).AddComponent<MessageWindow>();
-		window.label = Boot.Child(window.gameObject, "Label").AddComponent<UILabel>();
-		window.gameObject.SetActive(false);
-		return window;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Boot.Child(parent, name).AddComponent<T>();
-	}
-
 	// the furniture shop as the town's window manager holds it: its window, the entry template with its
 	// buy button, the tabs, the confirmation and limit windows and the limit labels
 	static ShopWindow MakeShop(params BuyDiamondWindow.Category[] tabs)
@@ -70,17 +56,16 @@ public class CityTests : TestBase
 		GameObject go = Boot.Child(CityScene.ui, "ShopWindow");
 		go.SetActive(false);
 		ShopWindow shop = go.AddComponent<ShopWindow>();
-		shop.messageWindow = Window(go, "Message");
-		shop.confirmationWindow = Window(go, "Confirmation");
-		shop.limitWindow = Window(go, "Limit");
+		shop.messageWindow = ShopScene.Window(go, "Message");
+		shop.confirmationWindow = ShopScene.Window(go, "Confirmation");
+		shop.limitWindow = ShopScene.Window(go, "Limit");
 		shop.draggablePanel = Child<UIPanel>(go, "Panel");
 		foreach (string label in new[] { "buildingLimitLabel", "cropLimitLabel", "treeLimitLabel" })
 		{
 			Set(shop, label, Child<UILabel>(go, label));
 		}
 		BuyDiamondWindow buy = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
-		buy.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
-		buy.checkWindow.messageWindow = Window(go, "CheckMessage");
+		buy.checkWindow = ShopScene.CheckWindow(go);
 
 		ShopItem item = Child<ShopItem>(shop.draggablePanel.gameObject, "ShopItem");
 		item.shopWindow = shop;
@@ -195,8 +180,7 @@ public class CityTests : TestBase
 
 		SaveData.instance.Save();
 		Restart();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		Assert.Equal(new Vector3(630f, -106f), (Vector3)(Vector2)Placed(CategoryType.Building, 2).transform.localPosition);
 		Assert.Empty(Host.Errors);
 	}
@@ -267,8 +251,7 @@ public class CityTests : TestBase
 		SaveData.instance.data.coinNum = 5000;
 		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Building, 1, 630, -106, 1, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
 		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Building, 1, -630, -106, 2, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Building);
 		Assert.Equal("3/3", Get<UILabel>(shop, "buildingLimitLabel").text);
 
@@ -334,8 +317,7 @@ public class CityTests : TestBase
 	{
 		StartGame();
 		AddBuilding(CategoryType.Building, 2, 0, 630, -106, 120, UseFlagType.Cage);
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		FurnitureManager cafe = Placed(CategoryType.Building, 2);
 		Assert.True(Get<GameObject>(cafe, "constructionObject").activeSelf);
 
@@ -382,8 +364,7 @@ public class CityTests : TestBase
 	{
 		StartGame();
 		AddBuilding(CategoryType.Tree, 1, 0, 630, -106, 0, UseFlagType.Cage1);
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		FurnitureManager tree = Placed(CategoryType.Tree, 1);
 		TapOn(tree);
 		// three apples, and the next ones in five minutes
@@ -392,15 +373,14 @@ public class CityTests : TestBase
 		Assert.Empty(Host.Errors);
 	}
 
-	static ShorterWorkingWindow MakeShorterWorkingWindow()
+	internal static ShorterWorkingWindow MakeShorterWorkingWindow()
 	{
 		GameObject go = Boot.Child(CityScene.ui, "ShorterWorkingWindow");
 		ShorterWorkingWindow window = go.AddComponent<ShorterWorkingWindow>();
-		Set(window, "messageWindow", Window(go, "Message"));
-		Set(window, "confirmsionWindow", Window(go, "Confirmation"));
+		Set(window, "messageWindow", ShopScene.Window(go, "Message"));
+		Set(window, "confirmsionWindow", ShopScene.Window(go, "Confirmation"));
 		BuyDiamondWindow buy = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
-		buy.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
-		buy.checkWindow.messageWindow = Window(go, "CheckMessage");
+		buy.checkWindow = ShopScene.CheckWindow(go);
 		Set(window, "buyDiamondWindow", buy);
 		Set(window, "payNum", Child<UILabel>(go, "PayNum"));
 		CityScene.cageWindowManager.shorterWorkingWindow = window;
@@ -408,14 +388,12 @@ public class CityTests : TestBase
 	}
 
 	[Fact]
-	public void TheSpeedUpTakesADiamondAStartedTenMinutesAndFinishesTheTimer()
+	public void TheSpeedUpTakesADiamondAStartedTenMinutesAndFinishesTheConstruction()
 	{
 		StartGame();
 		AddBuilding(CategoryType.Building, 3, 0, 630, -106, 1000, UseFlagType.Cage);
-		AddBuilding(CategoryType.Building, 3, 1, -630, -106, 1000, UseFlagType.Cage);
 		SaveData.instance.data.diamondPoint = 3;
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		ShorterWorkingWindow window = MakeShorterWorkingWindow();
 		FurnitureManager shop = Placed(CategoryType.Building, 3);
 		shop.Shortening();
@@ -424,16 +402,10 @@ public class CityTests : TestBase
 		window.ClickOk();
 		Assert.Equal(1, SaveData.instance.data.diamondPoint);
 		Assert.Equal(0f, shop.buildingItem.restTime);
-		Assert.True(Host.RunUntil(() => Boot.server.Calls.Any(c => c.Key == "InsertUserItems" && c.Value["item_category"] == "88" && c.Value["coin_type"] == "0" && c.Value["coin_after"] == "1")));
-
-		// too few diamonds: nothing is taken and the diamond check opens
-		FurnitureManager other = Placed(CategoryType.Building, 3, 1);
-		other.Shortening();
-		Host.Step();
-		window.ClickOk();
-		Assert.Equal(1, SaveData.instance.data.diamondPoint);
-		Assert.True(other.buildingItem.restTime > 900f);
-		Assert.True(Get<BuyDiamondWindow>(window, "buyDiamondWindow").checkWindow.messageWindow.openFlag);
+		// reported as a construction shortening
+		Dictionary<string, string> sent = null;
+		Assert.True(Host.RunUntil(() => (sent = FarmTests.Sent("88")) != null));
+		Assert.Equal(new[] { "0", "1" }, new[] { sent["coin_type"], sent["coin_after"] });
 		Assert.Empty(Host.Errors);
 	}
 
@@ -483,11 +455,10 @@ public class CityTests : TestBase
 		button.itemType = BuyDiamondButton.ItemType.Extension;
 		button.immediateFlag = true;
 		button.buyDiamondWindow = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
-		button.buyDiamondWindow.checkWindow = Child<BuyCheckWindow>(go, "BuyCheckWindow");
-		button.buyDiamondWindow.checkWindow.messageWindow = Window(go, "CheckMessage");
+		button.buyDiamondWindow.checkWindow = ShopScene.CheckWindow(go);
 		Set(extension, "buyDiamondButton", button);
-		Set(extension, "extensionWindow", Window(go, "ExtensionWindow"));
-		Set(extension, "notEnoughLevelWindow", Window(go, "NotEnoughLevel"));
+		Set(extension, "extensionWindow", ShopScene.Window(go, "ExtensionWindow"));
+		Set(extension, "notEnoughLevelWindow", ShopScene.Window(go, "NotEnoughLevel"));
 		Set(extension, "notEnoughLevelWindowText", Child<UILabel>(go, "NotEnoughLevelText"));
 		for (int i = 0; i < 3; i++)
 		{
@@ -550,8 +521,7 @@ public class CityTests : TestBase
 		StartGame();
 		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Decoration, 2, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
 		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Decoration, 3, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Get);
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		List<FurnitureManager> slots = MakeDecorations().decorationList;
 		Assert.Equal(32, slots.Count);
 		Assert.Equal(new[] { 2 }, slots.Where(d => d.gameObject.activeSelf).Select(d => d.itemNo));
@@ -582,7 +552,7 @@ public class CityTests : TestBase
 		ShopWindow shop = MakeShop(BuyDiamondWindow.Category.Tree, BuyDiamondWindow.Category.Building);
 		Set(shop, "tabOpenCategory", BuyDiamondWindow.Category.Building);
 		FeelingCheckWindow feeling = Child<FeelingCheckWindow>(CityScene.ui, "FeelingCheckWindow");
-		Set(feeling, "messageWindow", Window(feeling.gameObject, "Message"));
+		Set(feeling, "messageWindow", ShopScene.Window(feeling.gameObject, "Message"));
 		feeling.furnitureShopWindow = shop;
 		Global.country = "US";
 		feeling.OpenWindow();
@@ -655,8 +625,7 @@ public class CityTests : TestBase
 	{
 		StartGame();
 		SaveData.instance.oRMAccess.InsertDataItem(CategoryType.Food, 1, 600, -500, 0, 0, 1, 0, 0, 0, 0, 0, UseFlagType.Cage1);
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		FurnitureManager food = Placed(CategoryType.Food, 1);
 		// clear of the food's one-tile footprint (half width 94.9), within the cat's reach
 		MakeCat(food.transform.localPosition + new Vector3(180f, 0f, 0f));

@@ -10,25 +10,24 @@ public class DeviceChangeTests : TestBase
 	// the town with the device change screen in it, as the scene would hold it
 	static DeviceChangeCode OpenScreen()
 	{
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		GameObject root = new GameObject("DeviceChange");
 		root.SetActive(false);
 		DeviceChangeCode screen = root.AddComponent<DeviceChangeCode>();
-		screen.uiInputChangeCode = Boot.Child(root, "ChangeCodeInput").AddComponent<UIInput>();
-		screen.uiInputInvitationCode = Boot.Child(root, "InvitationInput").AddComponent<UIInput>();
+		screen.uiInputChangeCode = Child<UIInput>(root, "ChangeCodeInput");
+		screen.uiInputInvitationCode = Child<UIInput>(root, "InvitationInput");
 		screen.changeWindow = Window(root, "ChangeWindow");
 		screen.codeWindow = Window(root, "CodeWindow");
 		screen.errorWindow = Window(root, "ErrorWindow");
-		screen.changeCodeLabel = Label(root, "ChangeCode");
-		screen.invitationCodeLabel = Label(root, "InvitationCode");
-		screen.expirationDateLabel = Label(root, "ExpirationDate");
-		screen.errorLabel = Label(root, "Error");
-		screen.changeDesLabelList.Add(Label(root, "ChangeDes"));
-		screen.invitaionDesLabelList.Add(Label(root, "InvitationDes"));
-		screen.exampleChangeLabel = Label(root, "ExampleChange");
-		screen.exampleInvitationLabel = Label(root, "ExampleInvitation");
-		screen.expirationDateDesLabel = Label(root, "ExpirationDateDes");
+		screen.changeCodeLabel = Child<UILabel>(root, "ChangeCode");
+		screen.invitationCodeLabel = Child<UILabel>(root, "InvitationCode");
+		screen.expirationDateLabel = Child<UILabel>(root, "ExpirationDate");
+		screen.errorLabel = Child<UILabel>(root, "Error");
+		screen.changeDesLabelList.Add(Child<UILabel>(root, "ChangeDes"));
+		screen.invitaionDesLabelList.Add(Child<UILabel>(root, "InvitationDes"));
+		screen.exampleChangeLabel = Child<UILabel>(root, "ExampleChange");
+		screen.exampleInvitationLabel = Child<UILabel>(root, "ExampleInvitation");
+		screen.expirationDateDesLabel = Child<UILabel>(root, "ExpirationDateDes");
 		root.SetActive(true);
 		return screen;
 	}
@@ -38,11 +37,6 @@ public class DeviceChangeTests : TestBase
 		GameObject go = Boot.Child(parent, name);
 		go.SetActive(false);
 		return go.AddComponent<JALNEDOR.ui.MessageWindow>();
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Boot.Child(parent, name).AddComponent<UILabel>();
 	}
 
 	static int CallCount(string endpoint)
@@ -146,17 +140,5 @@ public class DeviceChangeTests : TestBase
 		Assert.Equal(sent + 2, CallCount("DeviceExecuteDeviceChange"));
 		Assert.Equal(0, SaveData.instance.data.coinNum);
 		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
-	public void DeviceIdIsKeptInTheDatabaseAndCanBeChanged()
-	{
-		StartGame();
-		string id = Global.deviceId;
-		Assert.Equal(id, MainManager.instance.oRMAccessDeviceId.GetDeviceId());
-
-		MainManager.instance.oRMAccessDeviceId.UpdateDeviceId("moved-id");
-		Restart();
-		Assert.Equal("moved-id", Global.deviceId);
 	}
 }

@@ -7,30 +7,11 @@ using Xunit;
 // Crop fields (plant and harvest by dragging) and the restaurant's recipe list (cooking, paying missing materials in diamonds)
 public class FarmTests : TestBase
 {
-	static MessageWindow Window(string name)
-	{
-		MessageWindow window = Make<MessageWindow>(name);
-		window.label = Boot.Child(window.gameObject, "Label").AddComponent<UILabel>();
-		window.gameObject.SetActive(false);
-		return window;
-	}
-
-	static List<T> Children<T>(GameObject parent, string name, int count) where T : Component
-	{
-		List<T> list = new List<T>();
-		for (int i = 0; i < count; i++)
-		{
-			list.Add(Boot.Child(parent, name + i).AddComponent<T>());
-		}
-		return list;
-	}
-
 	// the recipe window as the town scene holds it, with its row template and the shared coin check window
 	static RecipeWindow MakeRecipeWindow()
 	{
 		CageWindowManager windows = CageWindowManager.Instance != null ? CageWindowManager.Instance : Make<CageWindowManager>("CageWindowManager");
-		windows.buyCheckWindow = Make<BuyCheckWindow>("BuyCheckWindow");
-		windows.buyCheckWindow.messageWindow = Window("CheckMessage");
+		windows.buyCheckWindow = ShopScene.CheckWindow(windows.gameObject);
 
 		RecipeWindow recipeWindow = Make<RecipeWindow>("RecipeWindow");
 		windows.recipeWindow = recipeWindow;
@@ -46,13 +27,13 @@ public class FarmTests : TestBase
 		Set(recipeWindow, "notEnoughMaterialSpriteList", Children<UISprite>(recipeWindow.gameObject, "Short", 4));
 		Set(recipeWindow, "notEnoughMaterialNumList", Children<UILabel>(recipeWindow.gameObject, "ShortNum", 4));
 
-		RecipeItem row = Boot.Child(recipeWindow.gameObject, "RecipeItem").AddComponent<RecipeItem>();
-		Set(row, "newLabel", Boot.Child(row.gameObject, "New").AddComponent<UILabel>());
-		row.recipeItemSprite = Boot.Child(row.gameObject, "Sprite").AddComponent<UISprite>();
-		row.recipeNameLabel = Boot.Child(row.gameObject, "Name").AddComponent<UILabel>();
-		row.recipeHaveNumLabel = Boot.Child(row.gameObject, "Have").AddComponent<UILabel>();
-		Set(row, "recipeTimeLabel", Boot.Child(row.gameObject, "Time").AddComponent<UILabel>());
-		Set(row, "recipeMoneyLabel", Boot.Child(row.gameObject, "Money").AddComponent<UILabel>());
+		RecipeItem row = Child<RecipeItem>(recipeWindow.gameObject, "RecipeItem");
+		Set(row, "newLabel", Child<UILabel>(row.gameObject, "New"));
+		row.recipeItemSprite = Child<UISprite>(row.gameObject, "Sprite");
+		row.recipeNameLabel = Child<UILabel>(row.gameObject, "Name");
+		row.recipeHaveNumLabel = Child<UILabel>(row.gameObject, "Have");
+		Set(row, "recipeTimeLabel", Child<UILabel>(row.gameObject, "Time"));
+		Set(row, "recipeMoneyLabel", Child<UILabel>(row.gameObject, "Money"));
 		row.recipeMaterialSpriteList = Children<UISprite>(row.gameObject, "Material", 4);
 		row.recipeMaterialNumList = Children<UILabel>(row.gameObject, "MaterialNum", 4);
 		row.gameObject.SetActive(false);
@@ -87,8 +68,7 @@ public class FarmTests : TestBase
 	public void CookingTakesTheMaterialsAndCoinsAndTheRestaurantServesTheDishWhenItsTimeIsUp()
 	{
 		StartGame();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		SaveData save = SaveData.instance;
 		// a salad: two carrots, one cabbage, 10 coins, 120 s
 		save.AddItemCityNew(MstItemCategory.recipe, 1);
@@ -98,7 +78,7 @@ public class FarmTests : TestBase
 		RecipeWindow recipeWindow = MakeRecipeWindow();
 
 		// a tap on the empty restaurant opens the recipe list
-		FurnitureManager restaurant = Object.FindObjectsOfType<FurnitureManager>().Single(f => f.itemType == ORMAccess.CategoryType.Restaurant && f.useItem != null);
+		FurnitureManager restaurant = CityTests.Placed(ORMAccess.CategoryType.Restaurant, 1);
 		Host.Tap(OnScreen(restaurant, -100f));
 		Host.Step();
 		RecipeItem row = recipeWindow.recipeItemList[0];
@@ -195,18 +175,18 @@ public class FarmTests : TestBase
 	{
 		GameObject go = Boot.Child(CityScene.ui, "SelectVegetables");
 		SelectVegetables picker = go.AddComponent<SelectVegetables>();
-		UIPanel panel = Boot.Child(go, "Panel").AddComponent<UIPanel>();
+		UIPanel panel = Child<UIPanel>(go, "Panel");
 		Set(picker, "panel", panel);
 		Set(picker, "camera", CityScene.camera);
 		Set(picker, "myCamera", CityScene.uiCamera);
-		Set(picker, "currentCropSprite", Boot.Child(go, "CurrentCrop").AddComponent<UISprite>());
-		UISprite background = Boot.Child(panel.gameObject, "Background").AddComponent<UISprite>();
+		Set(picker, "currentCropSprite", Child<UISprite>(go, "CurrentCrop"));
+		UISprite background = Child<UISprite>(panel.gameObject, "Background");
 		background.SetDimensions(200, 140);
 		Set(picker, "background", background);
-		SelectVegetablesButton button = Boot.Child(panel.gameObject, "Button").AddComponent<SelectVegetablesButton>();
-		Set(button, "icon", Boot.Child(button.gameObject, "Icon").AddComponent<UISprite>());
-		Set(button, "time", Boot.Child(button.gameObject, "Time").AddComponent<UILabel>());
-		Set(button, "haveNum", Boot.Child(button.gameObject, "HaveNum").AddComponent<UILabel>());
+		SelectVegetablesButton button = Child<SelectVegetablesButton>(panel.gameObject, "Button");
+		Set(button, "icon", Child<UISprite>(button.gameObject, "Icon"));
+		Set(button, "time", Child<UILabel>(button.gameObject, "Time"));
+		Set(button, "haveNum", Child<UILabel>(button.gameObject, "HaveNum"));
 		Set(picker, "selectVegetablesButtonBase", button);
 		return picker;
 	}
@@ -228,8 +208,7 @@ public class FarmTests : TestBase
 	// the town with the seed picker; its two crop fields
 	static List<FurnitureManager> StartTown()
 	{
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		MakeSeedPicker();
 		Host.Step();
 		return Object.FindObjectsOfType<FurnitureManager>().Where(f => f.itemType == ORMAccess.CategoryType.Crop && f.useItem != null).OrderBy(f => f.identityNo).ToList();
@@ -302,15 +281,8 @@ public class FarmTests : TestBase
 	{
 		StartGame();
 		List<FurnitureManager> fields = StartTown();
-		ShorterWorkingWindow shorter = Boot.Child(CityScene.ui, "ShorterWorkingWindow").AddComponent<ShorterWorkingWindow>();
-		Set(shorter, "messageWindow", Window("ShorterMessage"));
-		Set(shorter, "confirmsionWindow", Window("ShorterConfirmation"));
-		BuyDiamondWindow buy = Make<BuyDiamondWindow>("BuyDiamondWindow");
-		buy.checkWindow = Make<BuyCheckWindow>("BuyCheckWindow");
-		buy.checkWindow.messageWindow = Window("CheckMessage");
-		Set(shorter, "buyDiamondWindow", buy);
-		Set(shorter, "payNum", Make<UILabel>("PayNum"));
-		CageWindowManager.Instance.shorterWorkingWindow = shorter;
+		ShorterWorkingWindow shorter = CityTests.MakeShorterWorkingWindow();
+		BuyDiamondWindow buy = Get<BuyDiamondWindow>(shorter, "buyDiamondWindow");
 		Host.Tap(OnScreen(fields[0], -150f));
 		Host.Step();
 		// corn grows for 900 s: two diamonds

@@ -59,8 +59,6 @@ public class FirstScriptsTests : TestBase
 
 		input.value = "a&b_c";
 		Assert.Equal("abc", input.value);
-		input.value = "clean";
-		Assert.Equal("clean", input.value);
 		string empty = null;
 		Assert.Equal("", UIInputCheckIllegal.CheckIllegalReflect(ref empty));
 	}

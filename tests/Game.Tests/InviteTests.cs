@@ -8,29 +8,38 @@ using Xunit;
 // the reward tiers, sharing the invite id, and the tweet and LINE buttons with their lives
 public class InviteTests : TestBase
 {
+	// the plugins' switches and the region are statics: a new start of the app has them as they were
+	public override void Dispose()
+	{
+		(TwitterApp.installed, TwitterApp.result, LineApp.installed, LineApp.result) = (false, "-1", false, "-1");
+		SocialConnector.lastText = null;
+		Global.country = null;
+		base.Dispose();
+	}
+
 	// the invite window as the scene holds it: code entry, reward rows, meter
 	static InviteManager Open()
 	{
 		GameObject root = new GameObject("Invite");
 		root.SetActive(false);
 		InviteManager invite = root.AddComponent<InviteManager>();
-		invite.input = Boot.Child(root, "Input").AddComponent<UIInput>();
+		invite.input = Child<UIInput>(root, "Input");
 		invite.messageWindow = Window(root, "CodeWindow");
-		invite.titleText = Label(root, "Title");
-		invite.defaultText = Label(root, "Default");
-		invite.errorLabel = Label(root, "Error");
-		Set(invite, "inviteNumLabel", Label(root, "InviteNum"));
-		Set(invite, "inviteDescriptionLabel", Label(root, "Description"));
-		Set(invite, "inviteMeter", Boot.Child(root, "Meter").AddComponent<UISprite>());
+		invite.titleText = Child<UILabel>(root, "Title");
+		invite.defaultText = Child<UILabel>(root, "Default");
+		invite.errorLabel = Child<UILabel>(root, "Error");
+		Set(invite, "inviteNumLabel", Child<UILabel>(root, "InviteNum"));
+		Set(invite, "inviteDescriptionLabel", Child<UILabel>(root, "Description"));
+		Set(invite, "inviteMeter", Child<UISprite>(root, "Meter"));
 		Set(invite, "inviteRewardWindow", Window(root, "RewardWindow"));
 		GameObject panel = Boot.Child(root, "Panel");
 		Set(invite, "draggablePanel", panel);
-		InviteRewardIndex row = Boot.Child(panel, "Row").AddComponent<InviteRewardIndex>();
-		row.itemNameLabel = Label(row.gameObject, "Name");
-		row.getCountLabel = Label(row.gameObject, "Count");
-		row.getRankLabel = Label(row.gameObject, "Rank");
-		row.clearLabel = Label(row.gameObject, "Clear");
-		row.icon = Boot.Child(row.gameObject, "Icon").AddComponent<UISprite>();
+		InviteRewardIndex row = Child<InviteRewardIndex>(panel, "Row");
+		row.itemNameLabel = Child<UILabel>(row.gameObject, "Name");
+		row.getCountLabel = Child<UILabel>(row.gameObject, "Count");
+		row.getRankLabel = Child<UILabel>(row.gameObject, "Rank");
+		row.clearLabel = Child<UILabel>(row.gameObject, "Clear");
+		row.icon = Child<UISprite>(row.gameObject, "Icon");
 		Set(invite, "rewardIndexBase", row);
 		root.SetActive(true);
 		return invite;
@@ -41,11 +50,6 @@ public class InviteTests : TestBase
 		GameObject go = Boot.Child(parent, name);
 		go.SetActive(false);
 		return go.AddComponent<JALNEDOR.ui.MessageWindow>();
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Boot.Child(parent, name).AddComponent<UILabel>();
 	}
 
 	static int Sent(string endpoint, string deviceField)
@@ -167,9 +171,9 @@ public class InviteTests : TestBase
 		go.SetActive(false);
 		T button = go.AddComponent<T>();
 		Set(button, "limit", limit);
-		Set(button, "buttonLabel", Label(go, "Label"));
+		Set(button, "buttonLabel", Child<UILabel>(go, "Label"));
 		errorWindow = Window(go, "ErrorWindow");
-		errorLabel = Label(go, "ErrorLabel");
+		errorLabel = Child<UILabel>(go, "ErrorLabel");
 		Set(button, "errorWindow", errorWindow);
 		Set(button, "errorLabel", errorLabel);
 		go.SetActive(true);
@@ -238,7 +242,7 @@ public class InviteTests : TestBase
 		go.SetActive(false);
 		SocialLoginButton button = go.AddComponent<SocialLoginButton>();
 		button.facebookActive = Boot.Child(go, "Active");
-		button.facebookLabel = Label(go, "Label");
+		button.facebookLabel = Child<UILabel>(go, "Label");
 		go.SetActive(true);
 		Global.country = "US";
 		Host.Step();

@@ -9,6 +9,7 @@ public class LivesAndAdsTests : TestBase
 	public override void Dispose()
 	{
 		Cross.Android.Ad.AdManager.IsLoaded = true;
+		AdMobRewardedVideo.watched = true;
 		base.Dispose();
 	}
 
@@ -16,8 +17,7 @@ public class LivesAndAdsTests : TestBase
 	Heart LoadCage()
 	{
 		StartGame();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		return Object.FindObjectOfType<Heart>();
 	}
 
@@ -38,10 +38,10 @@ public class LivesAndAdsTests : TestBase
 		List<UISprite> flying = new List<UISprite>();
 		for (int i = 0; i < 5; i++)
 		{
-			flying.Add(Boot.Child(heart.gameObject, "BuyHeart" + i).AddComponent<UISprite>());
+			flying.Add(Child<UISprite>(heart.gameObject, "BuyHeart" + i));
 		}
 		Set(heart, "buyHeartList", flying);
-		Set(heart, "buyHeartParticle", Boot.Child(heart.gameObject, "BuyParticle").AddComponent<ParticleSystem>());
+		Set(heart, "buyHeartParticle", Child<ParticleSystem>(heart.gameObject, "BuyParticle"));
 
 		GameObject shop = new GameObject("Shop");
 		BuyDiamondWindow buy = ShopScene.BuyWindow(shop);
@@ -103,9 +103,9 @@ public class LivesAndAdsTests : TestBase
 		v.collider = v.buttonObject.AddComponent<BoxCollider>();
 		GameObject timeObject = Boot.Child(v.buttonObject, "Time");
 		v.timeLabel = timeObject.AddComponent<UILabel>();
-		MessageWindow info = Boot.Child(root, "Info").AddComponent<MessageWindow>();
+		MessageWindow info = Child<MessageWindow>(root, "Info");
 		info.gameObject.SetActive(false);
-		v.gauge = Boot.Child(info.gameObject, "Gauge").AddComponent<UISprite>();
+		v.gauge = Child<UISprite>(info.gameObject, "Gauge");
 		Set(v.button, "heartType", DiamondShop.HeartType.Heart);
 		Set(v.button, "buttonObject", v.buttonObject);
 		Set(v.button, "boxCollider", v.collider);
@@ -179,7 +179,7 @@ public class LivesAndAdsTests : TestBase
 		StartVideos();
 		VideoButton v = BuildVideoButton();
 		v.button.OpenInfo();
-		MainManager.instance.admobVideoMediationManager.rewardResult = false;
+		AdMobRewardedVideo.watched = false;
 		v.button.gameObject.SendMessage("OnClick");
 		Host.RunUntil(() => false, 0.5f);
 		Assert.Equal(0, DiamondShop.GetHeartNum(DiamondShop.HeartType.Heart));
@@ -192,11 +192,11 @@ public class LivesAndAdsTests : TestBase
 		GameObject root = new GameObject("NoLifeWindow");
 		root.SetActive(false);
 		NoLifeWindow noLife = root.AddComponent<NoLifeWindow>();
-		noLife.noLifeWindow = Boot.Child(root, "Window").AddComponent<MessageWindow>();
+		noLife.noLifeWindow = Child<MessageWindow>(root, "Window");
 		noLife.noLifeWindow.gameObject.SetActive(false);
-		noLife.titleLabel = Boot.Child(root, "Title").AddComponent<UILabel>();
-		noLife.facebookButtonLabel = Boot.Child(root, "Facebook").AddComponent<UILabel>();
-		noLife.tweetButtonLabel = Boot.Child(root, "Tweet").AddComponent<UILabel>();
+		noLife.titleLabel = Child<UILabel>(root, "Title");
+		noLife.facebookButtonLabel = Child<UILabel>(root, "Facebook");
+		noLife.tweetButtonLabel = Child<UILabel>(root, "Tweet");
 		noLife.moreObject = Boot.Child(root, "More");
 		noLife.tapJoyObject = Boot.Child(root, "Tapjoy");
 		noLife.appButton = Boot.Child(root, "App");

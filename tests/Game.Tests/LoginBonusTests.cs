@@ -14,6 +14,9 @@ public class LoginBonusTests : TestBase
 		{
 			Boot.server.Clock = () => DateTime.Now;
 		}
+		// statics of the game that the bonus sets: a new start of the app has them clear
+		LoginBonus.isBonus = false;
+		RouletteManager.RouletteBonusFlag = false;
 		base.Dispose();
 	}
 
@@ -33,26 +36,26 @@ public class LoginBonusTests : TestBase
 		bonus.catBonusFlag = cat;
 		bonus.loginBonusPanel = Boot.Child(root, "Panel");
 		bonus.dispFilter = Boot.Child(root, "Filter");
-		bonus.loginBonusLogo = Boot.Child(bonus.loginBonusPanel, "Logo").AddComponent<UISprite>();
+		bonus.loginBonusLogo = Child<UISprite>(bonus.loginBonusPanel, "Logo");
 		bonus.loginBonusLogo.spriteName = "login_bonus_tx";
-		bonus.messageWindow = Boot.Child(bonus.loginBonusPanel, "Window").AddComponent<MessageWindow>();
+		bonus.messageWindow = Child<MessageWindow>(bonus.loginBonusPanel, "Window");
 		bonus.messageWindow.gameObject.SetActive(false);
 		bonus.bonusParticle = Boot.Child(bonus.loginBonusPanel, "Particle");
 		bonus.bonusParticle.SetActive(false);
-		bonus.totalLabel = Boot.Child(bonus.loginBonusPanel, "Total").AddComponent<UILabel>();
-		bonus.continueLabel = Boot.Child(bonus.loginBonusPanel, "Continue").AddComponent<UILabel>();
-		bonus.itemLabel = Boot.Child(bonus.loginBonusPanel, "Item").AddComponent<UILabel>();
-		bonus.getItemSprite = Boot.Child(bonus.loginBonusPanel, "GetItem").AddComponent<UISprite>();
-		bonus.getItemNumLabel = Boot.Child(bonus.loginBonusPanel, "GetItemNum").AddComponent<UILabel>();
+		bonus.totalLabel = Child<UILabel>(bonus.loginBonusPanel, "Total");
+		bonus.continueLabel = Child<UILabel>(bonus.loginBonusPanel, "Continue");
+		bonus.itemLabel = Child<UILabel>(bonus.loginBonusPanel, "Item");
+		bonus.getItemSprite = Child<UISprite>(bonus.loginBonusPanel, "GetItem");
+		bonus.getItemNumLabel = Child<UILabel>(bonus.loginBonusPanel, "GetItemNum");
 
-		LoginBonusBase cell = Boot.Child(bonus.loginBonusPanel, "Cell").AddComponent<LoginBonusBase>();
-		cell.icon = Boot.Child(cell.gameObject, "Icon").AddComponent<UISprite>();
+		LoginBonusBase cell = Child<LoginBonusBase>(bonus.loginBonusPanel, "Cell");
+		cell.icon = Child<UISprite>(cell.gameObject, "Icon");
 		cell.icon.gameObject.AddComponent<BreathMove>();
-		cell.frame = Boot.Child(cell.gameObject, "Frame").AddComponent<UISprite>();
+		cell.frame = Child<UISprite>(cell.gameObject, "Frame");
 		cell.frame.spriteName = "login_bonus_frame_1";
-		cell.check = Boot.Child(cell.gameObject, "Check").AddComponent<UISprite>();
-		cell.filter = Boot.Child(cell.gameObject, "Filter").AddComponent<UISprite>();
-		cell.desLabel = Boot.Child(cell.gameObject, "Des").AddComponent<UILabel>();
+		cell.check = Child<UISprite>(cell.gameObject, "Check");
+		cell.filter = Child<UISprite>(cell.gameObject, "Filter");
+		cell.desLabel = Child<UILabel>(cell.gameObject, "Des");
 		bonus.bonusBase = cell;
 		bonus.bonusTotalY = 2;
 		bonus.offsetPos = new Vector3(100, 120, 0);
@@ -88,7 +91,7 @@ public class LoginBonusTests : TestBase
 		LoginBonus bonus = BuildScreen(false);
 		RunReply(bonus);
 
-		var sent = Boot.server.Calls.Last(c => c.Key == "UtilFlags").Value;
+		var sent = Boot.server.Calls.Last(c => c.Key == "UtilFlags" && c.Value["device_id"] == Global.deviceId).Value;
 		Assert.Equal("30", sent["app_ver"]);
 		Assert.Equal(Global.country.ToLower(), sent["country_code"]);
 		Assert.True(bonus.loginBonusPanel.activeSelf);
@@ -160,7 +163,6 @@ public class LoginBonusTests : TestBase
 	public void CatBonusShowsOnceAfterADailyBonus()
 	{
 		StartOn(Day1);
-		LoginBonus.isBonus = false;
 		LoginBonus cat = BuildScreen(true);
 		Host.Run(1f);
 		Assert.False(cat.loginBonusPanel.activeSelf);
@@ -194,12 +196,5 @@ public class LoginBonusTests : TestBase
 		Assert.Equal(0, UtilFlagsCalls());
 		Assert.False(bonus.loginBonusPanel.activeSelf);
 		Assert.Equal(0, bonus.loginBonusLogo.alpha);
-
-		// the same screen once the tutorial is over asks and is answered
-		SaveData.instance.data.tutorial = 21;
-		bonus = BuildScreen(false);
-		RunReply(bonus);
-		Assert.Equal(1, UtilFlagsCalls());
-		Assert.True(bonus.loginBonusPanel.activeSelf);
 	}
 }

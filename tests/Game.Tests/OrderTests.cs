@@ -7,34 +7,10 @@ using Xunit;
 // The cats' order board (accepting, advancing, the diamond shortcut, the reward) and the emergency order
 public class OrderTests : TestBase
 {
-	static MessageWindow Window(string name)
-	{
-		MessageWindow window = Make<MessageWindow>(name);
-		window.label = Boot.Child(window.gameObject, "Label").AddComponent<UILabel>();
-		window.gameObject.SetActive(false);
-		return window;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Boot.Child(parent, name).AddComponent<T>();
-	}
-
-	static List<T> Children<T>(GameObject parent, string name, int count) where T : Component
-	{
-		List<T> list = new List<T>();
-		for (int i = 0; i < count; i++)
-		{
-			list.Add(Child<T>(parent, name + i));
-		}
-		return list;
-	}
-
 	static BuyDiamondWindow DiamondCheck()
 	{
 		BuyDiamondWindow buy = Make<BuyDiamondWindow>("BuyDiamondWindow");
-		buy.checkWindow = Make<BuyCheckWindow>("BuyCheckWindow");
-		buy.checkWindow.messageWindow = Window("CheckMessage");
+		buy.checkWindow = ShopScene.CheckWindow(buy.gameObject);
 		return buy;
 	}
 
@@ -144,10 +120,9 @@ public class OrderTests : TestBase
 	public void StepsDoneByCoinsAndDiamondsPayTheRewardOnceAndANewCatComes()
 	{
 		StartGame();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		SaveData save = SaveData.instance;
-		FurnitureManager bakery = Object.FindObjectsOfType<FurnitureManager>().Single(f => f.itemType == ORMAccess.CategoryType.Building && f.useItem != null);
+		FurnitureManager bakery = CityTests.Placed(ORMAccess.CategoryType.Building, 1);
 		Vector2 onBakery = CityScene.camera.WorldToScreenPoint(bakery.transform.parent.TransformPoint(bakery.transform.localPosition + new Vector3(0f, 100f, 0f)));
 		OrderManager manager = MakeOrderBoard();
 		Host.Step();

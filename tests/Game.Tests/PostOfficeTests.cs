@@ -41,7 +41,7 @@ public class PostOfficeTests : TestBase
 		List<RequestItem> slots = Get<List<RequestItem>>(post, "requestItemList");
 		for (int i = 0; i < 4; i++)
 		{
-			RequestItem slot = Boot.Child(root, "Slot" + i).AddComponent<RequestItem>();
+			RequestItem slot = Child<RequestItem>(root, "Slot" + i);
 			Part<BoxCollider>(slot, "boxCllider");
 			foreach (string name in new[] { "selectObject", "lockObject", "conditionObject", "requestObject" })
 			{
@@ -75,7 +75,7 @@ public class PostOfficeTests : TestBase
 
 	static T Part<T>(Component owner, string field) where T : Component
 	{
-		T part = Boot.Child(owner.gameObject, field).AddComponent<T>();
+		T part = Child<T>(owner.gameObject, field);
 		Set(owner, field, part);
 		return part;
 	}

@@ -25,9 +25,25 @@ public class PurchaseTests : TestBase
 		return Boot.server.Devices[Global.deviceId].userItems;
 	}
 
+	// the building row of the shared table, as it was before the test
+	BuyDiamondButton.Item row = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.Building];
+	(BuyDiamondButton.CurrencyType, int, int)? rowBefore;
+
+	// the shop's row fills the shared table entry before a buy, as ShopItem does: a bed for 100 coins
+	BuyDiamondButton CoinRow()
+	{
+		rowBefore = (row.currency, row.itemPrice, row.addNum);
+		(row.currency, row.itemPrice, row.addNum) = (BuyDiamondButton.CurrencyType.Coin, 100, 1);
+		return ShopScene.BuyButton(shop, buy, BuyDiamondButton.ItemType.Building);
+	}
+
 	public override void Dispose()
 	{
 		GoogleIAB.answerPaid = false;
+		if (rowBefore != null)
+		{
+			(row.currency, row.itemPrice, row.addNum) = rowBefore.Value;
+		}
 		base.Dispose();
 	}
 
@@ -37,9 +53,9 @@ public class PurchaseTests : TestBase
 		OpenShop();
 		SaveData.instance.data.diamondPoint = 100;
 		BuyDiamondButton button = ShopScene.BuyButton(shop, buy, BuyDiamondButton.ItemType.ContinueTicket);
-		PossessionItem possession = Boot.Child(shop, "Possession").AddComponent<PossessionItem>();
-		possession.itemSprite = Boot.Child(possession.gameObject, "Sprite").AddComponent<UISprite>();
-		possession.possessionLabel = Boot.Child(possession.gameObject, "Label").AddComponent<UILabel>();
+		PossessionItem possession = Child<PossessionItem>(shop, "Possession");
+		possession.itemSprite = Child<UISprite>(possession.gameObject, "Sprite");
+		possession.possessionLabel = Child<UILabel>(possession.gameObject, "Label");
 		Host.Step();
 		Assert.Equal("25", button.priceLabel.text);
 		Assert.Equal("x0", possession.possessionLabel.text);
@@ -83,10 +99,7 @@ public class PurchaseTests : TestBase
 
 		// in direct mode a coin shortfall replays the coin button's message: the coin shop opens
 		int rows = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Building).Count;
-		// the shop's row fills the shared table entry before a buy, as ShopItem does
-		BuyDiamondButton.Item row = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.Building];
-		(row.currency, row.itemPrice, row.addNum) = (BuyDiamondButton.CurrencyType.Coin, 100, 1);
-		BuyDiamondButton bed = ShopScene.BuyButton(shop, buy, BuyDiamondButton.ItemType.Building);
+		BuyDiamondButton bed = CoinRow();
 		bed.directFlag = true;
 		bed.gameObject.SendMessage("OnClick");
 		buy.yesButton.SendMessage("OnClick");
@@ -103,10 +116,7 @@ public class PurchaseTests : TestBase
 		OpenShop();
 		SaveData.instance.data.coinNum = 150;
 		int rows = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Building).Count;
-		// the shop's row fills the shared table entry before a buy, as ShopItem does
-		BuyDiamondButton.Item row = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.Building];
-		(row.currency, row.itemPrice, row.addNum) = (BuyDiamondButton.CurrencyType.Coin, 100, 1);
-		BuyDiamondButton bed = ShopScene.BuyButton(shop, buy, BuyDiamondButton.ItemType.Building);
+		BuyDiamondButton bed = CoinRow();
 		bed.gameObject.SendMessage("OnClick");
 		Assert.Equal("coin", buy.currencySprite.spriteName);
 		buy.yesButton.SendMessage("OnClick");
@@ -127,13 +137,13 @@ public class PurchaseTests : TestBase
 	public void CoinShopExchangesDiamondsForCoins()
 	{
 		OpenShop();
-		CoinShop coinShop = Boot.Child(shop, "CoinShop").AddComponent<CoinShop>();
-		DiamondShopItem row = Boot.Child(coinShop.gameObject, "CoinShopItem").AddComponent<DiamondShopItem>();
-		row.itemSprite = Boot.Child(row.gameObject, "Sprite").AddComponent<UISprite>();
-		row.saleSprite = Boot.Child(row.gameObject, "Sale").AddComponent<UISprite>();
-		row.addNumLabel = Boot.Child(row.gameObject, "Num").AddComponent<UILabel>();
-		row.velueLabel = Boot.Child(row.gameObject, "Value").AddComponent<UILabel>();
-		row.descriptionLabel = Boot.Child(row.gameObject, "Description").AddComponent<UILabel>();
+		CoinShop coinShop = Child<CoinShop>(shop, "CoinShop");
+		DiamondShopItem row = Child<DiamondShopItem>(coinShop.gameObject, "CoinShopItem");
+		row.itemSprite = Child<UISprite>(row.gameObject, "Sprite");
+		row.saleSprite = Child<UISprite>(row.gameObject, "Sale");
+		row.addNumLabel = Child<UILabel>(row.gameObject, "Num");
+		row.velueLabel = Child<UILabel>(row.gameObject, "Value");
+		row.descriptionLabel = Child<UILabel>(row.gameObject, "Description");
 		coinShop.CoinShopItemBase = row;
 		coinShop.buySuccessWindow = ShopScene.Window(shop, "Success");
 		coinShop.diamondShopWindow = ShopScene.Window(shop, "DiamondShop");
@@ -195,7 +205,7 @@ public class PurchaseTests : TestBase
 	public void PaidStoreAddsTheDiamondPackAndReportsIt()
 	{
 		OpenShop();
-		BillingControllerCustom pack = Boot.Child(shop, "Diamond1").AddComponent<BillingControllerCustom>();
+		BillingControllerCustom pack = Child<BillingControllerCustom>(shop, "Diamond1");
 		pack.BillingProductId = BillingProductId.diamond1;
 		SaveData.instance.data.diamondPoint = 5;
 		Host.Step();

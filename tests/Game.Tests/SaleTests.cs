@@ -46,24 +46,24 @@ public class SaleTests : TestBase
 		Set(manager, "messageWindow", ShopScene.Window(go, "SaleWindow"));
 		Set(manager, "successWindow", ShopScene.Window(go, "SuccessWindow"));
 		Set(manager, "saleButton", Boot.Child(go, "SaleButton"));
-		Set(manager, "saleImage", Boot.Child(go, "SaleImage").AddComponent<UISprite>());
-		Set(manager, "restTimeButtonLabel", Boot.Child(go, "ButtonTime").AddComponent<UILabel>());
+		Set(manager, "saleImage", Child<UISprite>(go, "SaleImage"));
+		Set(manager, "restTimeButtonLabel", Child<UILabel>(go, "ButtonTime"));
 		Set(manager, "buyDiamondWindow", buy);
 		Set(manager, "buyDiamondButtonDummy", ShopScene.BuyButton(go, buy, BuyDiamondButton.ItemType.Max));
 		foreach (string label in new[] { "beforeLabel", "afterLabel", "offLabel", "restTimeLabel", "dateLabel" })
 		{
-			Set(manager, label, Boot.Child(go, label).AddComponent<UILabel>());
+			Set(manager, label, Child<UILabel>(go, label));
 		}
 		List<UISprite> sprites = new List<UISprite>();
 		List<UILabel> names = new List<UILabel>();
 		List<UILabel> nums = new List<UILabel>();
 		for (int i = 0; i < 3; i++)
 		{
-			UISprite sprite = Boot.Child(go, "Item" + i).AddComponent<UISprite>();
+			UISprite sprite = Child<UISprite>(go, "Item" + i);
 			sprite.atlas = MainManager.instance.catAtlasList.normalSprite.atlas;
 			sprites.Add(sprite);
-			names.Add(Boot.Child(go, "Name" + i).AddComponent<UILabel>());
-			nums.Add(Boot.Child(go, "Num" + i).AddComponent<UILabel>());
+			names.Add(Child<UILabel>(go, "Name" + i));
+			nums.Add(Child<UILabel>(go, "Num" + i));
 		}
 		Set(manager, "spriteList", sprites);
 		Set(manager, "nameList", names);

@@ -6,23 +6,10 @@ using Xunit;
 // Help, the album, the level meter, name entry, the city and race tutorials, dust and the dress-up cells
 public class ScreensTests : TestBase
 {
-	static T C<T>(GameObject parent, string name) where T : Component
-	{
-		return Boot.Child(parent, name).AddComponent<T>();
-	}
-
-	static MessageWindow Window(string name)
-	{
-		MessageWindow window = Make<MessageWindow>(name);
-		window.label = C<UILabel>(window.gameObject, "Label");
-		window.gameObject.SetActive(false);
-		return window;
-	}
-
 	static ResourcesBytesLoader Loader()
 	{
 		ResourcesBytesLoader loader = Make<ResourcesBytesLoader>("Paper");
-		loader.spriteRenderer = C<SpriteRenderer>(loader.gameObject, "Sprite");
+		loader.spriteRenderer = Child<SpriteRenderer>(loader.gameObject, "Sprite");
 		return loader;
 	}
 
@@ -30,10 +17,10 @@ public class ScreensTests : TestBase
 	static NameInputWindow MakeNameInput()
 	{
 		NameInputWindow name = Make<NameInputWindow>("NameInputWindow");
-		name.inputName = C<UIInput>(name.gameObject, "Input");
+		name.inputName = Child<UIInput>(name.gameObject, "Input");
 		UIInputCheckIllegal check = name.inputName.gameObject.AddComponent<UIInputCheckIllegal>();
 		name.inputName.onChange.Add(new EventDelegate(check.CheckIllegal));
-		name.titleText = C<UILabel>(name.gameObject, "Title");
+		name.titleText = Child<UILabel>(name.gameObject, "Title");
 		name.window = Window("NameWindow");
 		return name;
 	}
@@ -54,9 +41,9 @@ public class ScreensTests : TestBase
 		GameObject root = new GameObject("CityTutorial");
 		root.SetActive(false);
 		t.tutorial = root.AddComponent<CityTutorial>();
-		t.message = C<UILabel>(root, "Message");
+		t.message = Child<UILabel>(root, "Message");
 		t.fingers = Boot.Child(root, "Fingers");
-		t.finger = C<UISprite>(t.fingers, "Finger");
+		t.finger = Child<UISprite>(t.fingers, "Finger");
 		t.paper = Boot.Child(root, "PaperTutorial");
 		t.paper.SetActive(false);
 		t.loader = Loader();
@@ -107,7 +94,7 @@ public class ScreensTests : TestBase
 		Assert.Equal((int)CityTutorial.Place.First, Step);
 		Assert.Equal("Welcome! Let's build a town.", t.message.text);
 		Assert.False(t.fingers.activeSelf);
-		Assert.True(Host.RunUntil(() => Boot.server.Devices.Values.Any(d => d.userName == "TomCat"), 10f));
+		Assert.True(Host.RunUntil(() => Boot.server.Devices.TryGetValue(Global.deviceId, out GameServer.Device d) && d.userName == "TomCat", 10f));
 
 		// a tap on the message goes on: the field is pointed at
 		t.tutorial.gameObject.SendMessage("NextData");
@@ -317,9 +304,9 @@ public class ScreensTests : TestBase
 		album.collectionWindow = Window("AlbumWindow");
 		album.collectionManager = Make<CollectionManager>("CollectionManager");
 		album.scrollBgBase = Boot.Child(root, "Bg");
-		album.collectionItemBase = C<CollectionItem>(root, "Item");
-		album.collectionItemBase.sprite = C<UISprite>(album.collectionItemBase.gameObject, "Sprite");
-		album.collectionItemBase.numLabel = C<UILabel>(album.collectionItemBase.gameObject, "Num");
+		album.collectionItemBase = Child<CollectionItem>(root, "Item");
+		album.collectionItemBase.sprite = Child<UISprite>(album.collectionItemBase.gameObject, "Sprite");
+		album.collectionItemBase.numLabel = Child<UILabel>(album.collectionItemBase.gameObject, "Num");
 		album.collectionItemBase.newMark = Boot.Child(album.collectionItemBase.gameObject, "New");
 		root.SetActive(true);
 		Host.Step();
@@ -379,10 +366,10 @@ public class ScreensTests : TestBase
 		cell.cageManager = cage;
 		cell.dressUpWindow = window;
 		cell.itemNo = itemNo;
-		cell.itemSprite = C<UISprite>(cell.gameObject, "Item");
-		cell.itemNumLabel = C<UILabel>(cell.gameObject, "Num");
-		cell.checkSprite = C<UISprite>(cell.gameObject, "Check");
-		cell.hamsterAnimation = C<HamsterAnimation>(cell.gameObject, "Hamster");
+		cell.itemSprite = Child<UISprite>(cell.gameObject, "Item");
+		cell.itemNumLabel = Child<UILabel>(cell.gameObject, "Num");
+		cell.checkSprite = Child<UISprite>(cell.gameObject, "Check");
+		cell.hamsterAnimation = Child<HamsterAnimation>(cell.gameObject, "Hamster");
 		window.itemList.Add(cell);
 		return cell;
 	}

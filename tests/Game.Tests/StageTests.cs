@@ -19,26 +19,18 @@ public class StageTests : TestBase
 		public List<StageUnlockItem> unlocks = new List<StageUnlockItem>();
 	}
 
-	static MessageWindow Window(string name)
-	{
-		MessageWindow window = Make<MessageWindow>(name);
-		window.label = Boot.Child(window.gameObject, "Label").AddComponent<UILabel>();
-		window.gameObject.SetActive(false);
-		return window;
-	}
-
 	static StageItem Item(GameObject parent, string name, BuyDiamondButton.ItemType type)
 	{
-		StageItem item = Boot.Child(parent, name).AddComponent<StageItem>();
-		item.buyButton = Boot.Child(item.gameObject, "Buy").AddComponent<BuyDiamondButton>();
+		StageItem item = Child<StageItem>(parent, name);
+		item.buyButton = Child<BuyDiamondButton>(item.gameObject, "Buy");
 		item.buyButton.itemType = type;
-		item.checkSprite = Boot.Child(item.gameObject, "Check").AddComponent<UISprite>();
+		item.checkSprite = Child<UISprite>(item.gameObject, "Check");
 		item.checkSprite.gameObject.SetActive(false);
-		item.numLabel = Boot.Child(item.gameObject, "Num").AddComponent<UILabel>();
+		item.numLabel = Child<UILabel>(item.gameObject, "Num");
 		return item;
 	}
 
-	// the ready window as the stage scene holds it
+	// the ready window as the stage scene holds it, opened
 	static Ready MakeReady()
 	{
 		Ready r = new Ready();
@@ -53,18 +45,18 @@ public class StageTests : TestBase
 		BuyCheckWindow buyCheck = r.buyCheck.gameObject.AddComponent<BuyCheckWindow>();
 		buyCheck.messageWindow = r.buyCheck;
 		r.header = Make<CityHeader>("CityHeader");
-		r.header.diamondLabel = Boot.Child(r.header.gameObject, "Diamond").AddComponent<UILabel>();
+		r.header.diamondLabel = Child<UILabel>(r.header.gameObject, "Diamond");
 		MessageWindow message = root.AddComponent<MessageWindow>();
-		message.label = Boot.Child(root, "Label").AddComponent<UILabel>();
-		r.stageNum = Boot.Child(root, "StageNum").AddComponent<UILabel>();
+		message.label = Child<UILabel>(root, "Label");
+		r.stageNum = Child<UILabel>(root, "StageNum");
 		List<UISprite> oldStars = new List<UISprite>();
 		for (int i = 0; i < 3; i++)
 		{
-			r.stars.Add(Boot.Child(root, "Star" + i).AddComponent<UISprite>());
-			oldStars.Add(Boot.Child(root, "OldStar" + i).AddComponent<UISprite>());
-			StageUnlockItem unlock = Boot.Child(root, "Unlock" + i).AddComponent<StageUnlockItem>();
-			unlock.icon = Boot.Child(unlock.gameObject, "Icon").AddComponent<UISprite>();
-			unlock.restLabel = Boot.Child(unlock.gameObject, "Rest").AddComponent<UILabel>();
+			r.stars.Add(Child<UISprite>(root, "Star" + i));
+			oldStars.Add(Child<UISprite>(root, "OldStar" + i));
+			StageUnlockItem unlock = Child<StageUnlockItem>(root, "Unlock" + i);
+			unlock.icon = Child<UISprite>(unlock.gameObject, "Icon");
+			unlock.restLabel = Child<UILabel>(unlock.gameObject, "Rest");
 			r.unlocks.Add(unlock);
 		}
 		r.rainbow = Item(root, "Rainbow", BuyDiamondButton.ItemType.RainbowOne);
@@ -85,22 +77,26 @@ public class StageTests : TestBase
 		Set(r.window, "rainbowBlock", r.rainbow);
 		Set(r.window, "bombBlock", r.bomb);
 		Set(r.window, "crossBlock", r.cross);
-		Set(r.window, "itemHelpLabel", Boot.Child(root, "ItemHelp").AddComponent<UILabel>());
+		Set(r.window, "itemHelpLabel", Child<UILabel>(root, "ItemHelp"));
 		Set(r.window, "oldStageObject", Boot.Child(root, "OldStage"));
-		Set(r.window, "oldStageDes", Boot.Child(root, "OldStageDes").AddComponent<UILabel>());
-		Set(r.window, "oldStageNum", Boot.Child(root, "OldStageNum").AddComponent<UILabel>());
+		Set(r.window, "oldStageDes", Child<UILabel>(root, "OldStageDes"));
+		Set(r.window, "oldStageNum", Child<UILabel>(root, "OldStageNum"));
 		Set(r.window, "oldStarList", oldStars);
 		Set(r.window, "stageUnlockItemList", r.unlocks);
 		root.SetActive(true);
 		message.Open();
+		Host.Step();
 		return r;
 	}
 
-	public StageTests()
+	// the stage statics the ready window sets: a new start of the app has them at their first values
+	public override void Dispose()
 	{
 		BlockManager.startCreateBlocks.Clear();
 		WorldManager.worldMode = WorldManager.Mode.Normal;
+		WorldManager.SetStageNumber(1);
 		ReadyWindow.SameStage = 0;
+		base.Dispose();
 	}
 
 	[Fact]
@@ -109,7 +105,6 @@ public class StageTests : TestBase
 		StartGame();
 		SaveData.instance.data.stageStars = new List<int> { 3, 2, 3 };
 		Ready r = MakeReady();
-		Host.Step();
 
 		Assert.Equal("Stage:4", r.stageNum.text);
 		Assert.Equal(4, WorldManager.GetStageNumber());
@@ -137,7 +132,6 @@ public class StageTests : TestBase
 		SaveData.instance.data.diamondPoint = 30;
 		SaveData.instance.data.bombPoint = 2;
 		Ready r = MakeReady();
-		Host.Step();
 		int price = BuyDiamondButton.GetPriceButton(BuyDiamondButton.ItemType.RainbowOne);
 
 		r.window.UseItem("SameColorRelease");
@@ -164,7 +158,6 @@ public class StageTests : TestBase
 		StartGame();
 		SaveData.instance.data.diamondPoint = 25;
 		Ready r = MakeReady();
-		Host.Step();
 
 		r.window.UseItem("SameColorRelease");
 		r.window.UseItem("Bomb");
@@ -183,7 +176,6 @@ public class StageTests : TestBase
 		SaveData.instance.data.diamondPoint = 30;
 		SaveData.instance.data.stageStars = new List<int> { 3 };
 		Ready r = MakeReady();
-		Host.Step();
 		int lives = SaveData.instance.data.chancePoint;
 
 		r.window.UseItem("CrossRelease");
@@ -210,7 +202,6 @@ public class StageTests : TestBase
 		SaveData.instance.data.diamondPoint = 30;
 		SaveData.instance.data.chancePoint = 0;
 		Ready r = MakeReady();
-		Host.Step();
 
 		r.window.UseItem("Bomb");
 		r.window.Play();
@@ -227,7 +218,6 @@ public class StageTests : TestBase
 	{
 		StartGame();
 		Ready r = MakeReady();
-		Host.Step();
 
 		r.window.BackCage();
 		Host.Run(2f);
@@ -249,7 +239,6 @@ public class StageTests : TestBase
 		StartGame();
 		SaveData.instance.data.stageStars = new List<int> { 3, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3 };
 		Ready r = MakeReady();
-		Host.Step();
 		Assert.Equal(12, WorldManager.GetStageNumber());
 		// the stage's goals as its data sets them
 		r.blocks.plateTotal = 4;
@@ -285,11 +274,11 @@ public class StageTests : TestBase
 		GameObject root = new GameObject("ResultWindow");
 		root.SetActive(false);
 		ResultWindow result = root.AddComponent<ResultWindow>();
-		result.resultLogo = Boot.Child(root, "Logo").AddComponent<UISprite>();
+		result.resultLogo = Child<UISprite>(root, "Logo");
 		result.Filter = new GameObject("Filter");
-		result.window = Boot.Child(root, "Window").AddComponent<Window>();
+		result.window = Child<Window>(root, "Window");
 		result.score = Make<Score>("Score");
-		result.scoreLabel = Boot.Child(root, "Score").AddComponent<UILabel>();
+		result.scoreLabel = Child<UILabel>(root, "Score");
 		root.SetActive(true);
 		Assert.False(root.activeSelf);
 		Assert.False(result.Filter.activeSelf);

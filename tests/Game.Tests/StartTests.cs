@@ -57,8 +57,7 @@ public class StartTests : TestBase
 	public void LoadManagerFadesReportToTheScene()
 	{
 		StartGame();
-		SceneManager2.instance.Load("Cage");
-		Host.Run(2f);
+		EnterTown();
 		LoadManager load = Object.FindObjectOfType<LoadManager>();
 		load.StartFadeIn();
 		Host.Run(0.7f);
@@ -92,7 +91,7 @@ public class StartTests : TestBase
 		GameObject root = new GameObject("ModeSelect");
 		root.SetActive(false);
 		ModeSelectManager mode = root.AddComponent<ModeSelectManager>();
-		mode.window = Boot.Child(root, "Window").AddComponent<MessageWindow>();
+		mode.window = Child<MessageWindow>(root, "Window");
 		root.SetActive(true);
 		Host.Run(0.1f);
 		Assert.False(mode.window.gameObject.activeSelf);

@@ -1,14 +1,11 @@
-// Stands in for NGUI's UIBasicSprite: the sprite base with its flip choices and fill amount.
+// Stands in for NGUI's UIBasicSprite: the sprite base with its flip choice and fill amount.
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
 	public enum Flip
 	{
-		Nothing,
-		Horizontally,
-		Vertically,
-		Both,
+		Horizontally = 1,
 	}
 
 	[HideInInspector][SerializeField] protected float mFillAmount = 1.0f;

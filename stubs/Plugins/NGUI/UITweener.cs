@@ -56,19 +56,10 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
+	// Turns the tween on forward and takes its first step at once, as NGUI does.
 	public void PlayForward()
 	{
-		Play(true);
-	}
-
-	// Turns the tween on in the given direction and takes its first step at once, as NGUI does.
-	public void Play(bool forward)
-	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward)
-		{
-			mAmountPerDelta = -mAmountPerDelta;
-		}
 		enabled = true;
 		Update();
 	}

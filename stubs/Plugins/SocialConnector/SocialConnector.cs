@@ -2,16 +2,11 @@
 // and is recorded, so tests can read what the game shared.
 public class SocialConnector
 {
-	// What the last Share was asked to send, and how many shares were asked for (a test may
-	// reset them).
+	// What the last Share was asked to send (a test may reset it).
 	public static string lastText = null;
-	public static string lastUrl = null;
-	public static int shareCount = 0;
 
 	public static void Share(string text, string url)
 	{
 		lastText = text;
-		lastUrl = url;
-		shareCount++;
 	}
 }

@@ -12,11 +12,9 @@ namespace UnityEngine.Advertisements
 	{
 		// the outcome of the next ads (a test may set it)
 		public static ShowResult result = ShowResult.Finished;
-		public static int showCount;
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			showCount++;
 			if (options != null && options.resultCallback != null)
 			{
 				options.resultCallback(result);

@@ -55,7 +55,6 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		public static string Purchase { get { return Address("Purchase"); } }
 
 		// ユーザー登録・セーブデータ
-		public static string Register { get { return Address("Register"); } }
 		public static string SaveUserStatus { get { return Address("SaveUserStatus"); } }
 		public static string LoadUserStatus { get { return Address("LoadUserStatus"); } }
 
