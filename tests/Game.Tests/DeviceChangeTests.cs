@@ -141,4 +141,13 @@ public class DeviceChangeTests : TestBase
 		Assert.Equal(0, SaveData.instance.data.coinNum);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void TheKeptDeviceIdCanBeChanged()
+	{
+		StartGame();
+		UnityEngine.Object.FindObjectOfType<ORMAccessDeviceId>().UpdateDeviceId("moved-device");
+		Restart();
+		Assert.Equal("moved-device", Global.deviceId);
+	}
 }

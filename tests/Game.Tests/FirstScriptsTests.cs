@@ -59,6 +59,8 @@ public class FirstScriptsTests : TestBase
 
 		input.value = "a&b_c";
 		Assert.Equal("abc", input.value);
+		input.value = "clean";
+		Assert.Equal("clean", input.value);
 		string empty = null;
 		Assert.Equal("", UIInputCheckIllegal.CheckIllegalReflect(ref empty));
 	}
