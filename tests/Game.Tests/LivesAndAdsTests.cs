@@ -8,7 +8,7 @@ public class LivesAndAdsTests : TestBase
 {
 	public override void Dispose()
 	{
-		Cross.Android.Ad.AdManager.IsLoaded = true;
+		Chartboost.interstitialReady = true;
 		AdMobRewardedVideo.watched = true;
 		base.Dispose();
 	}
@@ -247,19 +247,19 @@ public class LivesAndAdsTests : TestBase
 		StartGame();
 		TitleAdOpner opener = Make<TitleAdOpner>("TitleAd");
 		opener.adController = Make<Cross.Android.Ad.AdController>("AdController");
-		int played = Cross.Android.Ad.AdManager.playCount;
+		int played = Chartboost.shownCount;
 		SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(3, DiamondShop.AdDispStage - 2));
 		Host.Run(0.5f);
-		Assert.Equal(played, Cross.Android.Ad.AdManager.playCount);
+		Assert.Equal(played, Chartboost.shownCount);
 
 		// past the stage it waits for the ad to load, then plays it once
 		SaveData.instance.data.stageStars.Add(3);
-		Cross.Android.Ad.AdManager.IsLoaded = false;
+		Chartboost.interstitialReady = false;
 		Host.Run(0.5f);
-		Assert.Equal(played, Cross.Android.Ad.AdManager.playCount);
-		Cross.Android.Ad.AdManager.IsLoaded = true;
+		Assert.Equal(played, Chartboost.shownCount);
+		Chartboost.interstitialReady = true;
 		Host.Run(0.5f);
-		Assert.Equal(played + 1, Cross.Android.Ad.AdManager.playCount);
+		Assert.Equal(played + 1, Chartboost.shownCount);
 		Assert.True(opener.play);
 	}
 

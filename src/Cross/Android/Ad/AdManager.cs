@@ -1,14 +1,14 @@
 namespace Cross.Android.Ad
 {
 	/// <summary>
-	/// The interstitial ad service. The stand-in ad loads at once (a test may set IsLoaded) and a shown
-	/// ad closes at once; playCount counts the ads shown.
+	/// The interstitial ad service (Chartboost).
 	/// </summary>
 	public static class AdManager
 	{
-		public static bool IsLoaded { get; set; } = true;
-
-		public static int playCount;
+		public static bool IsLoaded
+		{
+			get { return Chartboost.hasInterstitial(); }
+		}
 
 		public static void Show()
 		{
@@ -16,8 +16,7 @@ namespace Cross.Android.Ad
 			{
 				return;
 			}
-			playCount++;
-			UnityEngine.Debug.Log("AdManager: interstitial shown");
+			Chartboost.showInterstitial();
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Cross.Android.Analytics
 	{
 		public static void MeasureTransaction(string productId, string productName, int yen, string orderId)
 		{
-			UnityEngine.Debug.Log("Analytics transaction " + productId + " " + yen);
+			GoogleAnalytics.LogTransaction(orderId, productId, productName, yen);
 		}
 	}
 }
