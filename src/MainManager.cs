@@ -315,6 +315,9 @@ public class MainManager : MonoBehaviour
 			return;
 		}
 		SaveData.instance.SetSaveString(userStatus.save_data);
+		// the server's account ids, now this device's
+		SaveData.instance.data.user_id = userStatus.user_id;
+		SaveData.instance.data.resisteredId = userStatus.resisteredId;
 		SaveData.instance.Save();
 		SceneManager2.instance.Load(Application.loadedLevelName);
 	}

@@ -117,7 +117,7 @@ public class CityTests : TestBase
 	}
 
 	// a finger on the held building drags it to a town position and lifts
-	static void Drag(FurnitureManager furniture, Vector3 to)
+	internal static void Drag(FurnitureManager furniture, Vector3 to)
 	{
 		Host.TouchBegin(0, ScreenOf(furniture.transform.localPosition));
 		Host.Step();
@@ -128,7 +128,7 @@ public class CityTests : TestBase
 	}
 
 	// holds a placed building until it can be moved
-	static void Hold(FurnitureManager furniture)
+	internal static void Hold(FurnitureManager furniture)
 	{
 		Host.TouchBegin(0, ScreenOf(furniture.transform.localPosition));
 		Host.Run(1f);

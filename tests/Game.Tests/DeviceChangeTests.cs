@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using ORMAccess;
+using ORMAccessMst;
 using UnityEngine;
 using Xunit;
 
@@ -47,7 +49,6 @@ public class DeviceChangeTests : TestBase
 	// device A: its save goes up and the code, invite id and expiry are shown; returns { invite id, code }
 	string[] DeviceAGetsCode(int coins, int diamonds)
 	{
-		StartGame();
 		SaveData.instance.data.coinNum = coins;
 		SaveData.instance.data.diamondPoint = diamonds;
 		DeviceChangeCode screen = OpenScreen();
@@ -72,9 +73,21 @@ public class DeviceChangeTests : TestBase
 		Restart();
 	}
 
+	// device B enters A's invite id and change code, and the town starts again with what it received
+	static void DeviceBRedeems(string[] a, int coins)
+	{
+		DeviceChangeCode screen = OpenScreen();
+		screen.uiInputInvitationCode.value = a[0];
+		screen.uiInputChangeCode.value = a[1];
+		screen.DeviceExecuteDeviceChange();
+		Assert.True(Host.RunUntil(() => SaveData.instance.data.coinNum == coins));
+		Host.Run(2f);
+	}
+
 	[Fact]
 	public void NewDeviceReceivesTheOldDevicesSave()
 	{
+		StartGame();
 		string[] a = DeviceAGetsCode(7777, 55);
 		string idA = Global.deviceId;
 
@@ -82,17 +95,14 @@ public class DeviceChangeTests : TestBase
 		string idB = Global.deviceId;
 		Assert.NotEqual(idA, idB);
 		Assert.Equal(0, SaveData.instance.data.coinNum);
-		DeviceChangeCode screen = OpenScreen();
-		screen.uiInputInvitationCode.value = a[0];
-		screen.uiInputChangeCode.value = a[1];
-		screen.DeviceExecuteDeviceChange();
-		Assert.True(Host.RunUntil(() => SaveData.instance.data.coinNum == 7777));
+		DeviceBRedeems(a, 7777);
 		Assert.Equal(55, SaveData.instance.data.diamondPoint);
 		Assert.Equal(a[0], Boot.server.Devices[idB].resisteredId);
+		// the invite id is this device's at once
+		Assert.Equal(a[0], SaveData.instance.data.resisteredId);
 		Assert.False(Boot.server.Devices.ContainsKey(idA));
 
 		// the town starts again with the moved save, which is kept on the new device
-		Host.Run(2f);
 		Assert.Equal("Cage", Application.loadedLevelName);
 		Restart();
 		Assert.Equal(idB, Global.deviceId);
@@ -101,8 +111,39 @@ public class DeviceChangeTests : TestBase
 	}
 
 	[Fact]
+	public void TheTownItsCatsAndStockGoAlongAndStayAfterARestart()
+	{
+		// device A moves the bakery, gets a cat and cabbages
+		StartGame();
+		EnterTown();
+		FurnitureManager bakery = CityTests.Placed(CategoryType.Building, 1);
+		CityTests.Hold(bakery);
+		CityTests.Drag(bakery, new Vector3(650f, -150f, 0f));
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		MainManager.instance.GetCatGift(CategoryType.Cat, 3, 1);
+		SaveData.instance.AddItemCity(MstItemCategory.vegetables, 2, 7, true);
+		string[] a = DeviceAGetsCode(300, 0);
+
+		SwitchToDeviceB();
+		DeviceBRedeems(a, 300);
+		void HasTownOfA()
+		{
+			Assert.Equal(new Vector2(630f, -106f), (Vector2)CityTests.Placed(CategoryType.Building, 1).transform.localPosition);
+			Assert.Contains(SaveData.instance.userCatList, c => c.item_id == 3);
+			Assert.Equal(7, SaveData.instance.GetItemCityNum(MstItemCategory.vegetables, 2));
+		}
+		HasTownOfA();
+		Restart();
+		EnterTown();
+		HasTownOfA();
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void WrongOrExpiredCodeShowsItsErrorAndEmptyFieldSendsNothing()
 	{
+		StartGame();
 		string[] a = DeviceAGetsCode(500, 3);
 		SwitchToDeviceB();
 		DeviceChangeCode screen = OpenScreen();
