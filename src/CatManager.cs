@@ -31,8 +31,8 @@ public class CatManager : MonoBehaviour
 
 	private const string AnimalSpritePath = "Sprite/Animal/";
 
-	// 最後になでた動物
-	public static int StrokeAnimalId = 0;
+	// 最後になでた動物 (なでる前は最初の動物)
+	public static int StrokeAnimalId = 1;
 	// 気持ちチェックの回数
 	public static int CheckHaveItemCount = 0;
 

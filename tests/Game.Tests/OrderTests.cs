@@ -222,8 +222,8 @@ public class OrderTests : TestBase
 		return manager;
 	}
 
-	// a player at level 5 past the tutorial, with ten carrots and twenty cabbages, who strokes cat 4 in the town
-	static EmergencyOrderManager StartEmergency()
+	// a player at level 5 past the tutorial, with ten carrots and twenty cabbages, who strokes cat 4 in the town or none
+	static EmergencyOrderManager StartEmergency(bool stroke = true)
 	{
 		SaveData save = SaveData.instance;
 		save.data.tutorial = 21;
@@ -233,7 +233,10 @@ public class OrderTests : TestBase
 		CatManager cat = Make<CatManager>("Cat");
 		cat.catNo = 4;
 		cat.catSprite = cat.gameObject.AddComponent<SpriteRenderer>();
-		cat.gameObject.SendMessage("TouchEventDown");
+		if (stroke)
+		{
+			cat.gameObject.SendMessage("TouchEventDown");
+		}
 		EmergencyOrderManager manager = MakeEmergency();
 		Host.Step();
 		return manager;
@@ -277,10 +280,14 @@ public class OrderTests : TestBase
 	{
 		StartGame();
 		SaveData save = SaveData.instance;
-		EmergencyOrderManager manager = StartEmergency();
+		// no cat stroked since the start: the order is the first cat's, made once
+		EmergencyOrderManager manager = StartEmergency(false);
 		UserData data = save.data;
+		int[] asked = { data.emergencyOrderNeedNum1, data.emergencyOrderNeedNum2 };
 		manager.OpenEmergencyOrder();
 		Host.Step();
+		Assert.Equal("chara_1_1", Get<UISprite>(manager, "emergencyButtonImage").spriteName);
+		Assert.Equal(asked, new[] { data.emergencyOrderNeedNum1, data.emergencyOrderNeedNum2 });
 
 		// the cabbages went elsewhere in the meantime: nothing is delivered
 		save.AddItemCity(MstItemCategory.vegetables, 2, -19, false);
@@ -289,7 +296,7 @@ public class OrderTests : TestBase
 		Assert.True(Get<MessageWindow>(manager, "failureWindow").openFlag);
 		Assert.Equal(10, save.GetItemCityNum(MstItemCategory.vegetables, 1));
 		Assert.Equal(coins, data.coinNum);
-		Assert.Equal(4, data.emergencyOrderAnimalId);
+		Assert.Equal(1, data.emergencyOrderAnimalId);
 
 		// the hour runs out: the order lapses, its windows close, and none comes for three hours
 		for (int i = 0; i < 61; i++)
