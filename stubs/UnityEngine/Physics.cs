@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part of the plain stand-in in stubs/UnityEngine): colliders, rigidbodies, raycasts and 2D contact messages from world bounds.
+// Stand-in for the Unity engine (part of the plain stand-in in stubs/UnityEngine): colliders, rigidbodies, raycasts and 2D contact messages from world bounds and shapes.
 using System;
 using System.Collections.Generic;
 
@@ -123,6 +123,22 @@ namespace UnityEngine
 		{
 			return Collider.WorldBox(transform, Vector3.zero, Vector3.zero);
 		}
+
+		// corners of the collider's (convex) shape in world space
+		internal virtual Vector2[] WorldPoints()
+		{
+			return new Vector2[] { transform.position };
+		}
+
+		internal Vector2[] ToWorld(Vector2[] points)
+		{
+			Vector2[] world = new Vector2[points.Length];
+			for (int i = 0; i < points.Length; i++)
+			{
+				world[i] = transform.TransformPoint(points[i]);
+			}
+			return world;
+		}
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -133,6 +149,12 @@ namespace UnityEngine
 		internal override Bounds WorldBounds()
 		{
 			return Collider.WorldBox(transform, Vector3.zero, size);
+		}
+
+		internal override Vector2[] WorldPoints()
+		{
+			float x = size.x * 0.5f, y = size.y * 0.5f;
+			return ToWorld(new Vector2[] { new Vector2(-x, -y), new Vector2(x, -y), new Vector2(x, y), new Vector2(-x, y) });
 		}
 	}
 
@@ -160,6 +182,11 @@ namespace UnityEngine
 			}
 			return b;
 		}
+
+		internal override Vector2[] WorldPoints()
+		{
+			return ToWorld(mPoints);
+		}
 	}
 
 	public class Collision2D
@@ -186,10 +213,46 @@ namespace UnityEngine
 			contacts.Clear();
 		}
 
+		// the world boxes, then the shapes themselves, as Unity reports contact only where the shapes overlap
 		static bool Overlaps(Collider2D a, Collider2D b)
 		{
 			Bounds x = a.WorldBounds(), y = b.WorldBounds();
-			return x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y;
+			if (!(x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y))
+			{
+				return false;
+			}
+			Vector2[] p = a.WorldPoints(), q = b.WorldPoints();
+			return !Separated(p, q) && !Separated(q, p);
+		}
+
+		// separating-axis test: an edge of p whose normal keeps the projections of p and q apart
+		static bool Separated(Vector2[] p, Vector2[] q)
+		{
+			for (int i = 0; i < p.Length; i++)
+			{
+				Vector2 edge = p[(i + 1) % p.Length] - p[i];
+				Vector2 axis = new Vector2(-edge.y, edge.x);
+				float pMin, pMax, qMin, qMax;
+				Project(p, axis, out pMin, out pMax);
+				Project(q, axis, out qMin, out qMax);
+				if (pMax < qMin || qMax < pMin)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static void Project(Vector2[] points, Vector2 axis, out float min, out float max)
+		{
+			min = float.MaxValue;
+			max = float.MinValue;
+			foreach (Vector2 point in points)
+			{
+				float d = point.x * axis.x + point.y * axis.y;
+				min = Math.Min(min, d);
+				max = Math.Max(max, d);
+			}
 		}
 
 		// Unity's rules: a trigger pair needs a body on one side, a collision pair a dynamic (not kinematic) body on one side

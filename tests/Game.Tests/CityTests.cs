@@ -186,26 +186,35 @@ public class CityTests : TestBase
 	}
 
 	[Fact]
-	public void AnOverlappingPositionTintsTheTileAndCannotBePlaced()
+	public void BesideAnotherBuildingTheTileStaysFreeButOntoItItTurnsRedAndCannotBePlaced()
 	{
 		LoadTown();
 		FurnitureManager bakery = Placed(CategoryType.Building, 1);
 		Hold(bakery);
 		Assert.True(bakery.stationaryMove.catchFlag);
 
+		// beside the restaurant, the footprints apart though their boxes meet: placed
+		Drag(bakery, new Vector3(-420f, 10f, 0f));
+		Assert.Equal(new Color(0f, 1f, 1f, 0.5f), bakery.stationaryMove.tile.color);
+		CityScene.selectBuilding.BuildingMoveFinish();
+		Host.Step();
+		Assert.False(bakery.stationaryMove.catchFlag);
+		Assert.Equal(new[] { -420, 0 }, new[] { Row(CategoryType.Building, 1).state01, Row(CategoryType.Building, 1).state02 });
+
 		// onto the restaurant
+		Hold(bakery);
 		Drag(bakery, new Vector3(-200f, 110f, 0f));
 		Assert.Equal(new Color(1f, 0f, 0f, 0.5f), bakery.stationaryMove.tile.color);
 		CityScene.selectBuilding.BuildingMoveFinish();
 		Host.Step();
 		Assert.True(bakery.stationaryMove.catchFlag);
-		Assert.Equal(318, Row(CategoryType.Building, 1).state02);
+		Assert.Equal(0, Row(CategoryType.Building, 1).state02);
 
 		// cancelled: back where it stood
 		CityScene.selectBuilding.BuildingMoveCancel();
 		Host.Step();
 		Assert.False(bakery.stationaryMove.catchFlag);
-		Assert.Equal(new Vector2(0f, 318f), (Vector2)bakery.transform.localPosition);
+		Assert.Equal(new Vector2(-420f, 0f), (Vector2)bakery.transform.localPosition);
 		Assert.Empty(Host.Errors);
 	}
 
