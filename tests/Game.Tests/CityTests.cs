@@ -67,22 +67,8 @@ public class CityTests : TestBase
 		BuyDiamondWindow buy = Child<BuyDiamondWindow>(go, "BuyDiamondWindow");
 		buy.checkWindow = ShopScene.CheckWindow(go);
 
-		ShopItem item = Child<ShopItem>(shop.draggablePanel.gameObject, "ShopItem");
-		item.shopWindow = shop;
-		item.cageManager = CityScene.cageManager;
-		item.buyDiamondButton = Child<BuyDiamondButton>(item.gameObject, "Buy");
-		item.buyDiamondButton.buyDiamondWindow = buy;
-		item.buyDiamondButton.immediateFlag = true;
-		foreach (string sprite in new[] { "recipeItemSprite", "payIcon", "createItemSprite" })
-		{
-			Set(item, sprite, Child<UISprite>(item.gameObject, sprite));
-		}
-		foreach (string label in new[] { "recipeMoneyLabel", "recipeNameLabel", "createNumLabel" })
-		{
-			Set(item, label, Child<UILabel>(item.gameObject, label));
-		}
-		Set(item, "createFurniture", CityScene.createFurniture);
-		shop.shopItemBase = item;
+		shop.shopItemBase = Entry(shop, buy, "ShopItem");
+		shop.cropItem = Entry(shop, buy, "CropItem");
 
 		foreach (BuyDiamondWindow.Category category in tabs)
 		{
@@ -100,6 +86,27 @@ public class CityTests : TestBase
 		go.SetActive(true);
 		Host.Step();
 		return shop;
+	}
+
+	// an entry of the shop with its buy button, sprites and labels
+	static ShopItem Entry(ShopWindow shop, BuyDiamondWindow buy, string name)
+	{
+		ShopItem item = Child<ShopItem>(shop.draggablePanel.gameObject, name);
+		item.shopWindow = shop;
+		item.cageManager = CityScene.cageManager;
+		item.buyDiamondButton = Child<BuyDiamondButton>(item.gameObject, "Buy");
+		item.buyDiamondButton.buyDiamondWindow = buy;
+		item.buyDiamondButton.immediateFlag = true;
+		foreach (string sprite in new[] { "recipeItemSprite", "payIcon", "createItemSprite" })
+		{
+			Set(item, sprite, Child<UISprite>(item.gameObject, sprite));
+		}
+		foreach (string label in new[] { "recipeMoneyLabel", "recipeNameLabel", "createNumLabel" })
+		{
+			Set(item, label, Child<UILabel>(item.gameObject, label));
+		}
+		Set(item, "createFurniture", CityScene.createFurniture);
+		return item;
 	}
 
 	static List<ShopItem> Entries(ShopWindow shop)
@@ -146,6 +153,9 @@ public class CityTests : TestBase
 		Assert.Equal(new[] { "50", "80", "120" }, entries.Select(e => Get<UILabel>(e, "recipeMoneyLabel").text));
 		Assert.Equal(new[] { false, true, true }, entries.Select(e => e.lockFlag));
 		Assert.DoesNotContain(entries, e => e.haveFlag);
+		// and the crop field entry, named
+		Assert.True(shop.cropItem.gameObject.activeSelf);
+		Assert.Equal(LocalizationCustom.Japanese() ? "畑" : "Crop field", Get<UILabel>(shop.cropItem, "recipeNameLabel").text);
 
 		// the building tab: the bakery (the row's item) is owned and in use
 		shop.tabItemList[1].OnClick();

@@ -48,6 +48,19 @@ public class PurchaseTests : TestBase
 	}
 
 	[Fact]
+	public void EachCatRowsBuyWindowShowsTheCatsName()
+	{
+		OpenShop();
+		for (BuyDiamondButton.ItemType cat = BuyDiamondButton.ItemType.Cat1; cat <= BuyDiamondButton.ItemType.Cat11; cat++)
+		{
+			ShopScene.BuyButton(shop, buy, cat).OpenBuyWindow();
+			string name = LocalizationCustom.Japanese() ? "ネコ" : "Cat ";
+			Assert.Equal(name + BuyDiamondButton.itemList[(int)cat].addNum, buy.title.text);
+			Assert.Equal(buy.title.text, buy.text.text);
+		}
+	}
+
+	[Fact]
 	public void ContinueTicketForDiamondsIsGrantedSavedAndReported()
 	{
 		OpenShop();
