@@ -18,6 +18,21 @@ public class StageItem : MonoBehaviour
 		{
 			return;
 		}
-		numLabel.text = BuyDiamondButton.GetItemPossession(buyButton.itemType).ToString();
+		numLabel.text = BuyDiamondButton.GetItemPossession(StockType(buyButton.itemType)).ToString();
+	}
+
+	//1個買いの行は、その品の所持数
+	private static BuyDiamondButton.ItemType StockType(BuyDiamondButton.ItemType itemType)
+	{
+		switch (itemType)
+		{
+		case BuyDiamondButton.ItemType.RainbowOne:
+			return BuyDiamondButton.ItemType.Rainbow;
+		case BuyDiamondButton.ItemType.BombOne:
+			return BuyDiamondButton.ItemType.Bomb;
+		case BuyDiamondButton.ItemType.CrossOne:
+			return BuyDiamondButton.ItemType.Cross;
+		}
+		return itemType;
 	}
 }

@@ -175,8 +175,15 @@ public class StageTests : TestBase
 		StartGame();
 		SaveData.instance.data.diamondPoint = 30;
 		SaveData.instance.data.stageStars = new List<int> { 3 };
+		SaveData.instance.data.rainbowPoint = 2;
+		SaveData.instance.data.bombPoint = 1;
 		Ready r = MakeReady();
 		int lives = SaveData.instance.data.chancePoint;
+		// each booster shows its stock, and a bought one at once
+		Assert.Equal(new[] { "2", "1", "0" }, new[] { r.rainbow.numLabel.text, r.bomb.numLabel.text, r.cross.numLabel.text });
+		r.bomb.buyButton.BuySccessItem();
+		Host.Step();
+		Assert.Equal("2", r.bomb.numLabel.text);
 
 		r.window.UseItem("CrossRelease");
 		r.window.Play();
