@@ -137,11 +137,11 @@ public class DiamondShop : MonoBehaviour
 
 	#endregion
 
-	// rewarded-video state per HeartType
-	private static bool[] unityAdsActive = { true, true, true };
-	private static int[] heartNum = { 0, 0, 0 };
-	private static int[] unityAdsDaily = { 0, 0, 0 };
-	private static bool[] heartTypeItemGetFlag = { false, false, false };
+	// rewarded-video state per HeartType, kept in PlayerPrefs (key + HeartType)
+	private const string UnityAdsActiveKey = "UnityAdsActive";
+	private const string HeartNumKey = "HeartNum";
+	private const string UnityAdsDailyKey = "UnityAdsDaily";
+	private const string HeartTypeItemGetFlagKey = "HeartTypeItemGetFlag";
 
 	public MessageWindow confirmationWindow;
 
@@ -203,12 +203,12 @@ public class DiamondShop : MonoBehaviour
 	/// </summary>
 	public static bool GetUnityAdsActive(HeartType type)
 	{
-		return unityAdsActive[(int)type] && unityAdsDaily[(int)type] < UnityAdsDailyDispNum[(int)type];
+		return PlayerPrefs.GetInt(UnityAdsActiveKey + (int)type, 1) == 1 && GetUnityAdsDaily(type) < UnityAdsDailyDispNum[(int)type];
 	}
 
 	public static void SetUnityAdsActive(HeartType type, bool active)
 	{
-		unityAdsActive[(int)type] = active;
+		PlayerPrefs.SetInt(UnityAdsActiveKey + (int)type, active ? 1 : 0);
 	}
 
 	/// <summary>
@@ -216,7 +216,7 @@ public class DiamondShop : MonoBehaviour
 	/// </summary>
 	public static int GetHeartNum(HeartType type)
 	{
-		return heartNum[(int)type];
+		return PlayerPrefs.GetInt(HeartNumKey + (int)type, 0);
 	}
 
 	/// <summary>
@@ -224,12 +224,13 @@ public class DiamondShop : MonoBehaviour
 	/// </summary>
 	public static void SetHeartNum(HeartType type, int num)
 	{
-		if (num > heartNum[(int)type])
+		int heartNum = GetHeartNum(type);
+		if (num > heartNum)
 		{
-			unityAdsDaily[(int)type] += num - heartNum[(int)type];
-			SaveData.instance.data.unityAdsDaily += num - heartNum[(int)type];
+			PlayerPrefs.SetInt(UnityAdsDailyKey + (int)type, GetUnityAdsDaily(type) + num - heartNum);
+			SaveData.instance.data.unityAdsDaily += num - heartNum;
 		}
-		heartNum[(int)type] = num;
+		PlayerPrefs.SetInt(HeartNumKey + (int)type, num);
 	}
 
 	public static int GetUnityAdsHeartMaxNum(HeartType type)
@@ -257,7 +258,7 @@ public class DiamondShop : MonoBehaviour
 	/// </summary>
 	public static int GetUnityAdsDaily(HeartType type)
 	{
-		return unityAdsDaily[(int)type];
+		return PlayerPrefs.GetInt(UnityAdsDailyKey + (int)type, 0);
 	}
 
 	/// <summary>
@@ -268,8 +269,8 @@ public class DiamondShop : MonoBehaviour
 		SaveData.instance.data.unityAdsDaily = 0;
 		for (int i = 0; i < (int)HeartType.Max; i++)
 		{
-			unityAdsDaily[i] = 0;
-			unityAdsActive[i] = true;
+			PlayerPrefs.SetInt(UnityAdsDailyKey + i, 0);
+			PlayerPrefs.SetInt(UnityAdsActiveKey + i, 1);
 		}
 	}
 
@@ -278,12 +279,12 @@ public class DiamondShop : MonoBehaviour
 	/// </summary>
 	public static bool GetHeartTypeItemGetFlag(HeartType type)
 	{
-		return heartTypeItemGetFlag[(int)type];
+		return PlayerPrefs.GetInt(HeartTypeItemGetFlagKey + (int)type, 0) == 1;
 	}
 
 	public static void SetHeartTypeItemGetFlag(HeartType type, bool flag)
 	{
-		heartTypeItemGetFlag[(int)type] = flag;
+		PlayerPrefs.SetInt(HeartTypeItemGetFlagKey + (int)type, flag ? 1 : 0);
 	}
 
 	#endregion

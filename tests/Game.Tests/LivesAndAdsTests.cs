@@ -147,6 +147,17 @@ public class LivesAndAdsTests : TestBase
 			v.button.gameObject.SendMessage("OnClick");
 			Host.Step();
 			Assert.True(Host.RunUntil(() => ViewsPosted().Count == i));
+			if (i == 2)
+			{
+				// the gauge and the day's count are kept over a new start of the app
+				SaveData.instance.Save();
+				Restart();
+				Assert.Equal(2, DiamondShop.GetHeartNum(DiamondShop.HeartType.Heart));
+				Assert.Equal(2, DiamondShop.GetUnityAdsDaily(DiamondShop.HeartType.Heart));
+				v = BuildVideoButton();
+				v.button.OpenInfo();
+				Host.Step();
+			}
 		}
 		List<Dictionary<string, string>> views = ViewsPosted();
 		Assert.Equal(new[] { "700", "701", "702" }, views.Select(p => p["action_category"]));
@@ -162,6 +173,7 @@ public class LivesAndAdsTests : TestBase
 
 		// offered again the next day while the wait runs: shown, but not to be tapped until it ends
 		DiamondShop.InitUnityAdsDailyAll();
+		Assert.Equal(0, DiamondShop.GetUnityAdsDaily(DiamondShop.HeartType.Heart));
 		Host.Step();
 		Assert.True(v.buttonObject.activeSelf);
 		Assert.False(v.collider.enabled);
