@@ -26,6 +26,12 @@ public class SaleTests : TestBase
 		StartGame();
 		Boot.server.Sales = sales.ToList();
 		SaveData.instance.data.tutorial = 21;
+		InTown();
+	}
+
+	// the town scene, with the root of the sale window
+	void InTown()
+	{
 		Application.LoadLevel("Cage");
 		Host.Step();
 		root = new GameObject("SaleRoot");
@@ -89,7 +95,7 @@ public class SaleTests : TestBase
 	public void QualifyingSaleShowsWithItsTimeLeftCountingDown()
 	{
 		// the first sale needs one purchase made: this player has none, so the second is shown
-		StartInTown(MakeSale(6, 7, 3600, "1_0_100"), MakeSale(7, 6, 3600, "1_0_5000,11_0_3"));
+		StartInTown(MakeSale(6, 7, 3600, "1_0_100"), MakeSale(7, 6, 86400, "1_0_5000,11_0_3"));
 		SaleManager manager = MakeSaleManager();
 
 		Assert.True(Button(manager).activeSelf);
@@ -98,17 +104,22 @@ public class SaleTests : TestBase
 		Assert.Equal("50%OFF", Get<UILabel>(manager, "offLabel").text);
 		Assert.Equal("bt_sale_2", Get<UISprite>(manager, "saleImage").spriteName);
 		Assert.Equal("x5000", Get<List<UILabel>>(manager, "numList")[0].text);
-		Assert.Equal("00:59:59", Get<UILabel>(manager, "restTimeButtonLabel").text);
+		Assert.Equal("23:59:59", Get<UILabel>(manager, "restTimeButtonLabel").text);
 		Assert.True(Get<MessageWindow>(manager, "messageWindow").openFlag);
 		// shown once as a button and once as the window, with its countdown
 		Tbl_User_Item record = Record(7);
 		Assert.Equal(1, record.state09);
 		Assert.Equal(1, record.state10);
-		Assert.Equal(3600, record.state01);
+		Assert.Equal(86400, record.state01);
 
-		Host.Run(10.5f);
-		Assert.Equal("00:59:49", Get<UILabel>(manager, "restTimeButtonLabel").text);
-		Assert.InRange(SaveData.instance.GetSaleRestTime(7).restTime, 3588f, 3590f);
+		// ten minutes in the town, then away and back: ten minutes less, to the second
+		Host.Run(600f);
+		Assert.Equal("23:49:59", Get<UILabel>(manager, "restTimeButtonLabel").text);
+		SaveData.instance.Save();
+		Restart();
+		InTown();
+		manager = MakeSaleManager();
+		Assert.StartsWith("23:49:5", Get<UILabel>(manager, "restTimeButtonLabel").text);
 		Assert.Empty(Host.Errors);
 	}
 
