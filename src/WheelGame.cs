@@ -1093,7 +1093,7 @@ public class WheelGame : MonoBehaviour
                 continue;
             }
             // A row with piece_id 0 carries the entry price in its weight field and the currency
-            // in e_cat (1 means International); every other row is a prize.
+            // in e_cat (1 means Diamond); every other row is a prize.
             if (roulette_list[a].piece_id == 0)
             {
                 SetGameInformationPrice(index, roulette_list[a].weight, roulette_list[a].e_cat == 1 ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin);
@@ -1247,7 +1247,7 @@ public class WheelGame : MonoBehaviour
         }
         if (prizeNo >= 0)
         {
-            // Prizes whose category lies between CatCollection and CatPhoto reload the current
+            // Prizes whose category lies between Cat and Swing reload the current
             // scene, and WindowOpenFlag makes the new instance reopen the message window after
             // load.
             bool reloadFlag = current_roulette_list[prizeNo].e_cat >= (int)BuyDiamondWindow.Category.Cat && current_roulette_list[prizeNo].e_cat <= (int)BuyDiamondWindow.Category.Swing;

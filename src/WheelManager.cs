@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Power of the wheel in the wheel game: while the game runs it grows by AddRotaionPower a
-/// second (scaled by timeScale) and stays between MinPower and MaxPower. Stop brings it to rest.
+/// Power of the wheel in the wheel game (the game stays off: WheelGame.DispFlag). Stop brings it
+/// to rest.
 /// </summary>
 public class WheelManager : MonoBehaviour
 {
@@ -15,23 +15,6 @@ public class WheelManager : MonoBehaviour
 	public float MaxPower = 0;
 	public float MinPower = 0;
 	public float timeScale = 1;
-
-	void Update()
-	{
-		if (!gameFlag || !useFlag)
-		{
-			return;
-		}
-		rotationPower += AddRotaionPower * Time.deltaTime * timeScale;
-		if (rotationPower > MaxPower)
-		{
-			rotationPower = MaxPower;
-		}
-		if (rotationPower < MinPower)
-		{
-			rotationPower = MinPower;
-		}
-	}
 
 	//ゲーム開始前の状態に戻す
 	public void Reset()

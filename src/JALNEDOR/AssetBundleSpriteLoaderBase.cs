@@ -13,8 +13,7 @@ namespace JALNEDOR {
 		/// <param name="asset">アセット</param>
 		/// <param name="target">ターゲット</param>
 		protected override void OnLoad(Sprite asset, Sprite target) {
-			// a load before the bundle is in keeps the target, so a later Load can still apply it
-			this.target = asset != null ? asset : target;
+			this.target = asset;
 		}
 		#endregion
 	}

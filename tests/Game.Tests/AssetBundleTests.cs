@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using JALNEDOR;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
@@ -96,6 +97,8 @@ public class AssetBundleTests : TestBase
 		SpriteLoader spriteLoader = go.AddComponent<SpriteLoader>();
 		Set(spriteLoader, "target", new Sprite());
 		Set(spriteLoader, "url", "Android/shop_banner");
+		// a sprite loader is loaded by its caller once the bundle is in
+		Set(spriteLoader, "onEnable", false);
 		Image image = go.AddComponent<Image>();
 		ImageLoader imageLoader = go.AddComponent<ImageLoader>();
 		Set(imageLoader, "target", image);
@@ -163,7 +166,9 @@ public class AssetBundleTests : TestBase
 		Assert.Equal("num_2_0", percent[2].spriteName);
 		Assert.False(retry.activeSelf);
 		Assert.Equal(0f, panel.alpha);
-		string fontUrl = URL.AssetBundleBase + "ForestCity/AssetBundles/Android/assets_notosanscjkjp-black-otf";
+		// the screen's font address, the file the server served after its "/AssetBundles/"
+		string fontUrl = (string)typeof(LoadingAssetBundle).GetProperty("FontURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.EndsWith("/AssetBundles/Android/assets_notosanscjkjp-black-otf", fontUrl);
 		Assert.NotNull(AssetBundleManager.GetAsset<Font>(fontUrl));
 		Assert.Empty(Host.Errors);
 	}

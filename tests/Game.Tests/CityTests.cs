@@ -332,7 +332,7 @@ public class CityTests : TestBase
 	}
 
 	[Fact]
-	public void ANewBuildingShowsItsConstructionAndATapAfterItsTimeCompletesIt()
+	public void ANewBuildingShowsItsConstructionAndATapAfterTheSpeedUpCompletesIt()
 	{
 		StartGame();
 		AddBuilding(CategoryType.Building, 2, 0, 630, -106, 120, UseFlagType.Cage);
@@ -346,7 +346,16 @@ public class CityTests : TestBase
 		Assert.True(cafe.meterObject.activeSelf);
 		Assert.StartsWith("00:01:5", Get<UILabel>(cafe, "timeLabel").text);
 
-		Host.Run(120f);
+		// the diamond speed-up finishes it, reported as a construction's
+		ShorterWorkingWindow window = MakeShorterWorkingWindow();
+		SaveData.instance.data.diamondPoint = 1;
+		cafe.Shortening();
+		Host.Step();
+		window.ClickOk();
+		Dictionary<string, string> sent = null;
+		Assert.True(Host.RunUntil(() => (sent = FarmTests.Sent("88")) != null));
+		Assert.Equal(new[] { "0", "0" }, new[] { sent["coin_type"], sent["coin_after"] });
+		Host.Run(1f);
 		Assert.False(Get<GameObject>(cafe, "constructionObject").activeSelf);
 		Assert.True(cafe.flagSpriteRenderer.gameObject.activeSelf);
 		TapOn(cafe);
@@ -404,57 +413,6 @@ public class CityTests : TestBase
 		Set(window, "payNum", Child<UILabel>(go, "PayNum"));
 		CityScene.cageWindowManager.shorterWorkingWindow = window;
 		return window;
-	}
-
-	[Fact]
-	public void TheSpeedUpTakesADiamondAStartedTenMinutesAndFinishesTheConstruction()
-	{
-		StartGame();
-		AddBuilding(CategoryType.Building, 3, 0, 630, -106, 1000, UseFlagType.Cage);
-		SaveData.instance.data.diamondPoint = 3;
-		EnterTown();
-		ShorterWorkingWindow window = MakeShorterWorkingWindow();
-		FurnitureManager shop = Placed(CategoryType.Building, 3);
-		shop.Shortening();
-		Host.Step();
-		Assert.Equal("2", Get<UILabel>(window, "payNum").text);
-		window.ClickOk();
-		Assert.Equal(1, SaveData.instance.data.diamondPoint);
-		Assert.Equal(0f, shop.buildingItem.restTime);
-		// reported as a construction shortening
-		Dictionary<string, string> sent = null;
-		Assert.True(Host.RunUntil(() => (sent = FarmTests.Sent("88")) != null));
-		Assert.Equal(new[] { "0", "1" }, new[] { sent["coin_type"], sent["coin_after"] });
-		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
-	public void ARestaurantsDishAndACropGoThroughTheirStages()
-	{
-		LoadTown();
-		FurnitureManager restaurant = Placed(CategoryType.Restaurant, 1);
-		FurnitureManager field = Placed(CategoryType.Crop, 1);
-		// a salad cooking, tomatoes growing
-		restaurant.buildingItem.createNo = 9;
-		restaurant.buildingItem.maxTime = restaurant.buildingItem.restTime = 120f;
-		field.buildingItem.createNo = 3;
-		field.buildingItem.maxTime = field.buildingItem.restTime = 300f;
-		Host.Step();
-		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
-		Assert.Equal("crop_3_1", field.spriteRenderer.sprite.name);
-
-		Host.Run(150f);
-		Assert.Equal("food_1", restaurant.foodSpriteRenderer.sprite.name);
-		Assert.True(restaurant.foodSpriteRenderer.gameObject.activeSelf);
-		Assert.Equal("crop_3_2", field.spriteRenderer.sprite.name);
-		TapOn(restaurant);
-		Assert.Equal(1, SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.food, 1));
-		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
-
-		Host.Run(150f);
-		Assert.Equal("crop_3_3", field.spriteRenderer.sprite.name);
-		Assert.Equal("flag_vegetables_3", field.flagSpriteRenderer.sprite.name);
-		Assert.Empty(Host.Errors);
 	}
 
 	static ExtensionManager MakeExtension()

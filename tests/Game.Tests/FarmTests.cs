@@ -99,11 +99,16 @@ public class FarmTests : TestBase
 		Host.Tap(OnScreen(restaurant, -100f));
 		Host.Step();
 		Assert.Equal(0, Stock(MstItemCategory.food, 1));
+		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
 		Host.Step(120f);
+		Host.Step();
+		Assert.Equal("food_1", restaurant.foodSpriteRenderer.sprite.name);
+		Assert.True(restaurant.foodSpriteRenderer.gameObject.activeSelf);
 		Host.Tap(OnScreen(restaurant, -100f));
 		Host.Step();
 		Assert.Equal(1, Stock(MstItemCategory.food, 1));
 		Assert.Equal(0, restaurant.buildingItem.createNo);
+		Assert.False(restaurant.foodSpriteRenderer.gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -262,8 +267,15 @@ public class FarmTests : TestBase
 		Assert.Equal(0, Stock(MstItemCategory.vegetables, 3));
 		Assert.Equal(3, fields[0].buildingItem.createNo);
 
-		// five minutes later a drag from one ripe field over the other harvests both
-		Host.Step(300f);
+		// the crop grows through its stages; five minutes later a drag from one ripe field over the other harvests both
+		Assert.Equal("crop_3_1", fields[0].spriteRenderer.sprite.name);
+		Host.Step(150f);
+		Host.Step();
+		Assert.Equal("crop_3_2", fields[0].spriteRenderer.sprite.name);
+		Host.Step(150f);
+		Host.Step();
+		Assert.Equal("crop_3_3", fields[0].spriteRenderer.sprite.name);
+		Assert.Equal("flag_vegetables_3", fields[0].flagSpriteRenderer.sprite.name);
 		Host.TouchBegin(0, OnScreen(fields[0], -150f));
 		Host.MousePosition = OnScreen(fields[0], -150f);
 		Host.Step();

@@ -1,9 +1,7 @@
-namespace JALNEDOR.ui
-{
+namespace JALNEDOR.ui {
 	/// <summary>
-	/// The same popup window as the global MessageWindow, under the name some screens use.
+	/// メッセージウィンドウ(グローバルの MessageWindow と同じもの、一部の画面が使う名前).
 	/// </summary>
-	public class MessageWindow : global::MessageWindow
-	{
+	public class MessageWindow : global::MessageWindow {
 	}
 }
