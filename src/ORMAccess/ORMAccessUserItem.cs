@@ -48,6 +48,23 @@ namespace ORMAccess
 				item.category_type, item.category_id, item.item_id, item.state01, item.state02, item.state03, item.state04, item.state05, item.state06, item.state07, item.state08, item.state09, item.state10, item.use_flag, item.name ?? string.Empty, item.id);
 		}
 
+		// Every row of the user (the town, cats and orders)
+		public List<Tbl_User_Item> GetDataItemAll()
+		{
+			return dbManager.Query<Tbl_User_Item>("select * from tbl_user_item order by id;");
+		}
+
+		// Puts the given rows, ids kept, in place of all the user's rows
+		public void ReplaceDataItemAll(List<Tbl_User_Item> itemList)
+		{
+			dbManager.Execute("delete from tbl_user_item;");
+			foreach (Tbl_User_Item item in itemList)
+			{
+				dbManager.Execute("insert into tbl_user_item (id, category_type, category_id, item_id, state01, state02, state03, state04, state05, state06, state07, state08, state09, state10, use_flag, name) values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?);",
+					item.id, item.category_type, item.category_id, item.item_id, item.state01, item.state02, item.state03, item.state04, item.state05, item.state06, item.state07, item.state08, item.state09, item.state10, item.use_flag, item.name);
+			}
+		}
+
 		public void UpdateDataState10(CategoryType categoryType, int itemId, int identityNo, int value)
 		{
 			dbManager.Execute("update tbl_user_item set state10 = ? where category_type = ? and item_id = ? and state03 = ?;", value, (int)categoryType, itemId, identityNo);
