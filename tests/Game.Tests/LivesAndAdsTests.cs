@@ -142,8 +142,11 @@ public class LivesAndAdsTests : TestBase
 		Host.Step();
 		Assert.True(v.buttonObject.activeSelf);
 
+		// game time of the third view: the frames stepped while its report travels count down the wait
+		float thirdView = 0f;
 		for (int i = 1; i <= 3; i++)
 		{
+			thirdView = Time.time;
 			v.button.gameObject.SendMessage("OnClick");
 			Host.Step();
 			Assert.True(Host.RunUntil(() => ViewsPosted().Count == i));
@@ -168,8 +171,9 @@ public class LivesAndAdsTests : TestBase
 		Assert.Equal(2, SaveData.instance.data.chancePoint);
 		Assert.Equal(0, DiamondShop.GetHeartNum(DiamondShop.HeartType.Heart));
 		Assert.False(v.buttonObject.activeSelf);
+		// the thirty minutes' wait started within five seconds of the third view
 		float wait = SaveData.instance.data.lifeVideoTimer;
-		Assert.InRange(wait, 1795f, 1800f);
+		Assert.InRange(wait + (Time.time - thirdView), 1800f, 1805f);
 
 		// offered again the next day while the wait runs: shown, but not to be tapped until it ends
 		DiamondShop.InitUnityAdsDailyAll();
