@@ -112,14 +112,18 @@ public class SaleTests : TestBase
 		Assert.Equal(1, record.state10);
 		Assert.Equal(86400, record.state01);
 
-		// ten minutes in the town, then away and back: ten minutes less, to the second
+		// ten minutes in the town, then away and back: the countdown goes on from where it was, less the game time
+		// that the town took to load (the engine's clock starts again at 0 on the restart), to the second; the game
+		// drops the part of a second when it takes up the saved countdown
 		Host.Run(600f);
 		Assert.Equal("23:49:59", Get<UILabel>(manager, "restTimeButtonLabel").text);
 		SaveData.instance.Save();
 		Restart();
 		InTown();
 		manager = MakeSaleManager();
-		Assert.StartsWith("23:49:5", Get<UILabel>(manager, "restTimeButtonLabel").text);
+		double expected = TimeSpan.Parse("23:49:59").TotalSeconds - Time.time;
+		double shown = TimeSpan.Parse(Get<UILabel>(manager, "restTimeButtonLabel").text).TotalSeconds;
+		Assert.InRange(expected - shown, 0, 1.1);
 		Assert.Empty(Host.Errors);
 	}
 
