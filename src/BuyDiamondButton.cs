@@ -610,8 +610,8 @@ public class BuyDiamondButton : MonoBehaviour
 				{
 				create = 25;
 				}
-				SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 				BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, 0, 0, create, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage + create, itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint+itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint);
+				SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 				return -1;
 
 			case BuyDiamondWindow.Category.StageFree:

@@ -371,7 +371,7 @@ public class BuyDiamondWindow : MonoBehaviour
         }
 
         if (stageFreeButton != null) {
-            stageFreeButton.SetActive(stageFlag && !strokeFlag);
+            stageFreeButton.SetActive(stageFlag);
         }
 
         if (strokeFreeButton != null) {

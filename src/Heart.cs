@@ -127,9 +127,12 @@ public class Heart : MonoBehaviour
                 heartList[i].gameObject.SetActive(true);
                 // heartFree follows the x of the last shown heart, since the loop runs upward and
                 // the last active one sets it.
-                pos = heartFree.transform.localPosition;
-                pos.x = heartList[i].transform.localPosition.x;
-                heartFree.transform.localPosition = pos;
+                if (heartFree != null)
+                {
+                    pos = heartFree.transform.localPosition;
+                    pos.x = heartList[i].transform.localPosition.x;
+                    heartFree.transform.localPosition = pos;
+                }
             }
         }
 

@@ -138,7 +138,7 @@ public class LevelMeter : MonoBehaviour {
 			
 			haveStarPlus += add;
 			// needStar stays -1 when level data is missing, which makes the target negative.
-			ratioPlus = (float) haveStarPlus / (float) needStar;
+			ratioPlus += (float) add / (float) needStar;
 
 			// Spreads the change over 45 frames, e.g. 0.2 to 0.65 moves 0.01 per frame.
 			ratioSpeed = (ratioPlus - ratio) / RatioFrame;

@@ -227,6 +227,7 @@ public class ReadyWindow : MonoBehaviour
         SaveData.instance.data.diamondPoint - cityHeader.diamondDummy >= price ||
         tCheckItem.checkSprite.gameObject.activeSelf)
         {
+            bool wasChecked = tCheckItem.checkSprite.gameObject.activeSelf;
             // Removing first keeps one entry per type in startCreateBlocks.
             BlockManager.startCreateBlocks.Remove((BlockManager.Type)itemType);
             if (!tCheckItem.checkSprite.gameObject.activeSelf || ItemDefaultUseNo != BlockManager.Type.Total)
@@ -240,8 +241,8 @@ public class ReadyWindow : MonoBehaviour
             }
 
             // With none owned, checking holds the price in diamondDummy and unchecking gives it
-            // back.
-            if(possessionCount<=0)
+            // back; an item left checked holds nothing more.
+            if(possessionCount<=0 && tCheckItem.checkSprite.gameObject.activeSelf != wasChecked)
             {
                 if (tCheckItem.checkSprite.gameObject.activeSelf)
                 {
@@ -275,7 +276,7 @@ public class ReadyWindow : MonoBehaviour
         if (oldStageNo <= 0)
         {
             oldReady = true;
-            for (int i = 0, n = stageStars.Count; i < n; i++)
+            for (int i = 0, n = stageStars != null ? stageStars.Count : 0; i < n; i++)
             {
                 if (stageStars[i] < 3)
                 {
@@ -357,6 +358,11 @@ public class ReadyWindow : MonoBehaviour
 
             if (SaveData.instance.mstStageItemList[i].stage >= stageNo)
             {
+                if (stageUnlockItemList[count] == null)
+                {
+                    count++;
+                    continue;
+                }
                 stageUnlockItemList[count].stageNo = SaveData.instance.mstStageItemList[i].stage;
                 stageUnlockItemList[count].recipe = SaveData.instance.mstStageItemList[i].recipe == 1;
                 stageUnlockItemList[count].recipeNo = SaveData.instance.mstStageItemList[i].recipe_id;

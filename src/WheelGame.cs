@@ -403,7 +403,7 @@ public class WheelGame : MonoBehaviour
             // last.
             target.transform.localPosition = PlayerPosY + Vector3.down * PlayerOffsetYMultiRatio * targetPlayerList.Count;
             target.transform.localScale = targetPlayerBase.transform.localScale;
-            target.transform.localEulerAngles = targetPlayerBase.transform.localScale;
+            target.transform.localEulerAngles = targetPlayerBase.transform.localEulerAngles;
             target.wheelGame = this;
             target.player = true;
             target.gameObject.SetActive(true);
@@ -432,10 +432,10 @@ public class WheelGame : MonoBehaviour
         {
             return;
         }
-        if (loadSuccess)
+        if (loadSuccess == false)
         {
-            // Once loadSuccess is set, this block runs every frame, so the message window opens
-            // again for as long as windowOpenFlag stays true.
+            // The first frame with the game data loaded opens the message window requested
+            // before a scene reload.
             loadSuccess = true;
             if (windowOpenFlag == true)
             {
@@ -767,7 +767,7 @@ public class WheelGame : MonoBehaviour
                 num++;
             }
             shootList.Clear();
-            CreateTargetPlayer(num);
+            CreateTargetPlayer(targetPlayerList.Count + num);
             ReStartHamster();
         }
     }
@@ -794,7 +794,7 @@ public class WheelGame : MonoBehaviour
             // Only the most recent shot is undone, so a miss puts back exactly the failed ball.
             Destroy(shootList[shootList.Count - 1].gameObject);
             shootList.RemoveAt(shootList.Count - 1);
-            CreateTargetPlayer(1);
+            CreateTargetPlayer(targetPlayerList.Count + 1);
             ReStartHamster();
         }
     }

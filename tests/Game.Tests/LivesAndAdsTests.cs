@@ -81,6 +81,13 @@ public class LivesAndAdsTests : TestBase
 		Assert.Equal(0f, SaveData.instance.data.stageFreeTimer);
 		Assert.False(heart.heartFree.gameObject.activeSelf);
 		Assert.Equal(0, HeartsShown(heart));
+
+		// a bar with no free badge still follows the lives
+		heart.heartFree = null;
+		SaveData.instance.data.chancePoint = 3;
+		Host.Step();
+		Assert.Equal(3, HeartsShown(heart));
+		Assert.Empty(Host.Errors);
 	}
 
 	// the rewarded-video button of the lives, with its gauge, its info window and its wait

@@ -98,6 +98,21 @@ public class PurchaseTests : TestBase
 	}
 
 	[Fact]
+	public void WithBothFreeOffersOpenTheWindowOffersFreePlayInsteadOfTheYesButton()
+	{
+		OpenShop();
+		buy.stageFreeButton = Boot.Child(buy.window.window, "StageFree");
+		buy.strokeFreeButton = Boot.Child(buy.window.window, "StrokeFree");
+		BuyDiamondButton lives = ShopScene.BuyButton(shop, buy, BuyDiamondButton.ItemType.LifeUp);
+		lives.stageFreeFlag = true;
+		lives.strokeFreeFlag = true;
+		lives.gameObject.SendMessage("OnClick");
+		Assert.True(buy.stageFreeButton.activeSelf);
+		Assert.False(buy.strokeFreeButton.activeSelf);
+		Assert.False(buy.yesButton.activeSelf);
+	}
+
+	[Fact]
 	public void ShortfallOpensTheCheckOrTheCoinShopAndTakesNothing()
 	{
 		OpenShop();

@@ -286,6 +286,20 @@ public class ScreensTests : TestBase
 		}
 		Assert.Equal(0.6f, meter.levelMeter.fillAmount, 3);
 
+		// eight more pass the level and wrap to 2 of 15; one more then fills on from there with no second level-up
+		meter.AddHaveStar(8);
+		Host.Run(2f);
+		Assert.Equal(2f / 15, meter.levelMeter.fillAmount, 3);
+		meter.AddHaveStar(1);
+		float most = 0;
+		for (int i = 0; i < 50; i++)
+		{
+			Host.Step();
+			most = System.Math.Max(most, meter.levelMeter.fillAmount);
+		}
+		Assert.Equal(0.2f, meter.levelMeter.fillAmount, 3);
+		Assert.InRange(most, 0f, 0.201f);
+
 		// at the last level the meter is full and says so
 		SaveData.instance.data.level = 6;
 		meter.Init();

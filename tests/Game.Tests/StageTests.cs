@@ -122,6 +122,12 @@ public class StageTests : TestBase
 		r.window.Play();
 		Assert.Equal(2, r.stageMode.stageNo);
 		Assert.True(r.stageMode.oldStagePlay);
+
+		// a mode with no saved stars opens at its first stage, with no older stage to offer
+		WorldManager.worldMode = WorldManager.Mode.Event1;
+		r = MakeReady();
+		Assert.Equal("Stage:1", r.stageNum.text);
+		Assert.False(Get<GameObject>(r.window, "oldStageObject").activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 
