@@ -633,6 +633,7 @@ public class CityTutorial : MonoBehaviour
         }
 
         // tutorialFlow is false here, so closing this sheet does not advance the tutorial step.
+        tutorialFlow = false;
         OpenPaperTutorial(paperName, this.paperTutorial, paperResources, false);
     }
 

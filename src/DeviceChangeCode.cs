@@ -62,8 +62,8 @@ public class DeviceChangeCode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Guarded by load so repeated taps send one request; load is cleared only in the code-fetch
-	/// success or failure handlers.
+	/// Guarded by load so repeated taps send one request; load is cleared in the code-fetch
+	/// success or failure handlers, or when the save fails.
 	/// </summary>
 	public void DeviceLoadChangeCode()
 	{
@@ -86,13 +86,13 @@ public class DeviceChangeCode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When the save fails, load is never reset, so later calls to DeviceLoadChangeCode return at
-	/// once.
+	/// When the save fails, load is reset, so the change code can be asked for again.
 	/// </summary>
 	private void SaveUserStatusFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
 	{
 		MainManager.instance.SaveUserStatusFailure(jo);
 		Debug.Log("セーブ失敗");
+		load = false;
 	}
 
 	private void DeviceLoadChangeCodeSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)

@@ -114,6 +114,7 @@ public class InviteManager : MonoBehaviour
                     MainManager.instance.DisplayFillter = false;
                 }
                 this.messageWindow.Close();
+                this.inputOkFlag = false;
             }
             closeCount += Time.deltaTime;
         }

@@ -20,12 +20,10 @@ public class PlaySound : MonoBehaviour
         {
             return;
         }
-        var soundTypeTemp = soundType;
         // Enum.Parse throws if soundName does not match a SoundType member name exactly.
         this.soundType = (MainManager.SoundType) Enum.Parse(typeof(MainManager.SoundType), soundName);
-        // exist turns true only when the parsed value differs from the field's prior value; once
-        // true, later enables skip parsing.
-        exist = soundTypeTemp != this.soundType;
+        // exist turns true once the name is parsed; later enables skip parsing.
+        exist = true;
     }
 
     void Update()

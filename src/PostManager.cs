@@ -237,10 +237,11 @@ public class PostManager : MonoBehaviour {
 			return;
 		}
 		this.request = true;
+		RequestItem requestItem = this.currentRequestItem;
 		Cross.JsonOperation joRequest = Cross.JsonManager.Create (
 			ObveZa.MonoBehaviour.WWW.Json.URL.InsertRequest,
 			(jo) => {
-				this.RequestSuccess (jo);
+				this.RequestSuccess (jo, requestItem);
 			},
 			(jo) => {
 				// Clearing the flag on failure is the only way a later request can be sent after
@@ -253,11 +254,11 @@ public class PostManager : MonoBehaviour {
 		joRequest.Start ();
 	}
 
-	void RequestSuccess(Cross.JsonOperation jo) {
+	void RequestSuccess(Cross.JsonOperation jo, RequestItem requestItem) {
 		this.request = false;
-        // This overload takes a float, so it writes the 21600-second wait into the slot rather
-        // than an item id. 21600 s is six hours.
-        SaveData.instance.SetRequestItemData(currentRequestItem.index, requestTime);
+        // This overload takes a float, so it writes the 21600-second wait into the slot that was
+        // sent rather than an item id. 21600 s is six hours.
+        SaveData.instance.SetRequestItemData(requestItem.index, requestTime);
         Reset();
 	}
 

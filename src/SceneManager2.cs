@@ -24,8 +24,8 @@ public class SceneManager2 : MonoBehaviour
     {
         if (instance != null)
         {
-            // Only this component is destroyed; a duplicate's GameObject stays in the scene.
-            Destroy(this);
+            // A duplicate goes with its object, so its loading indicator and fade panel go too.
+            Destroy(this.gameObject);
             return;
         }
         instance = this;

@@ -137,10 +137,11 @@ namespace JALNEDOR {
 						} catch {}
 					}
 					// Checked every frame, so Dispose aborts the download. In that case
-					// OnLoadResult is never called.
+					// OnLoadResult is never called, and a later Start loads again.
 					if (this.IsDispose) {
 						www.Dispose();
 						www = null;
+						this.IsLoading = false;
 						yield break;
 					}
 					if (www.isDone) {
@@ -155,6 +156,7 @@ namespace JALNEDOR {
 						"\nVersion : " + version
 					);
 					this._assetBundle = www.assetBundle;
+					www.Dispose();
 					break;
 				} else {
 					this.Error = www.error;

@@ -188,6 +188,8 @@ namespace JALNEDOR {
 					}
 				} catch {
 				}
+				// Urls left that another load cached meanwhile count as done here too.
+				current += RemoveExist(assetBundleLoadParameterList);
 				try {
 					if (all == current) {
 						// Releases the pause taken below once every load has reported.

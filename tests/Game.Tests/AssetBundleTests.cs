@@ -89,6 +89,22 @@ public class AssetBundleTests : TestBase
 	}
 
 	[Fact]
+	public void AddedLoadsEndAndRestoreTimeWhenAnotherCallLoadsTheirLastBundle()
+	{
+		string first = Serve("cat_icon");
+		string second = Serve("shop_banner");
+		Handler handler = new Handler();
+		Handler other = new Handler();
+		AssetBundleManager.LoadAdd(handler, 1, true, new AssetBundleLoadParameter(typeof(Sprite), first, 1), new AssetBundleLoadParameter(typeof(Sprite), second, 1));
+		Assert.Equal(0f, Time.timeScale);
+		// another call takes the second bundle while the first still loads
+		AssetBundleManager.LoadAdd(other, 1, false, new AssetBundleLoadParameter(typeof(Sprite), second, 1));
+		Assert.True(Host.RunUntil(() => handler.all != null && other.all != null));
+		Assert.Equal(2, handler.allCurrent);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void LoadersApplyTheLoadedAssetToTheirTarget()
 	{
 		string url = Serve("shop_banner");

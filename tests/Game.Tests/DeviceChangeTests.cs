@@ -184,6 +184,28 @@ public class DeviceChangeTests : TestBase
 	}
 
 	[Fact]
+	public void AFailedSaveLetsTheCodeBeAskedForAgain()
+	{
+		StartGame();
+		DeviceChangeCode screen = OpenScreen();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+		// the server is out of reach while the save goes up
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1/");
+		try
+		{
+			screen.DeviceLoadChangeCode();
+			Assert.True(Host.RunUntil(() => !Get<bool>(MainManager.instance, "saving")));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
+		}
+		screen.DeviceLoadChangeCode();
+		Assert.True(Host.RunUntil(() => screen.codeWindow.gameObject.activeSelf));
+		Assert.Equal(Boot.server.Devices[Global.deviceId].changeCode, screen.changeCodeLabel.text);
+	}
+
+	[Fact]
 	public void TheKeptDeviceIdCanBeChanged()
 	{
 		StartGame();

@@ -103,6 +103,10 @@ public class InviteTests : TestBase
 		Assert.True(invite.messageWindow.openFlag);
 		Host.Run(1f);
 		Assert.False(invite.messageWindow.openFlag);
+		// closed once: the filter is free for the game's other uses
+		MainManager.instance.DisplayFillter = true;
+		Host.Step();
+		Assert.True(MainManager.instance.DisplayFillter);
 
 		// after a new start the flag is kept: the window stays shut and a second code is refused
 		Restart();

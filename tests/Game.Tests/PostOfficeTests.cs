@@ -121,6 +121,8 @@ public class PostOfficeTests : TestBase
 		// this request pays its helper two diamonds besides the coins
 		Boot.server.RequestRewardDiamond = 2;
 		post.Request();
+		// the window is opened again while the request goes out: the wait still goes to the slot sent
+		post.OpenRequestWindow();
 		Assert.True(Host.RunUntil(() => SaveData.instance.GetRequestItemData(0).time > 0));
 		Boot.server.RequestRewardDiamond = 0;
 		GameServer.PostItem asked = Boot.server.Requests.Single(r => r.deviceId == idA);

@@ -116,6 +116,11 @@ public class ScreensTests : TestBase
 		t.tutorial.EndPaper();
 		Assert.False(t.paper.activeSelf);
 		Assert.Equal((int)CityTutorial.Place.AnimalOrderTap, Step);
+		// a help sheet of the town's parts opens and closes without moving the step
+		CityTutorial.OpenPaperTutorialStatic(CityTutorial.PaperTutorialType.Animal);
+		Assert.True(t.paper.activeSelf);
+		t.tutorial.EndPaper();
+		Assert.Equal((int)CityTutorial.Place.AnimalOrderTap, Step);
 
 		// a new start resumes at the first step of that group: the step was saved
 		Restart();

@@ -50,6 +50,14 @@ public class StartTests : TestBase
 		Assert.Equal(0f, fader.fadeSprite.alpha);
 		Assert.False(fader.loading.activeSelf);
 		Assert.Equal("Cage", Application.loadedLevelName);
+
+		// a scene that holds the fader again: its copy goes with its indicator and panel
+		GameObject copy = new GameObject("SceneManager2");
+		GameObject copyLoading = Boot.Child(copy, "Loading");
+		copy.AddComponent<SceneManager2>();
+		Host.Step();
+		Assert.True(copyLoading == null);
+		Assert.Same(fader, SceneManager2.instance);
 		Assert.Empty(Host.Errors);
 	}
 
