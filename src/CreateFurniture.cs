@@ -116,9 +116,11 @@ public class CreateFurniture : MonoBehaviour {
 		
 
 		if(shopItem != null){
-			// For a shop purchase a new identity number is fetched, but it is assigned to the
-			// local only, after copy.identityNo was already set.
+			// For a shop purchase a new identity number is fetched, and the copy takes it with
+			// its name.
 			identityNo = MainManager.instance.GetIdentityNo(copyBase.itemType, itemNo);
+			copy.identityNo = identityNo;
+			copy.transform.name = buildingCategory.ToString()+itemNo+"_"+identityNo;
 			copy.SetMstBuilding();
 			copy.stationaryMove.SetStationary();
 			SetPosition(copy, prevPos, buyContinue);

@@ -54,6 +54,7 @@ public class DecorationManager : MonoBehaviour {
 				script.transform.localScale		= Vector3.one;
 				script.transform.localPosition	= decorationBase.transform.localPosition;
 				script.name						= "Decoration" + (i + 1);
+				script.gameObject.SetActive(false);
 				decorationList.Add(script);
 
 				decorationList[i].itemNo = i + 1;

@@ -150,6 +150,7 @@ public class FurnitureManager : MonoBehaviour {
 		UpdateConstruction();
 		UpdateFood();
 		UpdateCrop();
+		UpdateRotate();
 		// Runs after the updates that toggle the flag, so the collider follows this frame's flag
 		// visibility.
 		UpdateFlagCollider();
@@ -411,8 +412,8 @@ public class FurnitureManager : MonoBehaviour {
 				// fill of 0.75. The maxTime > 0 check avoids dividing by zero.
 				meterFrontSprite.fillAmount = 1.0f - restTime / buildingItem.maxTime;
 				// Formats restTime in seconds as hh:mm:ss. Example: 3725 seconds gives 01:02:05.
-				// Hours wrap at 60 because of the % 60, so 61 hours shows as 01.
-				timeLabel.text = ((int)(restTime / 60 / 60) % 60).ToString("00") + ":" + ((int)(restTime / 60) % 60).ToString("00") + ":" + ((int)restTime % 60).ToString("00");
+				// Hours do not wrap, so 61 hours shows as 61.
+				timeLabel.text = ((int)(restTime / 60 / 60)).ToString("00") + ":" + ((int)(restTime / 60) % 60).ToString("00") + ":" + ((int)restTime % 60).ToString("00");
 			}
 			
 			meterObject.SetActive(restTime > 0);

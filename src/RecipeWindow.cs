@@ -41,6 +41,7 @@ public class RecipeWindow : MonoBehaviour
 		int num = 0;
 		List<int> itemCityList = SaveData.instance.GetItemCityList(global::ORMAccessMst.MstItemCategory.recipe);
 		if (itemCityList == null) {
+			recipeItemBase.gameObject.SetActive(false);
 			return;
 		}
 		for(int i = 0, max = itemCityList.Count; i < max; ++i)

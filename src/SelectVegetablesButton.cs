@@ -62,10 +62,16 @@ public class SelectVegetablesButton : MonoBehaviour, UnityEngine.EventSystems.IP
         {
             SelectVegetables.CropIndex = index;
         }
+        pressed = isDown;
     }
+
+    // Set by a press and cleared by its click, so only a press dragged out starts crop mode.
+    bool pressed;
 
     public void OnPointerExit(UnityEngine.EventSystems.PointerEventData eventData)
     {
+        if (!pressed) return;
+        pressed = false;
         OnDragOut();
     }
 

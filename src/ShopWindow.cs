@@ -212,7 +212,7 @@ public class ShopWindow : MonoBehaviour
         }
 
         // 使わない生成コピーを非表示にする
-        for (int i = 1, iMax = createShop.Count - itemTypeList.Count; i <= iMax; i++)
+        for (int i = 1, iMax = createShop.Count - createItemNum; i <= iMax; i++)
         {
             if (createShop == null || createShop.Count - i < 0 || createShop.Count <= createShop.Count - i || createShop[createShop.Count - i] == null)
             {

@@ -94,6 +94,7 @@ public class TouchMove : MonoBehaviour
 						// afterwards.
 						prevMessageFlag = true;
 						CheckDisplay();
+						UpdateChaseCamera();
 						return;
 					}
 				}
@@ -240,9 +241,9 @@ public class TouchMove : MonoBehaviour
 		pos = camera.transform.localPosition;
 		float inverseOrthographicSize = 1 / (camera.orthographicSize == 0 ? 1 : camera.orthographicSize);
 		// Half the slack between the background and the display, in world units: e.g. width 960 at
-		// size 3 gives (320 - 480) * 0.5 * 3 = -240, so pan is limited to ±240.
-		float displayExtractionX = (defaultScale.x * inverseOrthographicSize - DisplaySizeX) * 0.5f / inverseOrthographicSize;
-		float displayExtractionY = (defaultScale.y * inverseOrthographicSize - DisplaySizeY) * 0.5f / inverseOrthographicSize;
+		// size 3 gives |320 - 480| * 0.5 * 3 = 240, so pan is limited to ±240.
+		float displayExtractionX = Mathf.Abs(defaultScale.x * inverseOrthographicSize - DisplaySizeX) * 0.5f / inverseOrthographicSize;
+		float displayExtractionY = Mathf.Abs(defaultScale.y * inverseOrthographicSize - DisplaySizeY) * 0.5f / inverseOrthographicSize;
 		if (pos.x < -displayExtractionX)
 		{
 			pos.x = -displayExtractionX;

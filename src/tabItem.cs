@@ -54,7 +54,10 @@ public class TabItem : MonoBehaviour
             if (newFlag)
             {
                 newFlag = false;
-                newSprite.gameObject.SetActive(newFlag);
+                if (newSprite != null)
+                {
+                    newSprite.gameObject.SetActive(newFlag);
+                }
                 // Records that this tab has been seen, so Start shows no badge next time.
                 BuyDiamondWindow.UpdateTabKeyValue(category);
             }

@@ -483,8 +483,8 @@ public class CityTests : TestBase
 
 	static DecorationManager MakeDecorations()
 	{
+		// the template is active in the scene, as the copies of a visited town need it
 		FurnitureManager template = CityScene.MakeFurnitureBase(CityScene.city, "decorationSlot", CategoryType.Decoration, ORMAccessMst.BuildingCategory.decoration);
-		template.gameObject.SetActive(false);
 		DecorationManager decorations = Child<DecorationManager>(CityScene.city, "DecorationManager");
 		decorations.decorationBase = template;
 		CityScene.cageManager.decorationManager = decorations;

@@ -166,9 +166,9 @@ namespace ObveZa.MonoBehaviour.Touch
 				(Input.touchCount > 0 && (this.touch.phase == TouchPhase.Moved || this.touch.phase == TouchPhase.Stationary) && Physics.Raycast(targetCamera.ScreenPointToRay(this.touch.position), out this.hit));
 
 			if(admit){
-				// The distance compares mouse position against the touch-down point. A drift of up
+				// The distance compares the tracked touch against the touch-down point. A drift of up
 				// to 5% of screen height still counts as Stationary.
-				distance = Vector2.Distance(Input.mousePosition, this.oldScreenPosition);
+				distance = Vector2.Distance(this.touch.position, this.oldScreenPosition);
 			}
 
 			// やりたかったのは、旧タップから現在のタップまでが誤差調整の範囲内に収まってるかに収めりたかった。
