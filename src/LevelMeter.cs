@@ -88,11 +88,14 @@ public class LevelMeter : MonoBehaviour {
 			ratio += ratioSpeed;
 
 			if(ratio >= 1f){
-				// Crossing a full meter wraps both the shown and target ratio down by 1, so a
-				// target of 1.3 ends at 0.3 on the next level.
+				// Crossing a full meter wraps both the shown and target ratio down by 1, and the
+				// stars toward the target by one level's worth, so a target of 1.3 ends at 0.3 on
+				// the next level and later additions start from there.
 				ratio -= 1f;
 
 				ratioPlus -= 1f;
+
+				haveStarPlus -= needStar;
 
 				levelNumLabel.text = SaveData.instance.data.level.ToString();
 
@@ -138,7 +141,7 @@ public class LevelMeter : MonoBehaviour {
 			
 			haveStarPlus += add;
 			// needStar stays -1 when level data is missing, which makes the target negative.
-			ratioPlus += (float) add / (float) needStar;
+			ratioPlus = (float) haveStarPlus / (float) needStar;
 
 			// Spreads the change over 45 frames, e.g. 0.2 to 0.65 moves 0.01 per frame.
 			ratioSpeed = (ratioPlus - ratio) / RatioFrame;

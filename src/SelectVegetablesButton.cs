@@ -22,6 +22,9 @@ public class SelectVegetablesButton : MonoBehaviour, UnityEngine.EventSystems.IP
 
     public int index;
 
+    // Set by a press and cleared by its click, so only a press dragged out starts crop mode.
+    bool pressed;
+
     // Use this for initialization
     public void Start()
     {
@@ -64,9 +67,6 @@ public class SelectVegetablesButton : MonoBehaviour, UnityEngine.EventSystems.IP
         }
         pressed = isDown;
     }
-
-    // Set by a press and cleared by its click, so only a press dragged out starts crop mode.
-    bool pressed;
 
     public void OnPointerExit(UnityEngine.EventSystems.PointerEventData eventData)
     {
