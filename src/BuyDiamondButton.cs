@@ -565,7 +565,7 @@ public class BuyDiamondButton : MonoBehaviour
 			// Relies on the furniture and Cat category values lining up with
 			// ORMAccess.CategoryType after an offset. Category value 41 maps to CategoryType 1,
 			// and reordering either enum breaks the mapping.
-			ORMAccess.CategoryType tmpType = (ORMAccess.CategoryType)((int)category - (int)41 + 1);
+			ORMAccess.CategoryType tmpType = (ORMAccess.CategoryType)((int)category - 41 + 1);
 			ORMAccess.UseFlagType tmpFlag = (ORMAccess.UseFlagType)(category == BuyDiamondWindow.Category.Cat ? -1 : -6);
 			int tmpItemId = MainManager.instance.GetIdentityNo(tmpType, addNum);
 			int tmpTimer = SaveData.instance.GetBuildingTime(category, addNum);

@@ -462,7 +462,7 @@ public class BuyDiamondWindow : MonoBehaviour
         // The balance is checked before anything is deducted, so a failed check leaves the save
         // untouched.
         if (CheckCurrency(true, currency, itemPrise)) {
-            if ((int)currency == (int)BuyDiamondButton.CurrencyType.Diamond) {
+            if (currency == BuyDiamondButton.CurrencyType.Diamond) {
                 SaveData.instance.data.diamondPoint -= itemPrise;
             }
             else if (currency == BuyDiamondButton.CurrencyType.Coin) {
@@ -512,7 +512,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public bool CheckCurrency(bool shopOpen, BuyDiamondButton.CurrencyType currency, int itemPrice)
     {
-        if ((int)currency == (int)BuyDiamondButton.CurrencyType.Diamond && SaveData.instance.data.diamondPoint >= itemPrice ||
+        if (currency == BuyDiamondButton.CurrencyType.Diamond && SaveData.instance.data.diamondPoint >= itemPrice ||
             currency == BuyDiamondButton.CurrencyType.Coin && SaveData.instance.data.coinNum >= itemPrice) {
             return true;
         }
@@ -530,9 +530,9 @@ public class BuyDiamondWindow : MonoBehaviour
     {
         Debug.Log("OnClickBuy");
 
-        if ((int)currency == (int)BuyDiamondButton.CurrencyType.Diamond && SaveData.instance.data.diamondPoint >= itemPrise ||
+        if (currency == BuyDiamondButton.CurrencyType.Diamond && SaveData.instance.data.diamondPoint >= itemPrise ||
             currency == BuyDiamondButton.CurrencyType.Coin && SaveData.instance.data.coinNum >= itemPrise) {
-            if ((int)currency == (int)BuyDiamondButton.CurrencyType.Diamond) {
+            if (currency == BuyDiamondButton.CurrencyType.Diamond) {
                 SaveData.instance.data.diamondPoint -= itemPrise;
             }
             else if (currency == BuyDiamondButton.CurrencyType.Coin) {
@@ -546,7 +546,7 @@ public class BuyDiamondWindow : MonoBehaviour
             bool coinFlag = false;
 
             if (currency == BuyDiamondButton.CurrencyType.Coin || coinFlag) {
-                GameObject button = ((int)currency == (int)BuyDiamondButton.CurrencyType.Diamond) ? plusButton : coinButton;
+                GameObject button = (currency == BuyDiamondButton.CurrencyType.Diamond) ? plusButton : coinButton;
 
                 if (button != null) {
                     // The chosen button must carry a TouchMessage. Its targets are replayed so the

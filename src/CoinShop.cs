@@ -47,7 +47,7 @@ public class CoinShop : MonoBehaviour
             // from i.
             if (coinInfoList[i] == null) continue;
 
-            item = Instantiate(CoinShopItemBase) as DiamondShopItem;
+            item = Instantiate(CoinShopItemBase);
             item.transform.parent = CoinShopItemBase.transform.parent;
             item.transform.localScale = CoinShopItemBase.transform.localScale;
             item.transform.localEulerAngles = CoinShopItemBase.transform.localEulerAngles;
@@ -56,7 +56,7 @@ public class CoinShop : MonoBehaviour
             // right by DistanceX, and each pair moves down by DistanceY. For example, i = 5 lands
             // at (+202, -410).
             pos.x += DistanceX * (i % 2);
-            pos.y -= DistanceY * (int)(i / 2);
+            pos.y -= DistanceY * (i / 2);
             item.transform.localPosition = pos;
             item.name = "CoinShopItem_" + (i + 1);
             item.index = coinInfoList[i].index;

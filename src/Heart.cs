@@ -71,9 +71,9 @@ public class Heart : MonoBehaviour
         // position; indexes 0 to 4 mean life 1 to 5.
         for (int i = 0; i < 5; ++i)
         {
-            heartList.Add(Instantiate(heartBase) as UISprite);
+            heartList.Add(Instantiate(heartBase));
 
-            heartFrameTemp = Instantiate(heartFrame) as UISprite;
+            heartFrameTemp = Instantiate(heartFrame);
             pos = heartBase.transform.localPosition;
 
             heartList[i].transform.parent = heartBase.transform.parent;
@@ -179,7 +179,7 @@ public class Heart : MonoBehaviour
         }
         
         // A copy flies instead of the real heart, so the bar's own heart stays in place.
-        moveHeart = Instantiate(heartList[chancePoint]) as UISprite;
+        moveHeart = Instantiate(heartList[chancePoint]);
 
         moveHeart.transform.parent = heartList[chancePoint].transform.parent;
         moveHeart.transform.localScale = heartList[chancePoint].transform.localScale;

@@ -46,7 +46,7 @@ public class PrizeList : MonoBehaviour {
 			}
 
 			//商品を作成
-			p = Instantiate(prize) as Prize;
+			p = Instantiate(prize);
 			// The name keeps the source index, so after skips names can have gaps.
 			p.transform.name = "Prize" + (i + 1);
 			p.transform.parent = prize.transform.parent;

@@ -338,7 +338,7 @@ public class WheelGame : MonoBehaviour
         float angle = TargetNum <= 0 ? 0 : 360f / TargetNum;
         for (int a = 0, max = TargetNum; a < max; a++)
         {
-            target = Instantiate(targetBase) as WheelTarget;
+            target = Instantiate(targetBase);
             target.transform.parent = targetBase.transform.parent;
             target.transform.localPosition = targetBase.transform.localPosition;
             target.transform.localScale = targetBase.transform.localScale;
@@ -397,7 +397,7 @@ public class WheelGame : MonoBehaviour
         WheelTarget target = null;
         for (int a = 0, max = createNum; a < max; a++)
         {
-            target = Instantiate(targetPlayerBase) as WheelTarget;
+            target = Instantiate(targetPlayerBase);
             target.transform.parent = targetPlayerBase.transform.parent;
             // New balls stack downward under the ones already made, each one offset lower than the
             // last.
@@ -1269,7 +1269,7 @@ public class WheelGame : MonoBehaviour
         }
         // Probability is reported per thousand, truncated to an int; a weight of 3 out of a total
         // of 4 sends 750.
-        float prob = (((float)current_roulette_list[prizeNo].weight / (float)sumWeight) * 1000);
+        float prob = (((float)current_roulette_list[prizeNo].weight / sumWeight) * 1000);
         // Shop entries 23, 24 and 25 line up with Easy, Normal and Hard, so the enum order must
         // match the item list.
         int plusIndex = 23 + (int)currentGameMode;
