@@ -363,7 +363,7 @@ public class BuyDiamondButton : MonoBehaviour
 		/// ユーザーアイテムデータ送信
 		int tmpItemId = itemList[tmpNo].currency == CurrencyType.Diamond ? SaveData.instance.data.diamondPoint : SaveData.instance.data.coinNum;
 		// 0 is sent for diamond payments and 4 for coin payments.
-		int itemKind = itemList[tmpNo].currency == CurrencyType.Diamond ? 0 : 4;
+		int itemKind = itemList[tmpNo].currency == CurrencyType.Diamond ? (int)BuyDiamondWindow.ItemId.Buy : (int)BuyDiamondWindow.ItemId.BuyCoin;
 		// Only the reported category goes through GetItemType. The stock is still added from this
 		// button's own row.
 		int category = (int)itemList[(int)GetItemType(itemType)].category;
@@ -565,8 +565,8 @@ public class BuyDiamondButton : MonoBehaviour
 			// Relies on the furniture and Cat category values lining up with
 			// ORMAccess.CategoryType after an offset. Category value 41 maps to CategoryType 1,
 			// and reordering either enum breaks the mapping.
-			ORMAccess.CategoryType tmpType = (ORMAccess.CategoryType)((int)category - 41 + 1);
-			ORMAccess.UseFlagType tmpFlag = (ORMAccess.UseFlagType)(category == BuyDiamondWindow.Category.Cat ? -1 : -6);
+			ORMAccess.CategoryType tmpType = (ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1);
+			ORMAccess.UseFlagType tmpFlag = category == BuyDiamondWindow.Category.Cat ? (ORMAccess.UseFlagType)(-1) : ORMAccess.UseFlagType.Cage;
 			int tmpItemId = MainManager.instance.GetIdentityNo(tmpType, addNum);
 			int tmpTimer = SaveData.instance.GetBuildingTime(category, addNum);
 			// Crops always get the Cage1 flag. So do other furniture with no build time left,
@@ -676,9 +676,8 @@ public class BuyDiamondButton : MonoBehaviour
 		case BuyDiamondWindow.Category.CoinPack4:
 		case BuyDiamondWindow.Category.CoinPack5:
 		case BuyDiamondWindow.Category.CoinPack6:
-			// The pack index is the category value minus 10001, so CoinPack1 must stay at 10001
-			// for pack 1 to read row 0.
-			int tmpNo = (int)category - 10001;
+			// The pack index is the category value minus CoinPack1's, so pack 1 reads row 0.
+			int tmpNo = (int)category - (int)BuyDiamondWindow.Category.CoinPack1;
 			// When the coin list is not loaded or is too short, no coins are added and -1 is
 			// returned.
 			if(CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > tmpNo)

@@ -53,10 +53,6 @@ public class BuyDiamondWindow : MonoBehaviour
     public BuyDiamondButton.ItemType itemType = BuyDiamondButton.ItemType.Max;
 
 
-    /// <summary>
-    /// BedMax and WheelMax are also used as itemList indexes in UpdateStageStrokeFree, not only as
-    /// counts.
-    /// </summary>
     public const int BuyCatMax = 11;
 
     public const int BedMax = 22;
@@ -340,9 +336,8 @@ public class BuyDiamondWindow : MonoBehaviour
         diamondText.text = "x" + itemPrise.ToString();
 
         if (currencySprite != null) {
-            // A currency value of 0 shows the diamond sprite, and any other value shows the coin
-            // sprite.
-            currencySprite.spriteName = (int)currency != 0 ? "coin" : "diamond";
+            // Diamond shows the diamond sprite, and any other currency shows the coin sprite.
+            currencySprite.spriteName = currency != BuyDiamondButton.CurrencyType.Diamond ? "coin" : "diamond";
         }
 
         if (freeSprite != null) {
@@ -419,10 +414,7 @@ public class BuyDiamondWindow : MonoBehaviour
         // price, currency and duration into the shared item entry, so a later purchase reads the
         // shop's live values.
         if (stageFreeLabel != null && stageFreeLabel.gameObject.activeInHierarchy) {
-            // WheelMax (21) is used here as the itemList index of the stage-free entry, and BedMax
-            // (22) below as the stroke-free entry. Changing either constant moves which entry gets
-            // overwritten. itemList must hold more than 22 entries or the indexer throws.
-            int num = WheelMax;
+            int num = (int)BuyDiamondButton.ItemType.StageFree;
 
             if (BuyDiamondButton.itemList[num] != null) {
                 BuyDiamondButton.itemList[num].itemPrice = DiamondShop.FreeStagePrice;
@@ -432,7 +424,7 @@ public class BuyDiamondWindow : MonoBehaviour
         }
 
         if (strokeFreeLabel != null && strokeFreeLabel.gameObject.activeInHierarchy) {
-            int num = BedMax;
+            int num = (int)BuyDiamondButton.ItemType.StrokeFree;
 
             if (BuyDiamondButton.itemList[num] != null) {
                 BuyDiamondButton.itemList[num].itemPrice = DiamondShop.FreeStrokePrice;

@@ -72,7 +72,7 @@ public class CoinShop : MonoBehaviour
 
         CoinShopItemBase.gameObject.SetActive(false);
 
-		tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[5].show);
+		tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[(int)DiamondShop.TapjoyPlace.CoinShop].show);
     }
 
 #endregion

@@ -701,7 +701,7 @@ public class SaleManager : MonoBehaviour
 			SaveUserSale( sale.id, true, false, false );
 
 			// Balance before purchase is rebuilt by adding the price back to the new balance.
-			BuyDiamondWindow.SendUserItemsData( 90, 0, 0, categoryList[ 0 ], categoryList[ 1 ], categoryList[ 2 ], money, SaveData.instance.data.diamondPoint + money, SaveData.instance.data.diamondPoint );
+			BuyDiamondWindow.SendUserItemsData( (int)BuyDiamondWindow.Category.Sale, 0, 0, categoryList[ 0 ], categoryList[ 1 ], categoryList[ 2 ], money, SaveData.instance.data.diamondPoint + money, SaveData.instance.data.diamondPoint );
 
 			// Removing the stored countdown after purchase; the purchase flag saved above keeps
 			// the sale hidden later.

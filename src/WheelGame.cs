@@ -1270,9 +1270,9 @@ public class WheelGame : MonoBehaviour
         // Probability is reported per thousand, truncated to an int; a weight of 3 out of a total
         // of 4 sends 750.
         float prob = (((float)current_roulette_list[prizeNo].weight / sumWeight) * 1000);
-        // Shop entries 23, 24 and 25 line up with Easy, Normal and Hard, so the enum order must
-        // match the item list.
-        int plusIndex = 23 + (int)currentGameMode;
-        BuyDiamondWindow.SendUserItemsData(current_roulette_list[prizeNo].e_cat, 7, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, index, BuyDiamondButton.itemList[plusIndex].currency == BuyDiamondButton.CurrencyType.Coin ? 1 : 21, current_roulette_list[prizeNo].id, (int)prob, BuyDiamondButton.itemList[plusIndex].itemPrice);
+        // The shop entries from WheelGameEasy on line up with Easy, Normal and Hard, so the enum
+        // order must match the item list.
+        int plusIndex = (int)BuyDiamondButton.ItemType.WheelGameEasy + (int)currentGameMode;
+        BuyDiamondWindow.SendUserItemsData(current_roulette_list[prizeNo].e_cat, (int)BuyDiamondWindow.ItemId.WheelGame, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, index, BuyDiamondButton.itemList[plusIndex].currency == BuyDiamondButton.CurrencyType.Coin ? (int)BuyDiamondWindow.Category.Coin : (int)BuyDiamondWindow.Category.Diamond, current_roulette_list[prizeNo].id, (int)prob, BuyDiamondButton.itemList[plusIndex].itemPrice);
     }
 }
