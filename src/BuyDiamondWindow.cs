@@ -793,9 +793,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public static void SendUserItemsData(int itemCategory, int itemId, int stageNumber, int itemNum, int itemBefore, int itemAfter, int diamondValue, int diamondBefore, int diamondAfter)
     {
-        JsonOperation operation = null;
-
-        operation = JsonManager.Create(URL.InsertUserItems, new string[]
+        JsonManager.Create(URL.InsertUserItems, new string[]
                         {"device_id", Global.deviceId,
                          "item_category", itemCategory.ToString(),
                          "item_id", itemId.ToString(),
@@ -807,9 +805,7 @@ public class BuyDiamondWindow : MonoBehaviour
                          "user_state02", itemBefore.ToString(),
                          "user_state03", itemAfter.ToString(),
                          "app_ver", "1"}
-        );
-
-        operation.Start();
+        ).Start();
     }
 
     #region ショップ用UISprite取得処理
@@ -1036,8 +1032,7 @@ public class BuyDiamondWindow : MonoBehaviour
     {
         // The key is the prefix plus the enum's int value, for example "FurnitureShopTabKey51" for
         // Decoration. Categories without a tab store -1.
-        int categoryValue = (int)category;
-        PlayerPrefs.SetInt(FurnitureShopTabKey + categoryValue, GetTabNewValue(category));
+        PlayerPrefs.SetInt(FurnitureShopTabKey + (int)category, GetTabNewValue(category));
     }
 
     #endregion
@@ -1047,8 +1042,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// タブNewの表示を切り替えるかを返す（個数指定）
     public static int GetTabKeyValue(Category category)
     {
-        int categoryValue = (int)category;
-        return PlayerPrefs.GetInt(FurnitureShopTabKey + categoryValue, 0);
+        return PlayerPrefs.GetInt(FurnitureShopTabKey + (int)category, 0);
     }
 
     /// タブNewボタン表示切替

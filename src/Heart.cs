@@ -50,10 +50,8 @@ public class Heart : MonoBehaviour
         {
             if (value)
             {
-                bool flag = (Application.loadedLevelName == "Cage" ||
-                    Application.loadedLevelName == "StageSelect000");
-
-                if (flag)
+                if (Application.loadedLevelName == "Cage" ||
+                    Application.loadedLevelName == "StageSelect000")
                 {
                     buyHeartAnimeFlag = true;
                 }                

@@ -320,8 +320,7 @@ public class SaleManager : MonoBehaviour
 		}
 
 		// 残り時間
-		TimeSpan tmpSpan = tmpSaleTime <= 0 ? ( sale.end_time - SaveData.instance.serverNowTime ) : TimeSpan.FromSeconds( tmpSaleTime );
-		restTime = tmpSpan.TotalSeconds;
+		restTime = ( tmpSaleTime <= 0 ? ( sale.end_time - SaveData.instance.serverNowTime ) : TimeSpan.FromSeconds( tmpSaleTime ) ).TotalSeconds;
 		UpdateRestTime();
 
 		// 表示アイテム名
@@ -509,9 +508,7 @@ public class SaleManager : MonoBehaviour
 			return true;
 		}
 
-		ConditionsType type = (ConditionsType)condition;
-
-		switch( type )
+		switch( (ConditionsType)condition )
 		{
 		// 登録してからの日数
 		case ConditionsType.LoginNum1:
@@ -620,8 +617,7 @@ public class SaleManager : MonoBehaviour
 			}
 			else
 			{
-				DateTime tmp = new DateTime( 0 );
-				text = tmp.Add( tmpSpan ).ToString( "HH:mm:ss" );
+				text = new DateTime( 0 ).Add( tmpSpan ).ToString( "HH:mm:ss" );
 			}
 			
 			restTimeLabel.text = LocalizationCustom.Get("780", LocalizationCustom.LocalizeType.Normal) + text + LocalizationCustom.Get("781", LocalizationCustom.LocalizeType.Normal);
@@ -880,9 +876,8 @@ public class SaleManager : MonoBehaviour
 	private void LoadMstSaleList()
 	{
 		// A failed request does nothing, so the button stays as it was.
-		JsonOperation jsonOperation = JsonManager.Create( URL.LoadMstSale,
-			this.LoadMstSaleListSuccess, ( JsonOperation r ) => {}, null, new[] { "device_id", Global.deviceId } );
-		jsonOperation.Start();
+		JsonManager.Create( URL.LoadMstSale,
+			this.LoadMstSaleListSuccess, ( JsonOperation r ) => {}, null, new[] { "device_id", Global.deviceId } ).Start();
 	}
 
 	/// <summary>

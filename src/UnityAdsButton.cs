@@ -371,9 +371,7 @@ public class UnityAdsButton : MonoBehaviour
 	
 	private void SendActionCategoryHistory( string actionCategory )
 	{
-		int intValue = int.Parse( actionCategory );
-		
-		SendActionCategoryHistory( intValue );
+		SendActionCategoryHistory( int.Parse( actionCategory ) );
 	}
 
 	/// <summary>
@@ -389,7 +387,7 @@ public class UnityAdsButton : MonoBehaviour
 			//ダイヤ獲得広告の場合にカテゴリを別に
 			actionCategory += 1000 * (int)CurrentHeartType;
 			
-			JsonOperation jo = JsonManager.Create (URL.InsertUserAction,
+			JsonManager.Create (URL.InsertUserAction,
 			                                    "device_id", Global.deviceId , 
 			                                    "action_state01", DiamondShop.GetUnityAdsHeartMaxNum( CurrentHeartType ).ToString() , 
 			                                    "action_state02", DiamondShop.GetHeartNum( CurrentHeartType ).ToString() , 
@@ -398,9 +396,7 @@ public class UnityAdsButton : MonoBehaviour
 			                                    "user_state02", ( DiamondShop.GetUnityAdsDaily( CurrentHeartType ) + 1 ).ToString() , 
 			                                    "user_state03", SaveData.instance.data.diamondPoint.ToString() , 
 			                                    "action_category", actionCategory.ToString() , 
-			                                    "app_ver", "1");
-
-			jo.Start();
+			                                    "app_ver", "1").Start();
 		}
 		
 		// With resultTouchMessageGetItemOnly set, messages wait until GetItem.
@@ -432,8 +428,7 @@ public class UnityAdsButton : MonoBehaviour
 	{
 		if ( rouletteFlag )
 		{
-			JsonOperation jo = JsonManager.Create ( URL.InsertUserAction , "device_id" , Global.deviceId , "action_state01" , SaveData.instance.data.chancePoint.ToString() , "action_state02", SaveData.instance.data.diamondPoint.ToString() , "action_category" , "107" , "app_ver" , "1" );
-			jo.Start();
+			JsonManager.Create ( URL.InsertUserAction , "device_id" , Global.deviceId , "action_state01" , SaveData.instance.data.chancePoint.ToString() , "action_state02", SaveData.instance.data.diamondPoint.ToString() , "action_category" , "107" , "app_ver" , "1" ).Start();
 		}
 	}
 

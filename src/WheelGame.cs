@@ -858,8 +858,7 @@ public class WheelGame : MonoBehaviour
     public static void Load()
     {
         WheelGameFlag = false;
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.LoadWheelGameList, LoadSuccess, LoadFailure,null, new string[] { "device_id", Global.deviceId });
-        jo.Start();
+        ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.LoadWheelGameList, LoadSuccess, LoadFailure,null, new string[] { "device_id", Global.deviceId }).Start();
     }
 
     private static void LoadSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
@@ -995,9 +994,7 @@ public class WheelGame : MonoBehaviour
     {
         DataType dataType = (DataType)index;
         float speed = 0;
-        bool flag = false;
-        flag = TryPerceFloat(data, out speed);
-        if (flag == false)
+        if (TryPerceFloat(data, out speed) == false)
         {
             return false;
         }
@@ -1214,7 +1211,7 @@ public class WheelGame : MonoBehaviour
         }
         // action_state01 is "1" for a win and "0" for a miss; action_state02 and 03 identify the
         // mode and the server wheel row that was played.
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo_2 = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.InsertUserAction_2, new string[]{
+        ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.InsertUserAction_2, new string[]{
                 "device_id", Global.deviceId 
                 ,"action_state01", gameOver == false ? "1" : "0" 
                 ,"action_state02", ((int)currentGameMode).ToString()
@@ -1223,8 +1220,7 @@ public class WheelGame : MonoBehaviour
                 ,"user_state02", resultNo.ToString()
                 ,"user_state03", resultNum.ToString()
                 , "action_category", 301 + "" 
-                ,"app_ver", "1" });
-        jo_2.Start();
+                ,"app_ver", "1" }).Start();
         if (resultWindow != null)
         {
             resultWindow.Open();
