@@ -358,10 +358,10 @@ public class BuyDiamondButton : MonoBehaviour
 		int tmpNo = (int)itemType;
 
 		// AddItem returns the new total, or -1 when the item has no counter.
-		int tmpCategory = AddItem(itemList[tmpNo].category, itemList[tmpNo].addNum);
+		int itemTotal = AddItem(itemList[tmpNo].category, itemList[tmpNo].addNum);
 
 		/// ユーザーアイテムデータ送信
-		int tmpItemId = itemList[tmpNo].currency == CurrencyType.Diamond ? SaveData.instance.data.diamondPoint : SaveData.instance.data.coinNum;
+		int balance = itemList[tmpNo].currency == CurrencyType.Diamond ? SaveData.instance.data.diamondPoint : SaveData.instance.data.coinNum;
 		// 0 is sent for diamond payments and 4 for coin payments.
 		int itemKind = itemList[tmpNo].currency == CurrencyType.Diamond ? (int)BuyDiamondWindow.ItemId.Buy : (int)BuyDiamondWindow.ItemId.BuyCoin;
 		// Only the reported category goes through GetItemType. The stock is still added from this
@@ -407,7 +407,7 @@ public class BuyDiamondButton : MonoBehaviour
 				// value. For example, 75 diamonds left after a 25-diamond continue ticket is
 				// reported as 100 before and 75 after. The count goes the same way: new total
 				// minus addNum before, new total after.
-				BuyDiamondWindow.SendUserItemsData(category, itemKind, state, itemList[tmpNo].addNum, tmpCategory-itemList[tmpNo].addNum, tmpCategory, itemList[tmpNo].itemPrice, tmpItemId+itemList[tmpNo].itemPrice, tmpItemId);
+				BuyDiamondWindow.SendUserItemsData(category, itemKind, state, itemList[tmpNo].addNum, itemTotal-itemList[tmpNo].addNum, itemTotal, itemList[tmpNo].itemPrice, balance+itemList[tmpNo].itemPrice, balance);
 			}
 		}
 
@@ -605,12 +605,12 @@ public class BuyDiamondButton : MonoBehaviour
 
 			case BuyDiamondWindow.Category.StageUnlock:
 			// Stage unlock reports 15 stages, or 25 when the current lock point is 35.
-			int create = 15;
+			int unlockNum = 15;
 			if(SaveData.instance.data.playLockStage == 35)
 				{
-				create = 25;
+				unlockNum = 25;
 				}
-				BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, 0, 0, create, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage + create, itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint+itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint);
+				BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, 0, 0, unlockNum, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage + unlockNum, itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint+itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint);
 				SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 				return -1;
 
@@ -677,12 +677,12 @@ public class BuyDiamondButton : MonoBehaviour
 		case BuyDiamondWindow.Category.CoinPack5:
 		case BuyDiamondWindow.Category.CoinPack6:
 			// The pack index is the category value minus CoinPack1's, so pack 1 reads row 0.
-			int tmpNo = (int)category - (int)BuyDiamondWindow.Category.CoinPack1;
+			int packIndex = (int)category - (int)BuyDiamondWindow.Category.CoinPack1;
 			// When the coin list is not loaded or is too short, no coins are added and -1 is
 			// returned.
-			if(CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > tmpNo)
+			if(CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > packIndex)
 			{
-				SaveData.instance.data.coinNum += CoinShop.coinInfoList[tmpNo].num;
+				SaveData.instance.data.coinNum += CoinShop.coinInfoList[packIndex].num;
 				return SaveData.instance.data.coinNum;
 			}
 			return -1;

@@ -758,12 +758,12 @@ public class BuyDiamondWindow : MonoBehaviour
             case Category.CoinPack6: {
                     // CoinPack1 maps to coinInfoList[0], so CoinPack4 reads index 3. A pack with
                     // no loaded entry grants nothing and the method returns 0.
-                    int num = (int)category - (int)Category.CoinPack1;
+                    int packIndex = (int)category - (int)Category.CoinPack1;
 
-                    if (CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > num) {
+                    if (CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > packIndex) {
                         // Returns the new coin total directly, so the Save at the end of GetItem
                         // is not reached on this path.
-                        return SaveData.instance.data.coinNum += CoinShop.coinInfoList[num].num;
+                        return SaveData.instance.data.coinNum += CoinShop.coinInfoList[packIndex].num;
                     }
                     break;
                 }
@@ -1229,17 +1229,17 @@ public class BuyDiamondWindow : MonoBehaviour
             case Category.CoinPack4:
             case Category.CoinPack5:
             case Category.CoinPack6: {
-                    int num = (int)category - (int)Category.CoinPack1;
+                    int packIndex = (int)category - (int)Category.CoinPack1;
                     string coin = string.Empty;
 
-                    if (CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > num) {
-                        coin = " (x" + CoinShop.coinInfoList[num].num + ")";
+                    if (CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > packIndex) {
+                        coin = " (x" + CoinShop.coinInfoList[packIndex].num + ")";
                     }
 
                     // Pack numbers are shown 1-based. CoinPack3 with 500 coins loaded reads as the
                     // text, then "3 (x500)". The coin count is omitted while the list is not
                     // loaded.
-                    return LocalizationCustom.Get("779", LocalizationCustom.LocalizeType.Normal) + (num + 1) + coin;
+                    return LocalizationCustom.Get("779", LocalizationCustom.LocalizeType.Normal) + (packIndex + 1) + coin;
                 }
         }
         return string.Empty;
@@ -1452,8 +1452,8 @@ public class BuyDiamondWindow : MonoBehaviour
             case Category.CoinPack4:
             case Category.CoinPack5:
             case Category.CoinPack6:
-                int num = (int)category - (int)Category.CoinPack1;
-                spr = "shop_icon_coin_" + (num + 1);
+                int packIndex = (int)category - (int)Category.CoinPack1;
+                spr = "shop_icon_coin_" + (packIndex + 1);
                 isEach = false;
                 break;
         }
@@ -1474,7 +1474,7 @@ public class BuyDiamondWindow : MonoBehaviour
 
     static string GetItemSpriteName(UISprite sprite, int itemId, Category category)
     {
-        string tmp = string.Empty;
+        string spriteName = string.Empty;
 
         // Valid ids are 1..GetItemNum(category). An id outside that range returns an empty name
         // and leaves the sprite untouched. Each accepted call moves the sprite another 10 units
@@ -1482,7 +1482,7 @@ public class BuyDiamondWindow : MonoBehaviour
         if (itemId <= BuyDiamondWindow.GetItemNum(category) && itemId > 0) {
             sprite.atlas = MainManager.instance.catAtlasList.shopAtlas;
             sprite.transform.localPosition += Vector3.back * 10;
-            tmp = BuyDiamondWindow.GetShopItemSpriteName(category, itemId);
+            spriteName = BuyDiamondWindow.GetShopItemSpriteName(category, itemId);
 
             //x:y = 730:556 の比率になる長さにしたいので
             // 556/730 = 0.761
@@ -1492,7 +1492,7 @@ public class BuyDiamondWindow : MonoBehaviour
             sprite.transform.localScale = localScale;
         }
 
-        return tmp;
+        return spriteName;
     }
 
 

@@ -166,24 +166,24 @@ public class Heart : MonoBehaviour
         
         // The top shown heart is picked, clamped to 0..4; with chancePoint 0 the first heart is
         // used, with 7 the fifth.
-        int chancePoint = SaveData.instance.data.chancePoint - 1;
-        if (chancePoint < 0)
+        int heartIndex = SaveData.instance.data.chancePoint - 1;
+        if (heartIndex < 0)
         {
-            chancePoint = 0;
+            heartIndex = 0;
         }
-        else if (chancePoint >= heartList.Count)
+        else if (heartIndex >= heartList.Count)
         {
-            chancePoint = heartList.Count - 1;
+            heartIndex = heartList.Count - 1;
         }
         
         // A copy flies instead of the real heart, so the bar's own heart stays in place.
-        moveHeart = Instantiate(heartList[chancePoint]);
+        moveHeart = Instantiate(heartList[heartIndex]);
 
-        moveHeart.transform.parent = heartList[chancePoint].transform.parent;
-        moveHeart.transform.localScale = heartList[chancePoint].transform.localScale;
-        moveHeart.transform.localRotation = heartList[chancePoint].transform.localRotation;
-        moveHeart.transform.localPosition = heartList[chancePoint].transform.localPosition;
-        moveHeart.name = "heart_" + (chancePoint + 1) + "_copy";
+        moveHeart.transform.parent = heartList[heartIndex].transform.parent;
+        moveHeart.transform.localScale = heartList[heartIndex].transform.localScale;
+        moveHeart.transform.localRotation = heartList[heartIndex].transform.localRotation;
+        moveHeart.transform.localPosition = heartList[heartIndex].transform.localPosition;
+        moveHeart.name = "heart_" + (heartIndex + 1) + "_copy";
         moveHeart.gameObject.SetActive(true);
 
         // In free play the copy gets the "life_0" sprite and the real heart stays visible;
@@ -194,7 +194,7 @@ public class Heart : MonoBehaviour
         }
         else
         {
-            heartList[chancePoint].alpha = 0.0f;
+            heartList[heartIndex].alpha = 0.0f;
         }
 
         pos = moveHeart.transform.localPosition;

@@ -13,11 +13,11 @@ public class PossessionItem : MonoBehaviour
 
     void Start()
     {
-        int num = (int)itemType;
-        itemSprite.spriteName = BuyDiamondButton.itemList[num].itemSpriteName;
+        int itemNo = (int)itemType;
+        itemSprite.spriteName = BuyDiamondButton.itemList[itemNo].itemSpriteName;
         // The count is redrawn every frame so buys and use show at once.
         possessionLabel.text = "x" + BuyDiamondButton.GetItemPossession(itemType);
-        gameObject.name = BuyDiamondButton.itemList[num].itemSpriteName;
+        gameObject.name = BuyDiamondButton.itemList[itemNo].itemSpriteName;
     }
 	// Update is called once per frame
 	void Update ()

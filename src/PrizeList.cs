@@ -32,15 +32,15 @@ public class PrizeList : MonoBehaviour {
 			return;
 		}
 		
-		int num = (int)gameMode;
+		int gameModeNo = (int)gameMode;
 
 		Prize p = null;
 		prizeList.Clear();
 		//商品の数だけループ
-		for (int i = 0, n = WheelGame.GameInformationList[num].roulette_list.Count; i < n; i++) {
+		for (int i = 0, n = WheelGame.GameInformationList[gameModeNo].roulette_list.Count; i < n; i++) {
 			// Empty entries and piece_id 0 or less are skipped.
-			if (WheelGame.GameInformationList[num].roulette_list[i] == null ||
-				WheelGame.GameInformationList[num].roulette_list[i].piece_id <= 0)
+			if (WheelGame.GameInformationList[gameModeNo].roulette_list[i] == null ||
+				WheelGame.GameInformationList[gameModeNo].roulette_list[i].piece_id <= 0)
 			{
 				continue;
 			}
@@ -60,7 +60,7 @@ public class PrizeList : MonoBehaviour {
             p.transform.localPosition = pos;
 			
 			//商品の情報を商品作成時に渡す
-			p.roulette_list = WheelGame.GameInformationList[num].roulette_list[i];
+			p.roulette_list = WheelGame.GameInformationList[gameModeNo].roulette_list[i];
 			
 			prizeList.Add(p);
 		}

@@ -113,11 +113,11 @@ public class UnityAdsButton : MonoBehaviour
 
 			if ( buttonObject.activeSelf && ( halfAlphaSpriteList != null ) )
 			{
-				float num = SaveData.instance.data.lifeVideoTimer;
+				float videoTimer = SaveData.instance.data.lifeVideoTimer;
 
 				// A zero or negative timer means the cooldown is over: full alpha and a clickable
 				// collider.
-				bool timeLimitFlag = ( num <= 0.0f );
+				bool timeLimitFlag = ( videoTimer <= 0.0f );
 
 				if ( timeObject != null )
 				{
@@ -127,8 +127,8 @@ public class UnityAdsButton : MonoBehaviour
 				if ( !timeLimitFlag && ( timeLabel != null ) )
 				{
 					// Shows seconds as HH:MM:SS, e.g. 3725 as 01:02:05; hours wrap at 60.
-					timeLabel.text = ( (int)( num / 60.0f / 60.0f ) % 60 ).ToString( "00" ) + ":" + 
-						( (int)( num / 60.0f ) % 60 ).ToString( "00" ) + ":" + ( (int)num % 60 ).ToString( "00" );
+					timeLabel.text = ( (int)( videoTimer / 60.0f / 60.0f ) % 60 ).ToString( "00" ) + ":" + 
+						( (int)( videoTimer / 60.0f ) % 60 ).ToString( "00" ) + ":" + ( (int)videoTimer % 60 ).ToString( "00" );
 				}
 				
 				for (int i = 0 , j = halfAlphaSpriteList.Count ; i < j ; i ++ )
@@ -185,11 +185,11 @@ public class UnityAdsButton : MonoBehaviour
 		if ( ( heartSprite != null ) && heartSprite.gameObject.activeInHierarchy )
 		{
 			//現在のハートゲージのパーセンテージを算出
-			int num = DiamondShop.GetHeartNum( CurrentHeartType );
+			int heartNum = DiamondShop.GetHeartNum( CurrentHeartType );
 			int maxNum = DiamondShop.GetUnityAdsHeartMaxNum( CurrentHeartType );
 
 			// maxNum of zero makes this a division by zero in floats, not an exception.
-			heartPercent = (float)num / (float)maxNum;
+			heartPercent = (float)heartNum / (float)maxNum;
 
 			bool animationFlag = false;
 
@@ -242,7 +242,7 @@ public class UnityAdsButton : MonoBehaviour
 
 			if ( restNumLabel != null )
 			{
-				int restNum = maxNum - num;
+				int restNum = maxNum - heartNum;
 
 				if ( restNum > 0 )
 				{
@@ -262,7 +262,7 @@ public class UnityAdsButton : MonoBehaviour
 			}
 			
 			// Set only while the gauge is still filling toward a full count.
-			AnimationFlag = animationFlag && ( num >= maxNum );
+			AnimationFlag = animationFlag && ( heartNum >= maxNum );
 
 			if ( animationFilter != null )
 			{

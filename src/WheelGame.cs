@@ -756,7 +756,7 @@ public class WheelGame : MonoBehaviour
         // stopped cat is set back on the wheel.
         if (shootList.Count > 0)
         {
-            int num = 0;
+            int removedNum = 0;
             for (int a = 0, max = shootList.Count; a < max; a++)
             {
                 if (shootList[a] == null)
@@ -764,10 +764,10 @@ public class WheelGame : MonoBehaviour
                     continue;
                 }
                 Destroy(shootList[a].gameObject);
-                num++;
+                removedNum++;
             }
             shootList.Clear();
-            CreateTargetPlayer(targetPlayerList.Count + num);
+            CreateTargetPlayer(targetPlayerList.Count + removedNum);
             ReStartHamster();
         }
     }
@@ -993,53 +993,53 @@ public class WheelGame : MonoBehaviour
     bool SetData(int index, string data)
     {
         DataType dataType = (DataType)index;
-        float speed = 0;
-        if (TryPerceFloat(data, out speed) == false)
+        float value = 0;
+        if (TryPerceFloat(data, out value) == false)
         {
             return false;
         }
         switch (dataType)
         {
             case DataType.BallSpeed:
-                PlayerSpeed = speed;
+                PlayerSpeed = value;
                 break;
             case DataType.WheelSpeed:
-                WheelMaxPower = speed;
-                WheelMinPower = speed;
+                WheelMaxPower = value;
+                WheelMinPower = value;
                 break;
             case DataType.WheelPlusSpeed:
-                WheelAddRotaionPower = speed;
-                WheelAddRotaionPowerDefault = speed;
+                WheelAddRotaionPower = value;
+                WheelAddRotaionPowerDefault = value;
                 break;
             case DataType.TargetNum:
-                TargetNum = (int)speed;
+                TargetNum = (int)value;
                 break;
             case DataType.BallNum:
-                TargetPlayerNum = (int)speed;
+                TargetPlayerNum = (int)value;
                 break;
             case DataType.StockSpeed:
-                PlayerPosSpeed = speed;
+                PlayerPosSpeed = value;
                 break;
             case DataType.SlowTimeScale:
-                SlowTimeScale = speed;
+                SlowTimeScale = value;
                 break;
             case DataType.SlowTime:
-                SlowTime = speed;
+                SlowTime = value;
                 break;
             case DataType.TargetScale:
-                BallScale = (int)speed;
+                BallScale = (int)value;
                 break;
             case DataType.BallScale:
-                PlayerBallScale = (int)speed;
+                PlayerBallScale = (int)value;
                 break;
             case DataType.BallOffset:
-                PlayerOffsetY = speed;
+                PlayerOffsetY = value;
                 break;
             case DataType.BallPos:
-                PlayerPosY = new Vector3(0, speed, 0);
+                PlayerPosY = new Vector3(0, value, 0);
                 break;
             case DataType.WheelPos:
-                WheelPos = new Vector3(0, speed, 0);
+                WheelPos = new Vector3(0, value, 0);
                 break;
             default:
                 break;
@@ -1257,7 +1257,7 @@ public class WheelGame : MonoBehaviour
 
     void GetItem()
     {
-        int index = BuyDiamondWindow.GetItem((BuyDiamondWindow.Category)current_roulette_list[prizeNo].e_cat, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, 0, false);
+        int itemTotal = BuyDiamondWindow.GetItem((BuyDiamondWindow.Category)current_roulette_list[prizeNo].e_cat, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, 0, false);
         float sumWeight = 0;
         for (int a = 0, max = current_roulette_list.Count; a < max; a++)
         {
@@ -1269,6 +1269,6 @@ public class WheelGame : MonoBehaviour
         // The shop entries from WheelGameEasy on line up with Easy, Normal and Hard, so the enum
         // order must match the item list.
         int plusIndex = (int)BuyDiamondButton.ItemType.WheelGameEasy + (int)currentGameMode;
-        BuyDiamondWindow.SendUserItemsData(current_roulette_list[prizeNo].e_cat, (int)BuyDiamondWindow.ItemId.WheelGame, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, index, BuyDiamondButton.itemList[plusIndex].currency == BuyDiamondButton.CurrencyType.Coin ? (int)BuyDiamondWindow.Category.Coin : (int)BuyDiamondWindow.Category.Diamond, current_roulette_list[prizeNo].id, (int)prob, BuyDiamondButton.itemList[plusIndex].itemPrice);
+        BuyDiamondWindow.SendUserItemsData(current_roulette_list[prizeNo].e_cat, (int)BuyDiamondWindow.ItemId.WheelGame, current_roulette_list[prizeNo].e_id, current_roulette_list[prizeNo].e_vol, itemTotal, BuyDiamondButton.itemList[plusIndex].currency == BuyDiamondButton.CurrencyType.Coin ? (int)BuyDiamondWindow.Category.Coin : (int)BuyDiamondWindow.Category.Diamond, current_roulette_list[prizeNo].id, (int)prob, BuyDiamondButton.itemList[plusIndex].itemPrice);
     }
 }
