@@ -99,7 +99,7 @@ public class CreateFurniture : MonoBehaviour {
 			return;
 		}
 
-		FurnitureManager copy = Object.Instantiate(copyBase) as FurnitureManager;
+		FurnitureManager copy = Object.Instantiate(copyBase);
 		// The name is category + item number + "_" + identity, e.g. "tree12_3".
 		copy.transform.name = buildingCategory.ToString()+itemNo+"_"+identityNo;
 		copy.transform.parent = copyBase.transform.parent;

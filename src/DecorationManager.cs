@@ -49,7 +49,7 @@ public class DecorationManager : MonoBehaviour {
 
 			// Slot i holds item number i + 1, so a saved item_id maps to index item_id - 1.
 			for (int i = 0; i < 32; i++) {	// とりま32個
-				FurnitureManager script	= Instantiate(decorationBase) as FurnitureManager;
+				FurnitureManager script	= Instantiate(decorationBase);
 				script.transform.parent			= decorationBase.transform.parent;
 				script.transform.localScale		= Vector3.one;
 				script.transform.localPosition	= decorationBase.transform.localPosition;

@@ -723,7 +723,7 @@ public class FurnitureManager : MonoBehaviour {
 		
 		// Each started 600 seconds of remaining time costs one unit. Example: 601 seconds rounds
 		// up to 2, and 600 seconds gives 1. A negative restTime is clamped to 0.
-		value = Mathf.CeilToInt((float)buildingItem.restTime / 600f);
+		value = Mathf.CeilToInt(buildingItem.restTime / 600f);
 		if (value < 0)
 		{
 			value = 0;
@@ -1079,7 +1079,7 @@ public class FurnitureManager : MonoBehaviour {
 			viewport = myCamera.WorldToViewportPoint(transform.position);
 		}
 		
-		return (Vector3)targetCamera.ViewportToWorldPoint(viewport);
+		return targetCamera.ViewportToWorldPoint(viewport);
 	}
 	
 	public void EatCityFood()

@@ -90,7 +90,7 @@ public class Rain : MonoBehaviour
 	{
 		RainDrop obj = null;
 
-		obj = (RainDrop)Instantiate(dropBase);
+		obj = Instantiate(dropBase);
 		obj.transform.parent = dropBase.transform.parent;
 		obj.transform.localScale = dropBase.transform.localScale;
 		obj.transform.localEulerAngles = dropBase.transform.localEulerAngles;

@@ -39,7 +39,7 @@ public class RecipeWindow : MonoBehaviour
 		// the end.
 		recipeItemBase.gameObject.SetActive(true);
 		int num = 0;
-		List<int> itemCityList = SaveData.instance.GetItemCityList(global::ORMAccessMst.MstItemCategory.recipe);
+		List<int> itemCityList = SaveData.instance.GetItemCityList(ORMAccessMst.MstItemCategory.recipe);
 		if (itemCityList == null) {
 			recipeItemBase.gameObject.SetActive(false);
 			return;
@@ -52,7 +52,7 @@ public class RecipeWindow : MonoBehaviour
 			// Rows are reused across calls and only created when more are needed.
 			if(recipeItemList.Count < num + 1)
 			{
-				obj = (RecipeItem)Instantiate(recipeItemBase);
+				obj = Instantiate(recipeItemBase);
 				obj.transform.parent = recipeItemBase.transform.parent;
 				obj.transform.localScale = recipeItemBase.transform.localScale;
 				obj.transform.localEulerAngles = recipeItemBase.transform.localEulerAngles;

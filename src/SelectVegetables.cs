@@ -128,7 +128,7 @@ public class SelectVegetables : MonoBehaviour
         // With zero vegetables no buttons are made and the background keeps its default size.
         for (int i = 0, max = SaveData.instance.GetMstItemListCount(ORMAccessMst.MstItemCategory.vegetables); i < max; ++i)
         {
-            button = Instantiate(selectVegetablesButtonBase) as SelectVegetablesButton;
+            button = Instantiate(selectVegetablesButtonBase);
             button.transform.parent = selectVegetablesButtonBase.transform.parent;
             button.transform.localScale = selectVegetablesButtonBase.transform.localScale;
             button.transform.localEulerAngles = selectVegetablesButtonBase.transform.localEulerAngles;

@@ -174,7 +174,7 @@ public class ShopWindow : MonoBehaviour
             // gaps even when recipes are skipped.
             if (createShop.Count < createItemNum + 1)
             {
-                copy = (ShopItem)Instantiate(baseItem);
+                copy = Instantiate(baseItem);
                 copy.transform.parent = baseItem.transform.parent;
                 copy.transform.localScale = baseItem.transform.localScale;
                 copy.transform.localEulerAngles = baseItem.transform.localEulerAngles;

@@ -348,7 +348,7 @@ public class StationaryMove : MonoBehaviour {
 
         // カテゴリが餌だったらアイテムを追加
         if(furnitureManager.useItem != null && furnitureManager.useItem.category_id == (int)ORMAccessMst.MstItemCategory.food){
-			SaveData.instance.AddItemCity(ORMAccessMst.MstItemCategory.food, (int)furnitureManager.useItem.item_id, 1, true);
+			SaveData.instance.AddItemCity(ORMAccessMst.MstItemCategory.food, furnitureManager.useItem.item_id, 1, true);
         }
         
         // ハーベストなしなら
@@ -711,7 +711,7 @@ public class StationaryMove : MonoBehaviour {
 				y = 0;
 
 				// 奇数
-				if((int)x / 105 % 2 == 0){
+				if(x / 105 % 2 == 0){
 					y = (int)vec.y - ((int)vec.y % TileScaleY);
 				}
 				// 偶数

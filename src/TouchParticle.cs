@@ -51,7 +51,7 @@ public class TouchParticle : MonoBehaviour
 		// Starts at 1 because particleBase itself fills slot 0.
 		for (int i = 1; i < ParticleMax; i++ )
 		{
-			cloneParticle = (ParticleSystem)Instantiate( particleBase );
+			cloneParticle = Instantiate( particleBase );
 			cloneParticle.name = "Particle_" + i;
 			// Copies parent and local transform so clones share particleBase's space and scale.
 			cloneParticle.transform.parent = particleBase.transform.parent;

@@ -69,7 +69,7 @@ namespace ObveZa.MonoBehaviour.Touch
 			@event = this.GetEvent();
 
 			// 情報がなく実取得に成功していたら要求を発行
-			if(@event != Event.None && @event != Event.Wait && hit.collider != null && (bool)hit.collider.gameObject){
+			if(@event != Event.None && @event != Event.Wait && hit.collider != null && hit.collider.gameObject){
 				hit.collider.gameObject.SendMessage(TouchEventCamera.MethodName + this.@event, SendMessageOptions.DontRequireReceiver);
 			}
 		}
