@@ -150,14 +150,14 @@ public class ShopItem : MonoBehaviour
         // The category enum is offset from the ORM category type: ORM value = category - 41 + 1,
         // so a category with value 41 maps to ORM type 1. Reordering either enum breaks every such
         // mapping.
-        ORMAccess.CategoryType setCategory = (ORMAccess.CategoryType)((int)category - 41 + 1);
+        ORMAccess.CategoryType setCategory = (ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1);
         // For equipable items the button table's addNum slot holds the item id, so this reads the
         // id written by SetPriceAndBuy rather than a count.
         int itemId = BuyDiamondButton.itemList[(int)itemType].addNum;
         if (useFlag == true)
         {
             // 外す
-            SaveData.instance.UpdateItemUseFlag((ORMAccess.CategoryType)((int)category - 41 + 1), itemId, 0, ORMAccess.UseFlagType.Get);
+            SaveData.instance.UpdateItemUseFlag((ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1), itemId, 0, ORMAccess.UseFlagType.Get);
         }
         else
         {
@@ -176,7 +176,7 @@ public class ShopItem : MonoBehaviour
 
                     // use_flag 0 means in use here, the same test CheckHaveItem uses to set
                     // useFlag.
-                    if (dataList[i].use_flag == 0)
+                    if (dataList[i].use_flag == (int)ORMAccess.UseFlagType.Cage1)
                     {
                         SaveData.instance.UpdateItemUseFlag(setCategory, dataList[i].item_id, 0, ORMAccess.UseFlagType.Get);
                     }
@@ -432,7 +432,7 @@ public class ShopItem : MonoBehaviour
             if (createFurniture != null)
             {
                 ORMAccessMst.BuildingCategory setCategory = SaveData.instance.ChangeCategoryToBuildingCategory(category);
-                ORMAccess.CategoryType setCategoryORM = (ORMAccess.CategoryType)((int)category - 41 + 1);
+                ORMAccess.CategoryType setCategoryORM = (ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1);
                 int identityNo = MainManager.instance.GetIdentityNo(setCategoryORM, cityItemId);
 
                 createFurniture.Create(setCategory, cityItemId, identityNo, this, null, buyContinue, prevPos);

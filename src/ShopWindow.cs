@@ -300,7 +300,7 @@ public class ShopWindow : MonoBehaviour
         List<Tbl_User_Item> dataList = null;
         if (baseCategory != BuyDiamondWindow.Category.None)
         {
-            dataList = SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)((int)baseCategory - 41 + 1));
+            dataList = SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)((int)baseCategory - (int)BuyDiamondWindow.Category.Cat + 1));
         }
 
         shopItemCopy.category = baseCategory;
@@ -340,7 +340,7 @@ public class ShopWindow : MonoBehaviour
                     // Owned items are never shown locked.
                     shopItemCopy.lockFlag = false;
 
-                    if (dataList[dataListNo].use_flag == 0)
+                    if (dataList[dataListNo].use_flag == (int)ORMAccess.UseFlagType.Cage1)
                     {
                         shopItemCopy.useFlag = true;
                     }
