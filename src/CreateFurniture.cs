@@ -82,7 +82,7 @@ public class CreateFurniture : MonoBehaviour {
 				continue;
 			}
 			// Only items with use_flag -6 or 0 are placed and counted; any other value is skipped.
-			if(list[i].use_flag == -6 || list[i].use_flag == 0){
+			if(list[i].use_flag == (int)ORMAccess.UseFlagType.Cage || list[i].use_flag == (int)ORMAccess.UseFlagType.Cage1){
 				// Loaded items pass no shop or box item, so their position comes from the
 				// database.
 				Create(buildingCategory, list[i].item_id, list[i].state03, null, null, false, Vector3.zero);

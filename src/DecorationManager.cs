@@ -70,7 +70,7 @@ public class DecorationManager : MonoBehaviour {
 
 				// Only use_flag 0 makes a slot visible; other owned items keep useItem set but
 				// stay hidden.
-				if (dataItemList[i].use_flag == 0)
+				if (dataItemList[i].use_flag == (int)ORMAccess.UseFlagType.Cage1)
 				{
 					// 可視状態にする
 					decorationList[dataItemList[i].item_id - 1].gameObject.SetActive(true);

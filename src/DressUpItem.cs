@@ -32,7 +32,7 @@ public class DressUpItem : MonoBehaviour
         checkSprite.gameObject.SetActive(useFlag);
 
         DressUp.Type t = DressUp.Type.Max;
-        for(int i = 0, max = 3;i<max;i++){
+        for(int i = 0, max = (int)DressUp.Type.Max;i<max;i++){
             t = (DressUp.Type)i;
             // Previews only the window's base category with this item; the other two slots get
             // zero.
