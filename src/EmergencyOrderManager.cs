@@ -200,8 +200,7 @@ public class EmergencyOrderManager : MonoBehaviour {
 	private	void	SetItemSprite(int mstId, UISprite sprite)
 	{
 		Mst_Item	item	=	SaveData.instance.GetMstItem(mstId);
-		bool	itemFlag	= item != null;
-		if (itemFlag)
+		if (item != null)
 		{
 			sprite.spriteName	= FurnitureManager.GetItemSpriteName((ORMAccessMst.MstItemCategory)item.category, item.item_id, false);
 		}
@@ -210,8 +209,7 @@ public class EmergencyOrderManager : MonoBehaviour {
 	private void SetHaveNum(int mstId, UILabel label)
 	{
 		Mst_Item	item	= SaveData.instance.GetMstItem(mstId);
-		bool	itemFlag	= item != null;
-		if (itemFlag)
+		if (item != null)
 		{
 			label.text = SaveData.instance.GetItemCityNum((ORMAccessMst.MstItemCategory)item.category, item.item_id).ToString();
 		}
@@ -220,8 +218,7 @@ public class EmergencyOrderManager : MonoBehaviour {
 	private bool CheckNum(int mstId, int needNum)
 	{
 		Mst_Item	item	= SaveData.instance.GetMstItem(mstId);
-		bool	itemFlag	= item != null;
-		return (itemFlag && needNum <= SaveData.instance.GetItemCityNum((ORMAccessMst.MstItemCategory)item.category, item.item_id));
+		return (item != null && needNum <= SaveData.instance.GetItemCityNum((ORMAccessMst.MstItemCategory)item.category, item.item_id));
 	}
 
 	private	void MinusItem()
@@ -233,8 +230,7 @@ public class EmergencyOrderManager : MonoBehaviour {
 	private void MinusItem(int mstId, int needNum)
 	{
 		Mst_Item	item	= SaveData.instance.GetMstItem(mstId);
-		bool	itemFlag	= item != null;
-		if (itemFlag)
+		if (item != null)
 		{
 			SaveData.instance.AddItemCity((ORMAccessMst.MstItemCategory)item.category, item.item_id, -needNum, false);
 		}

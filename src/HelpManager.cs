@@ -158,9 +158,6 @@ public class HelpManager : MonoBehaviour {
 
 	private void SetTabColor(int onIndex){
 
-		UISprite sprite;
-		UILabel label;
-
 		int idx;
 		int max;
 

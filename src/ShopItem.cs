@@ -88,8 +88,6 @@ public class ShopItem : MonoBehaviour
             return;
         }
 
-        int buyDiamondButtonNo = (int)itemType;
-
         buyDiamondButton.itemType = itemType;
 
         if (recipeFlag == true)
@@ -292,7 +290,6 @@ public class ShopItem : MonoBehaviour
         // The four need_item slots are read in order; a slot whose master item is null hides its
         // icon.
         List<Mst_Item> itemList = new List<Mst_Item>();
-        itemList = new List<Mst_Item>();
         itemList.Add(SaveData.instance.GetMstItem(recipe.need_item_id_1));
         itemList.Add(SaveData.instance.GetMstItem(recipe.need_item_id_2));
         itemList.Add(SaveData.instance.GetMstItem(recipe.need_item_id_3));

@@ -96,8 +96,6 @@ public class ShopWindow : MonoBehaviour
         InitTabScrollView();
 
         ShopItem copy = null;
-        PossessionItem copyP = null;
-        TabItem copyTab = null;
 
         ShopItem baseItem = recipeFlag == false ? shopItemBase : recipeItemBase;
         baseItem.gameObject.SetActive(true);
