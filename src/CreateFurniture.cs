@@ -135,7 +135,7 @@ public class CreateFurniture : MonoBehaviour {
 
 		// The first flag is false only when buying repeatedly; the second is true only for items
 		// loaded from save data.
-		copy.stationaryMove.TileCheck (((buyContinue==true)?(false):(true)), (shopItem==null&&boxItem==null));
+		copy.stationaryMove.TileCheck (!buyContinue, (shopItem==null&&boxItem==null));
 
 		copy.InitMeter();
 		copy.UpdateConstruction();

@@ -72,7 +72,7 @@ public class ExtensionManager : MonoBehaviour
 		if( extensionFlag == false )
 		{
 			// After the last extension the side buttons are hidden.
-			bool active = (index < extensionPos.Count) ? true : false;
+			bool active = index < extensionPos.Count;
 			if (active)
 			{
 				Vector3	pos	= extensionPos[index];

@@ -357,7 +357,7 @@ public class FurnitureManager : MonoBehaviour {
 				stationaryMove.rigidbody.gameObject.layer = mstBuilding.entry == 0 ? (int)Layer.Building : (int)Layer.BuildingAnimal;
 			}
 			
-			stationaryMove.bottom = (mstBuilding.bottom == 0 ? false : true);
+			stationaryMove.bottom = mstBuilding.bottom != 0;
 			
 			size = mstBuilding.size;
 			

@@ -340,14 +340,14 @@ public class ShopItem : MonoBehaviour
             {
                 // A recipe can be bought only while the player owns none of it; otherwise the buy
                 // button hides.
-                buyDiamondButton.gameObject.SetActive(SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.recipe, cityItemId) == 0 ? true : false);
+                buyDiamondButton.gameObject.SetActive(SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.recipe, cityItemId) == 0);
             }
         }
 
         if (soldOutObject != null)
         {
             // Sold out is shown exactly when a buy button exists and is hidden.
-            soldOutObject.SetActive(buyDiamondButton != null && buyDiamondButton.gameObject.activeSelf == false ? true : false);
+            soldOutObject.SetActive(buyDiamondButton != null && buyDiamondButton.gameObject.activeSelf == false);
         }
     }
 
