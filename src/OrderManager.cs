@@ -406,31 +406,31 @@ public class OrderManager : MonoBehaviour
             {
                 continue;
             }
-            int state0 = 0;
-            int state1 = 0;
+            int progress = 0;
+            int situation = 0;
             // When there is no saved row yet, every step starts at progress 0 with situation 0.
             if (tblUserItem != null)
             {
                 switch (j)
                 {
                     case 0:
-                        state0 = tblUserItem.state01;
-                        state1 = tblUserItem.use_flag;
+                        progress = tblUserItem.state01;
+                        situation = tblUserItem.use_flag;
                         break;
                     case 1:
-                        state0 = tblUserItem.state02;
-                        state1 = tblUserItem.state08;
+                        progress = tblUserItem.state02;
+                        situation = tblUserItem.state08;
                         break;
                     case 2:
-                        state0 = tblUserItem.state07;
-                        state1 = tblUserItem.state09;
+                        progress = tblUserItem.state07;
+                        situation = tblUserItem.state09;
                         break;
                     default:
                         break;
                 }
             }
             animalOrderItemList[j].orderManager = this;
-            animalOrderItemList[j].Init(j, mstOrder, state0, state1);
+            animalOrderItemList[j].Init(j, mstOrder, progress, situation);
         }
 
         UpdateAnimalOrderWindow(true);
@@ -516,23 +516,23 @@ public class OrderManager : MonoBehaviour
                     {
                         continue;
                     }
-                    int state0 = 0;
-                    int state1 = 0;
+                    int progress = 0;
+                    int situation = 0;
                     if (tblUserItem != null)
                     {
                         switch (j)
                         {
                             case 0:
-                                state0 = tblUserItem.state01;
-                                state1 = tblUserItem.use_flag;
+                                progress = tblUserItem.state01;
+                                situation = tblUserItem.use_flag;
                                 break;
                             case 1:
-                                state0 = tblUserItem.state02;
-                                state1 = tblUserItem.state08;
+                                progress = tblUserItem.state02;
+                                situation = tblUserItem.state08;
                                 break;
                             case 2:
-                                state0 = tblUserItem.state07;
-                                state1 = tblUserItem.state09;
+                                progress = tblUserItem.state07;
+                                situation = tblUserItem.state09;
                                 break;
                             default:
                                 break;
@@ -544,7 +544,7 @@ public class OrderManager : MonoBehaviour
                         // disabled.
                         check = false;
                     }
-                    if (!animalOrderItemList[j].UpdateCondition(j, currentMstOrder, state0))
+                    if (!animalOrderItemList[j].UpdateCondition(j, currentMstOrder, progress))
                     {
                         check = false;
                     }
@@ -775,31 +775,31 @@ public class OrderManager : MonoBehaviour
             }
 
             //タイプが一致した依頼を増加させる
-            bool flag = false;
+            bool progressed = false;
             // Steps map to columns as follows: step 1 uses state01 with use_flag, step 2 uses
             // state02 with state08, and step 3 uses state07 with state09. The same mapping is used
             // in OpenAnimalOrder and UpdateAnimalOrderWindow.
-            int data = tblUserItem.state01;
-            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_1, mstOrder, mstOrder.need_item_id_1, mstOrder.need_item_num_1, itemId, (AnimalOrderItem.SituationType)tblUserItem.use_flag, add, max, ref data))
+            int progress = tblUserItem.state01;
+            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_1, mstOrder, mstOrder.need_item_id_1, mstOrder.need_item_num_1, itemId, (AnimalOrderItem.SituationType)tblUserItem.use_flag, add, max, ref progress))
             {
-                tblUserItem.state01 = data;
-                flag = true;
+                tblUserItem.state01 = progress;
+                progressed = true;
             }
-            data = tblUserItem.state02;
-            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_2, mstOrder, mstOrder.need_item_id_2, mstOrder.need_item_num_2, itemId, (AnimalOrderItem.SituationType)tblUserItem.state08, add, max, ref data))
+            progress = tblUserItem.state02;
+            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_2, mstOrder, mstOrder.need_item_id_2, mstOrder.need_item_num_2, itemId, (AnimalOrderItem.SituationType)tblUserItem.state08, add, max, ref progress))
             {
-                tblUserItem.state02 = data;
-                flag = true;
+                tblUserItem.state02 = progress;
+                progressed = true;
             }
-            data = tblUserItem.state07;
-            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_3, mstOrder, mstOrder.need_item_id_3, mstOrder.need_item_num_3, itemId, (AnimalOrderItem.SituationType)tblUserItem.state09, add, max, ref data))
+            progress = tblUserItem.state07;
+            if (CheckAddProgress(orderType, (OrderType)mstOrder.order_type_3, mstOrder, mstOrder.need_item_id_3, mstOrder.need_item_num_3, itemId, (AnimalOrderItem.SituationType)tblUserItem.state09, add, max, ref progress))
             {
-                tblUserItem.state07 = data;
-                flag = true;
+                tblUserItem.state07 = progress;
+                progressed = true;
             }
 
             // The row is saved only when at least one step moved.
-            if (flag)
+            if (progressed)
             {
                 //完了依頼はパズルからできないようにする(除外)
                 const int Complete = 1;
@@ -830,7 +830,7 @@ public class OrderManager : MonoBehaviour
     }
 
     //オーダー進行状態判定用
-    private static bool CheckAddProgress(OrderType orderType, OrderType orderTypeData, Mst_Order mstOrder, int needItemId, int needItemNum, int itemId, AnimalOrderItem.SituationType situationType, int add, bool max, ref int data)
+    private static bool CheckAddProgress(OrderType orderType, OrderType orderTypeData, Mst_Order mstOrder, int needItemId, int needItemNum, int itemId, AnimalOrderItem.SituationType situationType, int add, bool max, ref int progress)
     {
         // A needItemId of -1 matches any item; && binds tighter than ||, so that last test is a
         // single clause. Progress only moves while the step is in the Normal situation.
@@ -840,27 +840,27 @@ public class OrderManager : MonoBehaviour
             return false;
         }
 
-        int temp = data;
+        int oldProgress = progress;
         if (max)
         {
             //一気に目標数値にさせる(パズルレベルアップや、ストーリーイベントをクリアした報酬)
-            data = needItemNum;
+            progress = needItemNum;
         }
         else
         {
             //一つずつ進行
-            data += add;
+            progress += add;
 
             //進行数が目標数値以上にしない
-            if (data > needItemNum)
+            if (progress > needItemNum)
             {
-                data = needItemNum;
+                progress = needItemNum;
             }
         }
 
         // A return of true means the value actually changed, so a step already at its target will
         // not trigger a save.
-        if (temp != data)
+        if (oldProgress != progress)
         {
             return true;
         }
