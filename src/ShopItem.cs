@@ -491,9 +491,9 @@ public class ShopItem : MonoBehaviour
     /// Hiding is done by moving the window 2000 units left instead of deactivating it, so its
     /// objects and state stay alive.
     /// </summary>
-    void SetShopWindow(bool acrive)
+    void SetShopWindow(bool active)
     {
-        if (acrive == true)
+        if (active == true)
         {
             shopWindow.gameObject.transform.localPosition = Vector3.zero;
             shopWindow.messageWindow.enabled = true;

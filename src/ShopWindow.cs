@@ -139,11 +139,11 @@ public class ShopWindow : MonoBehaviour
         List<ShopItem> destroyShop = recipeFlag == true ? shopItemList : recipeItemList;
         // The Tree tab shows the extra crop entry, and grid positions shift one cell to make room
         // for it.
-        bool catTab = itemType == BuyDiamondButton.ItemType.Tree;
+        bool treeTab = itemType == BuyDiamondButton.ItemType.Tree;
         // 作物
         if (cropItem != null)
         {
-            cropItem.gameObject.SetActive(catTab);
+            cropItem.gameObject.SetActive(treeTab);
             cropItem.itemType = BuyDiamondButton.ItemType.Crop;
             cropItem.cropFlag = true;
             cropItem.continueFlag = true;
@@ -183,7 +183,7 @@ public class ShopWindow : MonoBehaviour
                 // index, which holds because index i always lands on the same slot.
                 copy.recipeNo = i;
 
-                SetPosition(baseItem, copy, createItemNum, catTab);
+                SetPosition(baseItem, copy, createItemNum, treeTab);
     
                 copy.gameObject.SetActive(true);
 
@@ -194,7 +194,7 @@ public class ShopWindow : MonoBehaviour
                 copy = createShop[createItemNum];
                 copy.itemType = itemTypeList[i];
 
-                SetPosition(baseItem, copy, createItemNum, catTab);
+                SetPosition(baseItem, copy, createItemNum, treeTab);
 
                 // New copies get their category and Init from their own Start; reused copies must
                 // be set up again here.
@@ -250,7 +250,7 @@ public class ShopWindow : MonoBehaviour
 
         create = true;
 
-        string set = string.Empty;
+        string tabSpriteName = string.Empty;
         for (int i = 0, iMax = tabItemList.Count; i < iMax; i++)
         {
             if (tabItemList[i] == null)
@@ -260,15 +260,15 @@ public class ShopWindow : MonoBehaviour
 
             // Removes any "_on" suffix and adds it back only to the tab of the current category,
             // so exactly one tab looks selected.
-            set = tabItemList[i].tabSprite.spriteName;
-            set = set.Replace(TabOnName, string.Empty);
+            tabSpriteName = tabItemList[i].tabSprite.spriteName;
+            tabSpriteName = tabSpriteName.Replace(TabOnName, string.Empty);
 
             if (tabItemList[i].category == baseCategory)
             {
-                set += TabOnName;
+                tabSpriteName += TabOnName;
             }
 
-            tabItemList[i].tabSprite.spriteName = set;
+            tabItemList[i].tabSprite.spriteName = tabSpriteName;
         }
 
         UpdateLimit();
@@ -285,9 +285,9 @@ public class ShopWindow : MonoBehaviour
         {
             // Two-column grid; with the crop entry, index 0 is placed in cell 1, so it sits at
             // x+226 on the first row and index 1 starts the second row at y-220.
-            int addI = i + (cropFlag == true ? 1 : 0);
-            pos.x += (addI % 2) * itemDistanceX;
-            pos.y -= (addI / 2) * itemDistanceY;
+            int cell = i + (cropFlag == true ? 1 : 0);
+            pos.x += (cell % 2) * itemDistanceX;
+            pos.y -= (cell / 2) * itemDistanceY;
         }
 
         shopItemCopy.transform.localPosition = pos;
