@@ -171,7 +171,7 @@ public class CityTutorial : MonoBehaviour
 
         // tutorialCheck is false here because Tutorial is still false until Create runs. A saved
         // step at or past DataList.Count makes SetData return false and call Finish.
-        if (SetData((int)SaveData.instance.data.tutorial, false, false))
+        if (SetData(SaveData.instance.data.tutorial, false, false))
         {
             Create();
         }
@@ -199,8 +199,7 @@ public class CityTutorial : MonoBehaviour
         // at OrderTap. Steps not listed resume where they were saved.
         var tutorialPlace = (Place)SaveData.instance.data.tutorial;
         var changePlace = tutorialPlace;
-        var current = tutorialPlace;
-        switch (current)
+        switch (tutorialPlace)
         {
             case Place.VegetableDrag: changePlace = Place.CropTap;
                 break;
@@ -469,7 +468,7 @@ public class CityTutorial : MonoBehaviour
 
         // The step is saved before anything is shown, so an interrupted session resumes at this
         // step, after InitCheckTutorial has moved it back.
-        SaveData.instance.data.tutorial = (int)dataIndex;
+        SaveData.instance.data.tutorial = dataIndex;
         SaveData.instance.Save();
         activeFalseObject.SetActive(true);
         Data tutorialData = DataList[dataIndex];
