@@ -137,7 +137,7 @@ public class SceneManager2 : MonoBehaviour
             return;
         }
         bool isActive = SaveData.instance != null && SaveData.instance.data != null && 
-            SaveData.instance.data.tutorial == 0;
+            SaveData.instance.data.tutorial == (int)CityTutorial.Place.NameInput;
         this.tutorial.gameObject.SetActive(isActive);
         // The fade panel is hidden whenever the tutorial overlay is shown.
         this.fadeSprite.gameObject.SetActive(!isActive);
