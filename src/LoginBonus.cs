@@ -79,7 +79,7 @@ public class LoginBonus : MonoBehaviour
         loginBonusLogoFade = false;
 
         //最初だけボーナスをもらったかどうか判別
-        if (SaveData.instance.data.tutorial != 21) return;
+        if (SaveData.instance.data.tutorial != (int)CityTutorial.Place.End) return;
 
         if (!catBonusFlag)
         {
@@ -129,19 +129,19 @@ public class LoginBonus : MonoBehaviour
     // ログインボーナスのフラグを取得に成功
     void LoginBonusFlagSuccess(JsonOperation jo)
     {
-        int bonus_flp = 0;
+        int bonusFlag = 0;
         DiamondShop.SetLoginBonusList();
 
         if (jo != null)
         {
             loginBonusFlag = jo.GetJson<LoginBonusFlag>();
 
-            bonus_flp = loginBonusFlag.bonus_flg;
+            bonusFlag = loginBonusFlag.bonus_flg;
             continueFlag = loginBonusFlag.is_renzoku;
         }
 
         //0:ボーナスを取っていない　1:ボーナスを取っている
-        if (bonus_flp == 1)
+        if (bonusFlag == 1)
         {
             // isBonus is static so the cat bonus instance can see that the daily bonus was granted
             // this session, and it clears it to show only once.
@@ -286,7 +286,7 @@ public class LoginBonus : MonoBehaviour
         {
             for (int j = 0; j < itemHl; ++j)
             {
-                bonusList.Add(Instantiate(bonusBase) as LoginBonusBase);
+                bonusList.Add(Instantiate(bonusBase));
                 index = j + i * itemHl;
                 pos = Vector3.zero;
                 // Cells are centred on bonusBase: with itemHl 7, itemHl / 2 is 3 in integer
