@@ -189,7 +189,7 @@ public class PostManager : MonoBehaviour {
 
     void Create(List<RequestBoxItem> requestBoxItemList, RequestBoxItem requestBoxItem, ORMAccessMst.MstItemCategory category, bool material, ref int itemCount) {
         List<int> postList = SaveData.instance.GetItemCityList(category);
-        RequestBoxItem obj = null;
+        RequestBoxItem boxItem = null;
         Mst_Item item = null;
         for (int i = 0, max = postList.Count; i < max; i++) {
             if (postList[i] == 0)
@@ -197,13 +197,13 @@ public class PostManager : MonoBehaviour {
             // Recipe items are looked up under category value 2 rather than the recipe category
             // itself. Slot i of the city list maps to item id i + 1, and slots holding 0 are
             // skipped.
-            item = SaveData.instance.GetMstItem(category == ORMAccessMst.MstItemCategory.recipe ? (ORMAccessMst.MstItemCategory)2 : category, i + 1);
+            item = SaveData.instance.GetMstItem(category == ORMAccessMst.MstItemCategory.recipe ? ORMAccessMst.MstItemCategory.food : category, i + 1);
             if (item == null)
                 continue;
-            obj = Instantiate(requestBoxItem);
-            obj.transform.parent = requestBoxItem.transform.parent;
-            obj.transform.localScale = requestBoxItem.transform.localScale;
-            obj.transform.localEulerAngles = requestBoxItem.transform.localEulerAngles;
+            boxItem = Instantiate(requestBoxItem);
+            boxItem.transform.parent = requestBoxItem.transform.parent;
+            boxItem.transform.localScale = requestBoxItem.transform.localScale;
+            boxItem.transform.localEulerAngles = requestBoxItem.transform.localEulerAngles;
             pos = requestBoxItem.transform.localPosition;
             if (material) {
                 // Materials fill a grid five per row, so the sixth item (count 5) lands at x + 0,
@@ -215,10 +215,10 @@ public class PostManager : MonoBehaviour {
             else {
                 pos.y -= itemCount * recipeDistanceY;
             }
-            obj.transform.localPosition = pos;
-            obj.Init(this, item, material);
-            obj.gameObject.SetActive(true);
-            requestBoxItemList.Add(obj);
+            boxItem.transform.localPosition = pos;
+            boxItem.Init(this, item, material);
+            boxItem.gameObject.SetActive(true);
+            requestBoxItemList.Add(boxItem);
             itemCount++;
         }
         // The template is hidden after cloning so it never shows as an extra item.
@@ -431,8 +431,7 @@ public class PostManager : MonoBehaviour {
             flag = true;
         flagObject.SetActive(flag);
         // The letter button depends only on waiting letters, not on requests.
-        bool flag2 = checkList != null && checkList.letter != null && checkList.letter.Count > 0;
-        letterButton.SetActive(flag2);
+        letterButton.SetActive(checkList != null && checkList.letter != null && checkList.letter.Count > 0);
     }
 
 
