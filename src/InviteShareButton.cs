@@ -20,11 +20,11 @@ public class InviteShareButton : MonoBehaviour
 			return;
 		}
 
-		var num = SaveData.instance.data.resisteredId.ToString();
+		var registeredId = SaveData.instance.data.resisteredId;
 		var msg = string.Empty;
 		
 		msg = Line1 + "\n\n" + Line2;
-		msg += "\n\n" + Line3 + num;
+		msg += "\n\n" + Line3 + registeredId;
 		// The iOS block is appended only when iOSURL is non-empty, and even then no URL follows
 		// the "iOS" header.
 		msg += "\n\nAndroid" + "\n" + AndroidURL + ((string.IsNullOrEmpty(iOSURL)) ? string.Empty :("\n\niOS" + "\n"));
