@@ -60,9 +60,9 @@ namespace JALNEDOR {
 		private MonoBehaviour Thread {
 			get {
 				if (thread == null) {
-					GameObject a = new GameObject("AssetBundle Thread");
-					thread = a.AddComponent<AssetBundleThread>();
-					UnityEngine.Object.DontDestroyOnLoad(a);
+					GameObject threadObject = new GameObject("AssetBundle Thread");
+					thread = threadObject.AddComponent<AssetBundleThread>();
+					UnityEngine.Object.DontDestroyOnLoad(threadObject);
 				}
 				return thread;
 			}

@@ -65,16 +65,16 @@ namespace JALNEDOR {
 			if (this.asset == null) {
 				// Only a MonoBehaviour target, such as Image, is hidden while loading. AudioSource
 				// and Sprite are not MonoBehaviours, so they are never toggled.
-				MonoBehaviour a = this.target as MonoBehaviour;
-				if (this.loadChangeEnable && a != null) {
-					a.enabled = false;
+				MonoBehaviour targetBehaviour = this.target as MonoBehaviour;
+				if (this.loadChangeEnable && targetBehaviour != null) {
+					targetBehaviour.enabled = false;
 				}
 				// The key is MainUrl + Url and must equal the Url the controller was loaded with.
 				this.asset = AssetBundleManager.GetAsset<Asset>(this.MainUrl + this.Url);
 				this.OnLoad(this.asset, this.target);
 				// The target stays disabled until the asset exists, so nothing empty is shown.
-				if (this.asset != null && this.loadChangeEnable && a != null) {
-					a.enabled = true;
+				if (this.asset != null && this.loadChangeEnable && targetBehaviour != null) {
+					targetBehaviour.enabled = true;
 				}
 			} else {
 				this.OnLoad(this.asset, this.target);
