@@ -28,9 +28,9 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		{
 			if (instance == null)
 			{
-				global::UnityEngine.GameObject obj = new global::UnityEngine.GameObject("JsonManager");
-				DontDestroyOnLoad(obj);
-				instance = obj.AddComponent<JsonManager>();
+				global::UnityEngine.GameObject managerObject = new global::UnityEngine.GameObject("JsonManager");
+				DontDestroyOnLoad(managerObject);
+				instance = managerObject.AddComponent<JsonManager>();
 			}
 			instance.StartCoroutine(routine);
 		}
