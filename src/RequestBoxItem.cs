@@ -49,16 +49,16 @@ public class RequestBoxItem : MonoBehaviour
 				else recipeMaterialSpriteList[i].gameObject.SetActive(false);
 			}
 
-			List<int> num = new List<int>();
-			num.Add(recipe.need_item_num_1);
-			num.Add(recipe.need_item_num_2);
-			num.Add(recipe.need_item_num_3);
-			num.Add(recipe.need_item_num_4);
+			List<int> needNumList = new List<int>();
+			needNumList.Add(recipe.need_item_num_1);
+			needNumList.Add(recipe.need_item_num_2);
+			needNumList.Add(recipe.need_item_num_3);
+			needNumList.Add(recipe.need_item_num_4);
 			for(int i = 0, max = recipeMaterialNumList.Count; i < max; ++i)
 			{
-				if(recipeMaterialNumList[i] == null || num.Count <= i || mstItemList.Count <= i) continue;
+				if(recipeMaterialNumList[i] == null || needNumList.Count <= i || mstItemList.Count <= i) continue;
 
-				recipeMaterialNumList[i].text = "x" + num[i];
+				recipeMaterialNumList[i].text = "x" + needNumList[i];
 			}
 		}
 	}
