@@ -208,7 +208,7 @@ namespace UnityEngine
 				asset.name = original.name + "(Clone)";
 				return asset;
 			}
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance as IEqualityComparer<Object>);
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<GameObject> sources = Engine.Subtree(go);
 			// objects and components first, so that references can be mapped
 			foreach (GameObject s in sources)
