@@ -203,10 +203,10 @@ public class SaleManager : MonoBehaviour
 	/// </summary>
 	private void Check()
 	{
-		// No sale is offered before tutorial step 21 or without a cached list; the button is
+		// No sale is offered before the tutorial's end step or without a cached list; the button is
 		// hidden in that case.
 		if( SaveData.instance == null || SaveData.instance.mstSaleList == null || SaveData.instance.mstSaleList.Count <= 0 ||
-			SaveData.instance.data == null || SaveData.instance.data.tutorial < 21 )
+			SaveData.instance.data == null || SaveData.instance.data.tutorial < (int)CityTutorial.Place.End )
 		{
 			SetSaleButton( false );
 			return;
