@@ -150,7 +150,7 @@ public class PostManager : MonoBehaviour {
         SelectCheck();
         // Even slot indexes ask for a material (fruit or vegetable) and odd ones for a recipe; the
         // slot layout must keep this alternation.
-        bool material = currentRequestItem.index % 2 == 0 ? true : false;
+        bool material = currentRequestItem.index % 2 == 0;
         materialBox.SetActive(material);
         recipeBox.SetActive(!material);
         if (material) {
@@ -194,7 +194,7 @@ public class PostManager : MonoBehaviour {
         for (int i = 0, max = postList.Count; i < max; i++) {
             if (postList[i] == 0)
                 continue;
-            // Recipe items are looked up under category value 2 rather than the recipe category
+            // Recipe items are looked up under the food category rather than the recipe category
             // itself. Slot i of the city list maps to item id i + 1, and slots holding 0 are
             // skipped.
             item = SaveData.instance.GetMstItem(category == ORMAccessMst.MstItemCategory.recipe ? ORMAccessMst.MstItemCategory.food : category, i + 1);

@@ -160,7 +160,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		// active objects only
+		// inactive objects too when includeInactive is set
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
