@@ -254,7 +254,7 @@ public class BuyDiamondButton : MonoBehaviour
 	/// </summary>
 	public void OpenBuyWindow()
 	{
-		int tmpNo = (int)itemType;
+		int itemNo = (int)itemType;
 		buyDiamondWindow.itemType = itemType;
 		// The window is shared between buttons, so the previous button's callbacks are cleared
 		// first. Without this, a purchase would also credit the last item shown.
@@ -273,21 +273,21 @@ public class BuyDiamondButton : MonoBehaviour
 			buyDiamondWindow.buySccessMethodList.Add(this.buySccessMethodList[i]);
 		}
 
-		SetAtlas(itemList[tmpNo], buyDiamondWindow.itemSprite);
-		buyDiamondWindow.titleText = LocalizationCustom.Get(itemList[tmpNo].title, LocalizationCustom.LocalizeType.Normal);
+		SetAtlas(itemList[itemNo], buyDiamondWindow.itemSprite);
+		buyDiamondWindow.titleText = LocalizationCustom.Get(itemList[itemNo].title, LocalizationCustom.LocalizeType.Normal);
 		if(buyDiamondWindow.itemSprite != null)
 		{
-			buyDiamondWindow.itemSprite.spriteName = itemList[tmpNo].itemSpriteName;
+			buyDiamondWindow.itemSprite.spriteName = itemList[itemNo].itemSpriteName;
 		}
 		if(buyDiamondWindow.textText != null){
-			buyDiamondWindow.textText = LocalizationCustom.Get(itemList[tmpNo].text, LocalizationCustom.LocalizeType.Normal);
+			buyDiamondWindow.textText = LocalizationCustom.Get(itemList[itemNo].text, LocalizationCustom.LocalizeType.Normal);
 		}
-		buyDiamondWindow.itemPrise = itemList[tmpNo].itemPrice;
+		buyDiamondWindow.itemPrise = itemList[itemNo].itemPrice;
 		buyDiamondWindow.directFlag = directFlag;
 		buyDiamondWindow.stageFreeFlag = stageFreeFlag;
 		buyDiamondWindow.strokeFreeFlag = strokeFreeFlag;
 
-		buyDiamondWindow.currency = itemList[tmpNo].currency;
+		buyDiamondWindow.currency = itemList[itemNo].currency;
 
 		// The sale state is looked up again on every open, not cached on the button.
 		buyDiamondWindow.saleFlag = DiamondShop.CheckSale(itemType);
@@ -355,15 +355,15 @@ public class BuyDiamondButton : MonoBehaviour
 
 	public void BuySccessItem(ItemType itemType)
 	{
-		int tmpNo = (int)itemType;
+		int itemNo = (int)itemType;
 
 		// AddItem returns the new total, or -1 when the item has no counter.
-		int itemTotal = AddItem(itemList[tmpNo].category, itemList[tmpNo].addNum);
+		int itemTotal = AddItem(itemList[itemNo].category, itemList[itemNo].addNum);
 
 		/// ユーザーアイテムデータ送信
-		int balance = itemList[tmpNo].currency == CurrencyType.Diamond ? SaveData.instance.data.diamondPoint : SaveData.instance.data.coinNum;
+		int balance = itemList[itemNo].currency == CurrencyType.Diamond ? SaveData.instance.data.diamondPoint : SaveData.instance.data.coinNum;
 		// 0 is sent for diamond payments and 4 for coin payments.
-		int itemKind = itemList[tmpNo].currency == CurrencyType.Diamond ? (int)BuyDiamondWindow.ItemId.Buy : (int)BuyDiamondWindow.ItemId.BuyCoin;
+		int itemKind = itemList[itemNo].currency == CurrencyType.Diamond ? (int)BuyDiamondWindow.ItemId.Buy : (int)BuyDiamondWindow.ItemId.BuyCoin;
 		// Only the reported category goes through GetItemType. The stock is still added from this
 		// button's own row.
 		int category = (int)itemList[(int)GetItemType(itemType)].category;
@@ -407,7 +407,7 @@ public class BuyDiamondButton : MonoBehaviour
 				// value. For example, 75 diamonds left after a 25-diamond continue ticket is
 				// reported as 100 before and 75 after. The count goes the same way: new total
 				// minus addNum before, new total after.
-				BuyDiamondWindow.SendUserItemsData(category, itemKind, state, itemList[tmpNo].addNum, itemTotal-itemList[tmpNo].addNum, itemTotal, itemList[tmpNo].itemPrice, balance+itemList[tmpNo].itemPrice, balance);
+				BuyDiamondWindow.SendUserItemsData(category, itemKind, state, itemList[itemNo].addNum, itemTotal-itemList[itemNo].addNum, itemTotal, itemList[itemNo].itemPrice, balance+itemList[itemNo].itemPrice, balance);
 			}
 		}
 
@@ -565,23 +565,23 @@ public class BuyDiamondButton : MonoBehaviour
 			// Relies on the furniture and Cat category values lining up with
 			// ORMAccess.CategoryType after an offset. Category value 41 maps to CategoryType 1,
 			// and reordering either enum breaks the mapping.
-			ORMAccess.CategoryType tmpType = (ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1);
-			ORMAccess.UseFlagType tmpFlag = category == BuyDiamondWindow.Category.Cat ? (ORMAccess.UseFlagType)(-1) : ORMAccess.UseFlagType.Cage;
-			int tmpItemId = MainManager.instance.GetIdentityNo(tmpType, addNum);
-			int tmpTimer = SaveData.instance.GetBuildingTime(category, addNum);
+			ORMAccess.CategoryType categoryType = (ORMAccess.CategoryType)((int)category - (int)BuyDiamondWindow.Category.Cat + 1);
+			ORMAccess.UseFlagType useFlagType = category == BuyDiamondWindow.Category.Cat ? (ORMAccess.UseFlagType)(-1) : ORMAccess.UseFlagType.Cage;
+			int identityNo = MainManager.instance.GetIdentityNo(categoryType, addNum);
+			int timer = SaveData.instance.GetBuildingTime(category, addNum);
 			// Crops always get the Cage1 flag. So do other furniture with no build time left,
 			// which skips the build wait. Cats keep the flag chosen above.
-			if(category == BuyDiamondWindow.Category.Crop || (category != BuyDiamondWindow.Category.Cat && tmpTimer <= 0))
+			if(category == BuyDiamondWindow.Category.Crop || (category != BuyDiamondWindow.Category.Cat && timer <= 0))
 			{
-				tmpFlag = ORMAccess.UseFlagType.Cage1;
+				useFlagType = ORMAccess.UseFlagType.Cage1;
 			}
 
 			// getOnly overrides both the flag and the timer, so this branch must stay after the
 			// build-time check.
 			if(getOnly)
 			{
-				tmpFlag = ORMAccess.UseFlagType.Get;
-				tmpTimer = SaveData.instance.GetCreateTime(category, addNum);
+				useFlagType = ORMAccess.UseFlagType.Get;
+				timer = SaveData.instance.GetCreateTime(category, addNum);
 			}
 
 			// Only cats trigger the scene reload. The load is requested before the item is
@@ -594,7 +594,7 @@ public class BuyDiamondButton : MonoBehaviour
 				}
 			}
 
-			return SaveData.instance.oRMAccess.InsertDataItem(tmpType, addNum, 0, 0, tmpItemId, 0, 0, tmpTimer, tmpTimer, 0, 0, 0, tmpFlag);
+			return SaveData.instance.oRMAccess.InsertDataItem(categoryType, addNum, 0, 0, identityNo, 0, 0, timer, timer, 0, 0, 0, useFlagType);
 
 
 				
@@ -800,11 +800,11 @@ public class BuyDiamondButton : MonoBehaviour
 	/// </summary>
 	public static void UpdatePrice(ItemType itemType, int price, bool diamond)
 	{
-		int tmpNo = (int)itemType;
-		if(itemList[tmpNo] != null)
+		int itemNo = (int)itemType;
+		if(itemList[itemNo] != null)
 		{
-			itemList[tmpNo].itemPrice = price;
-			itemList[tmpNo].currency = diamond ? CurrencyType.Diamond : CurrencyType.Coin;
+			itemList[itemNo].itemPrice = price;
+			itemList[itemNo].currency = diamond ? CurrencyType.Diamond : CurrencyType.Coin;
 		}
 	}
 
