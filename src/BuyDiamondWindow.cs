@@ -414,22 +414,22 @@ public class BuyDiamondWindow : MonoBehaviour
         // price, currency and duration into the shared item entry, so a later purchase reads the
         // shop's live values.
         if (stageFreeLabel != null && stageFreeLabel.gameObject.activeInHierarchy) {
-            int num = (int)BuyDiamondButton.ItemType.StageFree;
+            int itemNo = (int)BuyDiamondButton.ItemType.StageFree;
 
-            if (BuyDiamondButton.itemList[num] != null) {
-                BuyDiamondButton.itemList[num].itemPrice = DiamondShop.FreeStagePrice;
-                BuyDiamondButton.itemList[num].currency = DiamondShop.FreeStagePriceTypeDiamond ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin;
-                BuyDiamondButton.itemList[num].addNum = DiamondShop.FreeStageTime;
+            if (BuyDiamondButton.itemList[itemNo] != null) {
+                BuyDiamondButton.itemList[itemNo].itemPrice = DiamondShop.FreeStagePrice;
+                BuyDiamondButton.itemList[itemNo].currency = DiamondShop.FreeStagePriceTypeDiamond ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin;
+                BuyDiamondButton.itemList[itemNo].addNum = DiamondShop.FreeStageTime;
             }
         }
 
         if (strokeFreeLabel != null && strokeFreeLabel.gameObject.activeInHierarchy) {
-            int num = (int)BuyDiamondButton.ItemType.StrokeFree;
+            int itemNo = (int)BuyDiamondButton.ItemType.StrokeFree;
 
-            if (BuyDiamondButton.itemList[num] != null) {
-                BuyDiamondButton.itemList[num].itemPrice = DiamondShop.FreeStrokePrice;
-                BuyDiamondButton.itemList[num].currency = DiamondShop.FreeStrokePriceTypeDiamond ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin;
-                BuyDiamondButton.itemList[num].addNum = DiamondShop.FreeStrokeTime;
+            if (BuyDiamondButton.itemList[itemNo] != null) {
+                BuyDiamondButton.itemList[itemNo].itemPrice = DiamondShop.FreeStrokePrice;
+                BuyDiamondButton.itemList[itemNo].currency = DiamondShop.FreeStrokePriceTypeDiamond ? BuyDiamondButton.CurrencyType.Diamond : BuyDiamondButton.CurrencyType.Coin;
+                BuyDiamondButton.itemList[itemNo].addNum = DiamondShop.FreeStrokeTime;
             }
         }
     }
