@@ -447,7 +447,7 @@ public class BuyDiamondButton : MonoBehaviour
 			catNo2 = SaveData.instance.couplingCatList[1].catNo;
 		}
 
-		BuyDiamondWindow.SendUserItemsData((int)itemList[itemNo].category, 0, 0, itemList[itemNo].addNum, catNo1, catNo2, itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint+itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint);
+		BuyDiamondWindow.SendUserItemsData((int)itemList[itemNo].category, (int)BuyDiamondWindow.ItemId.Buy, 0, itemList[itemNo].addNum, catNo1, catNo2, itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint+itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint);
 
 		// The coupling time is reset only after the report, so the report still sees the cats
 		// listed before the reset.
@@ -610,7 +610,7 @@ public class BuyDiamondButton : MonoBehaviour
 				{
 				unlockNum = 25;
 				}
-				BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, 0, 0, unlockNum, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage + unlockNum, itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint+itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint);
+				BuyDiamondWindow.SendUserItemsData((int)itemList[(int)itemType].category, (int)BuyDiamondWindow.ItemId.Buy, 0, unlockNum, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage + unlockNum, itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint+itemList[(int)itemType].itemPrice, SaveData.instance.data.diamondPoint);
 				SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 				return -1;
 

@@ -100,7 +100,7 @@ public class CoinShop : MonoBehaviour
 
             // The before-trade coin and gem values are rebuilt by reversing the trade, so this
             // call must stay after the balance updates.
-            BuyDiamondWindow.SendUserItemsData(1, 0, 0, diamondInfo.num, SaveData.instance.data.coinNum - diamondInfo.num, SaveData.instance.data.coinNum, diamondInfo.valueJP, SaveData.instance.data.diamondPoint + diamondInfo.valueJP, SaveData.instance.data.diamondPoint);
+            BuyDiamondWindow.SendUserItemsData((int)BuyDiamondWindow.Category.Coin, (int)BuyDiamondWindow.ItemId.Buy, 0, diamondInfo.num, SaveData.instance.data.coinNum - diamondInfo.num, SaveData.instance.data.coinNum, diamondInfo.valueJP, SaveData.instance.data.diamondPoint + diamondInfo.valueJP, SaveData.instance.data.diamondPoint);
             MainManager.instance.PlaySound(MainManager.SoundType.CashExchange);
         }
         else if(buyCheckWindow != null)
