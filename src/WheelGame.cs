@@ -875,7 +875,7 @@ public class WheelGame : MonoBehaviour
             return;
         }
         // Lists are cleared before refilling so repeated loads do not pile up duplicate rows.
-        for (int a = 0, max2 = GameInformationList.Count; a < max2; a++)
+        for (int a = 0, max = GameInformationList.Count; a < max; a++)
         {
             if (GameInformationList[a] == null)
             {
@@ -884,7 +884,7 @@ public class WheelGame : MonoBehaviour
             GameInformationList[a].wheel_game_list.Clear();
         }
         int gameListIndex = -1;
-        for (int a = 0, max2 = GameData.wheel_game_list.Count; a < max2; a++)
+        for (int a = 0, max = GameData.wheel_game_list.Count; a < max; a++)
         {
             if (GameData.wheel_game_list[a] == null || GameInformationList == null || GameInformationList.Count <= 0)
             {
