@@ -1265,7 +1265,7 @@ public class WheelGame : MonoBehaviour
         }
         // Probability is reported per thousand, truncated to an int; a weight of 3 out of a total
         // of 4 sends 750.
-        float prob = (((float)current_roulette_list[prizeNo].weight / sumWeight) * 1000);
+        float prob = ((current_roulette_list[prizeNo].weight / sumWeight) * 1000);
         // The shop entries from WheelGameEasy on line up with Easy, Normal and Hard, so the enum
         // order must match the item list.
         int plusIndex = (int)BuyDiamondButton.ItemType.WheelGameEasy + (int)currentGameMode;
