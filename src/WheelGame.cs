@@ -360,15 +360,15 @@ public class WheelGame : MonoBehaviour
         if (createTargetPlayer == false)
         {
             float radiusRatio = 1;
-            float tempRadius = 0;
+            float defaultWidth = 0;
             if (targetPlayerBase.ball != null && targetPlayerBase.collider != null)
             {
                 if (targetPlayerBaseDefaultSize.x == 0 && targetPlayerBaseDefaultSize.y == 0 && targetPlayerBaseDefaultSize.z == 0)
                 {
                     targetPlayerBaseDefaultSize = new Vector3(targetPlayerBase.ball.width, targetPlayerBase.ball.height, targetPlayerBase.collider.radius);
                 }
-                tempRadius = targetPlayerBaseDefaultSize.x;
-                radiusRatio = PlayerBallScale / tempRadius;
+                defaultWidth = targetPlayerBaseDefaultSize.x;
+                radiusRatio = PlayerBallScale / defaultWidth;
                 targetPlayerBase.collider.radius = targetPlayerBaseDefaultSize.z * radiusRatio;
                 targetPlayerBase.ball.SetDimensions(PlayerBallScale, PlayerBallScale);
             }
@@ -380,7 +380,7 @@ public class WheelGame : MonoBehaviour
                 }
                 // The wheel collider grows by half the shrink of the ball, so a smaller ball sits
                 // against the same rim.
-                wheelCollider.radius = wheelDefaultRadius + ((tempRadius * (1 - radiusRatio)) * 0.5f);
+                wheelCollider.radius = wheelDefaultRadius + ((defaultWidth * (1 - radiusRatio)) * 0.5f);
             }
             targetPlayerBase.needle.alpha = 0;
             PlayerOffsetYMultiRatio = (PlayerOffsetY * radiusRatio);
