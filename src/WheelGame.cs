@@ -1246,8 +1246,7 @@ public class WheelGame : MonoBehaviour
             // Prizes whose category lies between Cat and Swing reload the current
             // scene, and WindowOpenFlag makes the new instance reopen the message window after
             // load.
-            bool reloadFlag = current_roulette_list[prizeNo].e_cat >= (int)BuyDiamondWindow.Category.Cat && current_roulette_list[prizeNo].e_cat <= (int)BuyDiamondWindow.Category.Swing;
-            if (reloadFlag)
+            if (current_roulette_list[prizeNo].e_cat >= (int)BuyDiamondWindow.Category.Cat && current_roulette_list[prizeNo].e_cat <= (int)BuyDiamondWindow.Category.Swing)
             {
                 SceneManager2.instance.Load(Application.loadedLevelName);
                 WindowOpenFlag = true;
