@@ -513,9 +513,8 @@ public class SaleManager : MonoBehaviour
 		// 登録してからの日数
 		case ConditionsType.LoginNum1:
 		{
-			TimeSpan tmp = SaveData.instance.serverNowTime - SaveData.instance.userInsertTime;
 			// Matches only on that exact day since registration, not from that day on.
-			return tmp.Days == conditionNum;
+			return ( SaveData.instance.serverNowTime - SaveData.instance.userInsertTime ).Days == conditionNum;
 		}
 		// 合計ログイン日数
 		case ConditionsType.LoginNum2:
