@@ -267,9 +267,9 @@ public class Heart : MonoBehaviour
     /// </summary>
     private void BuyHeartAnime()
     {
-        var num = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.LifeUp].addNum;
-        HeartAnimeNum = num;
-        for (var i = 0; i < num; i++)
+        var addNum = BuyDiamondButton.itemList[(int)BuyDiamondButton.ItemType.LifeUp].addNum;
+        HeartAnimeNum = addNum;
+        for (var i = 0; i < addNum; i++)
         {
             if (buyHeartList.Count > i && buyHeartList[i] != null)
             {
