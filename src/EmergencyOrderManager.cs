@@ -43,10 +43,10 @@ public class EmergencyOrderManager : MonoBehaviour {
 
 	private	void	Update()
 	{
-		// The button shows only after tutorial step 21, from level 5, once the cooldown is over,
+		// The button shows only from the tutorial's end step, from level 5, once the cooldown is over,
 		// and while an order is running or allowed.
 		bool	setFlag	= (SaveData.instance.emergencyOK || 0 < SaveData.instance.data.emergencyOrderOutTimer) &&
-								21 <= SaveData.instance.data.tutorial && StartLevel <= SaveData.instance.GetCurrentLevelNum() && SaveData.instance.data.emergencyOrderInTimer <= 0;
+								(int)CityTutorial.Place.End <= SaveData.instance.data.tutorial && StartLevel <= SaveData.instance.GetCurrentLevelNum() && SaveData.instance.data.emergencyOrderInTimer <= 0;
 		// An animal id of 0 or below means no order is set yet, so one is generated now.
 		if (setFlag && SaveData.instance.data.emergencyOrderAnimalId <= 0)
 		{
