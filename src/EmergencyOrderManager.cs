@@ -138,7 +138,7 @@ public class EmergencyOrderManager : MonoBehaviour {
 			
 			//	使用品送信・・・。
 			//{0}:52_1、61_2 {1}:果物か野菜を使った注文1 {2}:果物か野菜を使った注文2 {3}:使った数1 {4}:使った数２ {5}:報酬ねこコイン {6}:注文前の猫コイン保有枚数 {7}:注文後の猫コイン保有枚数
-			BuyDiamondWindow.SendUserItemsData(91, 0
+			BuyDiamondWindow.SendUserItemsData((int)BuyDiamondWindow.Category.EmergencyOrder, 0
 				, SaveData.instance.data.emergencyOrderMstItemId1, SaveData.instance.data.emergencyOrderMstItemId2
 				, SaveData.instance.data.emergencyOrderNeedNum1, SaveData.instance.data.emergencyOrderNeedNum2
 				, coinNum, (SaveData.instance.data.coinNum - coinNum), SaveData.instance.data.coinNum);
