@@ -76,8 +76,7 @@ public class EmptyCollision : MonoBehaviour {
 
 			panelList[i].transform.localPosition += pos;
 
-			Vector3	itemPos	= panelList[i].transform.localPosition;
-			if (Limit < itemPos.x)
+			if (Limit < panelList[i].transform.localPosition.x)
 			{
 				limitPos	= panelList[i].transform.localPosition;
 				limitPos.x	= Limit;
