@@ -522,8 +522,7 @@ public class ShopItem : MonoBehaviour
 
         shopWindow.currentShopItem = this;
         // Uses the localised label text, so SetItemName must have run first.
-        string itemName = recipeNameLabel.text;
-        shopWindow.OpenConfirmationWindow(recipeItemSprite, itemName, recipeFlag);
+        shopWindow.OpenConfirmationWindow(recipeItemSprite, recipeNameLabel.text, recipeFlag);
     }
 
     void SetCrop()
