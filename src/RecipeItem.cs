@@ -119,18 +119,18 @@ public class RecipeItem : MonoBehaviour
 			return -1;
 		}
 
-		int enoughNum = 0;
+		int missingNum = 0;
 		int time = 0;
 		for(int i = 0, max = spriteList.Count; i < max; ++i)
 		{
 			// Assumes the given lists are no longer than the four material slots.
-			bool flag = materialEnoughNumList[i] > 0;
+			bool missing = materialEnoughNumList[i] > 0;
 			spriteList[i].spriteName = recipeMaterialSpriteList[i].spriteName;
-			spriteList[i].gameObject.SetActive(flag);
+			spriteList[i].gameObject.SetActive(missing);
 			numList[i].text = "x" + materialEnoughNumList[i];
-			if(flag)
+			if(missing)
 			{
-				++enoughNum;
+				++missingNum;
 				// Time weights each missing unit by its item's time, e.g. 2 missing at 300 plus 1
 				// at 120 gives 720.
 				time += materialEnoughNumList[i] * mstItemList[i].time;
@@ -145,7 +145,7 @@ public class RecipeItem : MonoBehaviour
 			{
 				pos = spriteList[i].transform.localPosition;
 				// Centres the shown icons 100 apart: with 3 shown, x is -100, 0, 100.
-				pos.x = -50 * (enoughNum - 1) + notEnoughMaterialDistanceX * num;
+				pos.x = -50 * (missingNum - 1) + notEnoughMaterialDistanceX * num;
 				spriteList[i].transform.localPosition = pos;
 
 				++num;
