@@ -140,14 +140,14 @@ public class SelectBuilding : MonoBehaviour {
 		// grid
 		if( grid != null )
 		{
-			bool tmpActive = grid.gameObject.activeSelf;
+			bool wasActive = grid.gameObject.activeSelf;
 			grid.gameObject.SetActive( StationaryMove.NowStationaryMove != null );
 
 			// アクティブのみ
 			if( grid.gameObject.activeSelf )
 			{
 				// The pulse restarts from transparent each time the grid reappears.
-				if( tmpActive != grid.gameObject.activeSelf ) { gridTimer = 0.0f; }
+				if( wasActive != grid.gameObject.activeSelf ) { gridTimer = 0.0f; }
 
 				gridTimer += Time.deltaTime;
 
