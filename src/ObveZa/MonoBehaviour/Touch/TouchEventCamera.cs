@@ -80,7 +80,7 @@ namespace ObveZa.MonoBehaviour.Touch
 				if(Input.touches != null && Input.touches.Length > 0 && Input.touchCount > 0){
 
 					//　存在しない場合は待機
-					bool isOut = false;
+					bool hasTouch = false;
 					// Tracks the first touch that is not canceled. If every touch is canceled, the
 					// result is Wait.
 					for(int i=0; i<Input.touches.Length; i++){
@@ -91,10 +91,10 @@ namespace ObveZa.MonoBehaviour.Touch
 						
 						// チェック対象を取得
 						this.touch = Input.touches[i];
-						isOut = true;
+						hasTouch = true;
 						break;
 					}
-					if(!isOut){
+					if(!hasTouch){
 						return Event.Wait;
 					}
 				}
