@@ -138,6 +138,6 @@ public class ShorterWorkingWindow : MonoBehaviour
     /// </summary>
     public static void SendHistory(Place place, int buildingCategory, int itemNo, int diamondNum, int maxTime, int restTime, int itemIdBuy = -1)
     {
-        BuyDiamondWindow.SendUserItemsData(88, itemIdBuy < 0 ? 0 : itemIdBuy, (int)place, buildingCategory, restTime, maxTime, itemNo, diamondNum, SaveData.instance.data.diamondPoint);
+        BuyDiamondWindow.SendUserItemsData((int)BuyDiamondWindow.Category.Shorter, itemIdBuy < 0 ? 0 : itemIdBuy, (int)place, buildingCategory, restTime, maxTime, itemNo, diamondNum, SaveData.instance.data.diamondPoint);
     }
 }
