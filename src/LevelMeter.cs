@@ -58,8 +58,6 @@ public class LevelMeter : MonoBehaviour {
 
 		else{
 
-			string num = "";
-
 			if(SaveData.instance.currentLevel != null && SaveData.instance.nextLevel != null){
 				// Stars are counted relative to the current level, e.g. 30 total, current level
 				// 20, next 40 gives 10/20 = 0.5 fill.
@@ -73,7 +71,7 @@ public class LevelMeter : MonoBehaviour {
 
 			levelMeter.fillAmount = ratio;
 
-			levelMaxLabel.text = num;
+			levelMaxLabel.text = "";
 
 		}
 
