@@ -88,26 +88,24 @@ public class Rain : MonoBehaviour
 
 	void Copy()
 	{
-		RainDrop obj = null;
-
-		obj = Instantiate(dropBase);
-		obj.transform.parent = dropBase.transform.parent;
-		obj.transform.localScale = dropBase.transform.localScale;
-		obj.transform.localEulerAngles = dropBase.transform.localEulerAngles;
+		RainDrop drop = Instantiate(dropBase);
+		drop.transform.parent = dropBase.transform.parent;
+		drop.transform.localScale = dropBase.transform.localScale;
+		drop.transform.localEulerAngles = dropBase.transform.localEulerAngles;
 
 		pos = dropBase.transform.localPosition;
 		// Spreads x over -350..350, centred on the parent.
 		pos.x = Random.value * RangeX - 350;
 		pos.y += Random.value * RangeY;
 
-		obj.transform.localPosition = pos;
-		obj.transform.localScale *= Random.Range(0.5f, 1f);
+		drop.transform.localPosition = pos;
+		drop.transform.localScale *= Random.Range(0.5f, 1f);
 
 		// Speed falls in 250..550 units per second.
-		obj.speed = DropSpeed + Random.value * DropSpeedRange;
+		drop.speed = DropSpeed + Random.value * DropSpeedRange;
 
-		obj.gameObject.SetActive(true);
+		drop.gameObject.SetActive(true);
 
-		rainDropList.Add(obj);
+		rainDropList.Add(drop);
 	}
 }
