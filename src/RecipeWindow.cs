@@ -34,7 +34,7 @@ public class RecipeWindow : MonoBehaviour
 
 	public void Create()
 	{
-		RecipeItem obj = null;
+		RecipeItem recipeItem = null;
 		// The template must be active while cloning so clones start active; it is hidden again at
 		// the end.
 		recipeItemBase.gameObject.SetActive(true);
@@ -52,20 +52,20 @@ public class RecipeWindow : MonoBehaviour
 			// Rows are reused across calls and only created when more are needed.
 			if(recipeItemList.Count < num + 1)
 			{
-				obj = Instantiate(recipeItemBase);
-				obj.transform.parent = recipeItemBase.transform.parent;
-				obj.transform.localScale = recipeItemBase.transform.localScale;
-				obj.transform.localEulerAngles = recipeItemBase.transform.localEulerAngles;
-				obj.recipeWindow = this;
+				recipeItem = Instantiate(recipeItemBase);
+				recipeItem.transform.parent = recipeItemBase.transform.parent;
+				recipeItem.transform.localScale = recipeItemBase.transform.localScale;
+				recipeItem.transform.localEulerAngles = recipeItemBase.transform.localEulerAngles;
+				recipeItem.recipeWindow = this;
 				pos = recipeItemBase.transform.localPosition;
 				pos.y -= num * distanceY;
-				obj.transform.localPosition = pos;
-				obj.gameObject.SetActive(true);
-				recipeItemList.Add(obj);
+				recipeItem.transform.localPosition = pos;
+				recipeItem.gameObject.SetActive(true);
+				recipeItemList.Add(recipeItem);
 			}
 			else
 			{
-				obj = recipeItemList[num];
+				recipeItem = recipeItemList[num];
 			}
 
 			recipeItemList[num].Init(i, (itemCityList[i] < 0));
