@@ -631,8 +631,7 @@ public class StationaryMove : MonoBehaviour {
 		if(boxCollider != null){
 			// scaleHalf is half of the larger collider side, so the item keeps its full extent
 			// inside the walls.
-			Vector3		vec = boxCollider.size;
-			if(vec.x > boxCollider.size.y){
+			if(boxCollider.size.x > boxCollider.size.y){
 				scaleHalf = boxCollider.size.x / 2.0f;
 			}
 			else{
@@ -890,14 +889,14 @@ public class StationaryMove : MonoBehaviour {
         string		prefabName = furnitureManager.GetSpriteRendererPrefabName();
 
 		// nullなら作らない
-		GameObject	work = null;
+		GameObject	animationObject = null;
 		if(!string.IsNullOrEmpty(prefabName)){
-			work = Instantiate(Resources.Load(prefabName)) as GameObject;
+			animationObject = Instantiate(Resources.Load(prefabName)) as GameObject;
 		}
 
-		if(work != null){
+		if(animationObject != null){
             // 作り直し
-			furnitureAnimation = work.GetComponent<FurnitureAnimation>();
+			furnitureAnimation = animationObject.GetComponent<FurnitureAnimation>();
 
             // リストの取得
 			if(furnitureAnimation != null){
