@@ -407,7 +407,7 @@ public class OrderManager : MonoBehaviour
                 continue;
             }
             int progress = 0;
-            int situation = 0;
+            int situation = (int)AnimalOrderItem.SituationType.Normal;
             // When there is no saved row yet, every step starts at progress 0 with situation 0.
             if (tblUserItem != null)
             {
@@ -517,7 +517,7 @@ public class OrderManager : MonoBehaviour
                         continue;
                     }
                     int progress = 0;
-                    int situation = 0;
+                    int situation = (int)AnimalOrderItem.SituationType.Normal;
                     if (tblUserItem != null)
                     {
                         switch (j)
