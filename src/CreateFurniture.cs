@@ -152,7 +152,7 @@ public class CreateFurniture : MonoBehaviour {
 		if(buyContinue){
 			// A repeat purchase goes 106 units per size step below the previous one, e.g. size 2
 			// puts it 212 lower.
-			copy.transform.localPosition = prevPos + 106f * Vector3.down * copy.size;
+			copy.transform.localPosition = prevPos + StationaryMove.TileScaleY * Vector3.down * copy.size;
 		}else{
 			// Otherwise the item is placed at the screen centre, with z set to 0 so it stays on
 			// the map plane.
