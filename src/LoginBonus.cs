@@ -84,16 +84,14 @@ public class LoginBonus : MonoBehaviour
         if (!catBonusFlag)
         {
             //ログインボーナスを通信で取得する
-            var json = JsonManager.Create(URL.UtilFlags,
+            JsonManager.Create(URL.UtilFlags,
             LoginBonusFlagSuccess,
             LoginBonusFlaggFailure,
             null, 
             new string[]{
                 "device_id", Global.deviceId,
                 "app_ver", 30.ToString(),
-                "country_code", Global.country.ToLower()});
-
-            json.Start();
+                "country_code", Global.country.ToLower()}).Start();
         }
         else
         {
