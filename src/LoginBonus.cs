@@ -344,12 +344,12 @@ public class LoginBonus : MonoBehaviour
                 // index in range.
                 if (index < DiamondShop.LoginBonusItemList.Count)
                 {
-                    int num = DiamondShop.LoginBonusItemList[index].diamond ? 0 : 1;
+                    int spriteIndex = DiamondShop.LoginBonusItemList[index].diamond ? 0 : 1;
 
                     bonusList[index].icon.gameObject.SetActive(true);
 
-                    bonusList[index].icon.spriteName = spriteItemNames[num];
-                    bonusList[index].icon.SetDimensions((int)spriteScls[num].x, (int)spriteScls[num].y);
+                    bonusList[index].icon.spriteName = spriteItemNames[spriteIndex];
+                    bonusList[index].icon.SetDimensions((int)spriteScls[spriteIndex].x, (int)spriteScls[spriteIndex].y);
 
                     if (bonusList[index].desLabel != null)
                     {
