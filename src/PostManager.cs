@@ -133,13 +133,13 @@ public class PostManager : MonoBehaviour {
     }
 
     public void OpenRequestWindow() {
-        bool black = false;
+        bool prevLockFlag = false;
         for (int i = 0, max = requestItemList.Count; i < max; i++) {
             if (requestItemList[i] == null)
                 continue;
             // Each item receives the flag returned by the previous one, so the order of
             // requestItemList matters.
-            black = requestItemList[i].Init(this, i, black);
+            prevLockFlag = requestItemList[i].Init(this, i, prevLockFlag);
         }
         requestWindow.openFlag = true;
         Reset();
