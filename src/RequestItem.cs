@@ -81,12 +81,12 @@ public class RequestItem : MonoBehaviour
 	public void SetItem(int mstId)
 	{
 		item = SaveData.instance.GetMstItem(mstId);
-		bool flag = item != null;
-		if(flag)
+		bool hasItem = item != null;
+		if(hasItem)
 		{
 			requestIcon.spriteName = FurnitureManager.GetItemSpriteName((MstItemCategory)item.category, item.item_id);
 		}
-		requestIcon.gameObject.SetActive(flag);
+		requestIcon.gameObject.SetActive(hasItem);
 	}
 
 	public int GetMstId()
