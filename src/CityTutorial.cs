@@ -537,9 +537,8 @@ public class CityTutorial : MonoBehaviour
                 float timer = fingerMoveLoopTimer - 0.2f * i;
                 if (timer > FingerMoveLoopTime)
                 {
-                    // This branch never runs because timer is at most the loop time. Subtracting 1
-                    // assumes FingerMoveLoopTime is 1.
-                    timer -= 1f;
+                    // This branch never runs because timer is at most the loop time.
+                    timer -= FingerMoveLoopTime;
                 }
                 if (timer < 0f)
                 {
