@@ -2,7 +2,7 @@ namespace ORMAccessMst
 {
 	// Item categories of the master items (mst_item.category, tbl_user_item.category_id).
 	// The names are lower case because they build sprite names ("vegetables_3").
-	// PostManager looks recipe dishes up as category 2, so food is 2.
+	// PostManager looks recipe dishes up under food (2).
 	public enum MstItemCategory
 	{
 		None = 0,
