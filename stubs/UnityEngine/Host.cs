@@ -20,7 +20,7 @@ namespace UnityEngine
 			Debug.Write("Exception: ", e);
 		}
 
-		// one frame: destroys asked for between frames, Start, 2D contact messages, Update, Invoke, coroutines, LateUpdate,
+		// one frame: destroys asked for between frames, Start, 2D contact messages, Update, coroutines, LateUpdate,
 		// destroys, scene loads
 		public static void Step(float deltaTime)
 		{
